@@ -1,0 +1,31 @@
+using UnityEngine;
+using System.Collections;
+
+public class BullSteam : MonoBehaviour {
+	private void SteamOn(bool b)
+	{
+		if (b)
+		{
+			particleSystem.emissionRate = 15;
+		}
+		
+		else
+		{
+			// Emission stops one second later rather than at once.
+			StartCoroutine("SteamDeath");
+		}
+		
+	}
+	
+	private IEnumerator SteamDeath()
+	{
+		yield return new WaitForSeconds(1);
+		particleSystem.emissionRate = 0;
+	}
+	
+	public void SteamOff()
+	{
+		// Destroys the whole object, not just this component.
+		Destroy(this.gameObject);
+	}
+}

@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public class Checkpoint : MonoBehaviour {
+	private GameObject hero;
+	private bool blah;
+	
+
+	void Start () {
+		hero = GameObject.FindGameObjectWithTag("Hero");
+	}
+	
+	void OnTriggerEnter(Collider other) {
+		if(other.tag == "Hero") {
+			blah = true;
+			// Asks the race owner higher in the hierarchy to move on to the next checkpoint.
+			SendMessageUpwards("EnableNextCheckpoint");
+		}
+	}
+	
+	private void OnEnable() {
+		blah = false;
+	}
+	
+	void OnTriggerEnter() {
+	
+	}
+	
+	public void Reset() {
+		blah = false;
+	}
+}

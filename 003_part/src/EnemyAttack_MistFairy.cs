@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class EnemyAttack_MistFairy : MonoBehaviour 
+{
+	void Start () 
+    {
+	
+	}
+}

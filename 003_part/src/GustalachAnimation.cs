@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// All behaviour comes from CharacterAnimation.
+/// </summary>
+public class GustalachAnimation : CharacterAnimation {
+   
+}

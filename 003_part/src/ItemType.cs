@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public enum ItemType {
+	Items = 0,
+	Weapons = 1
+}

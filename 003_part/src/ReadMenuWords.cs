@@ -1,0 +1,33 @@
+using UnityEngine;
+using System.Xml;
+using System.Xml.Serialization;
+
+public static class ReadMenuWords
+{
+  private static TextAsset objectives = Resources.Load("menuWords", typeof(TextAsset)) as TextAsset;
+  private static XmlDocument XMLDoc = new XmlDocument();
+
+public static string ReadXML(string item){
+	
+	XMLDoc.LoadXml(objectives.text);
+	XmlNode items = XMLDoc.FirstChild;
+	XmlNode english = items.ChildNodes[Language.theLanguage.GetHashCode()];
+	XmlNode itemsSection = english.FirstChild;
+	
+	// Searches only the first section under the language node. Returns empty when no name matches.
+	foreach (XmlNode node in itemsSection.ChildNodes){
+		if(node.Attributes != null)
+		{
+			// Comment and text nodes have null Attributes and are skipped. An element without a
+			// name attribute throws.
+			if(node.Attributes["name"].Value == item)
+			{
+				return node.InnerText;
+			}
+		}
+	}
+	return string.Empty;
+}
+
+
+}
