@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
-using SaveGame;
+using static SaveGame;
 using UnityEngine;
 using System.Security.Cryptography;
 
@@ -73,7 +73,7 @@ public class GameManager : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-        saveGameData = SaveGame.Save.LoadSaveGame("savegame.dat");
+        saveGameData = SaveGame.LoadSaveGame("savegame.dat");
         // Load reads the save file again itself, so the file is read twice at startup.
         this.Load();
         topDivider = 1.15f;
@@ -384,7 +384,7 @@ public class GameManager : MonoBehaviour
         theQuests = GetComponent<QuestManager>();
         // Save values are cast directly to quest stages, so the stored numbers must match the
         // QuestStages enum order.
-        saveGameData = SaveGame.Save.LoadSaveGame("savegame.dat");
+        saveGameData = SaveGame.LoadSaveGame("savegame.dat");
 
         theQuests.bestTimeInTimeTrial = (float)saveGameData.bestTimeInTimeTrial;
         theQuests.CharsQuest = (QuestManager.QuestStages)saveGameData.CharsQuest;

@@ -18,7 +18,7 @@ public class GuardianWeapon : MonoBehaviour {
 		// Only hurts the hero during an attack; Attacking is cleared when the attack finishes.
 		if(Attacking == true && other.gameObject.tag == "Hero")
 		{
-			other.gameObject.BroadcastMessage("takeDamage", Damage);
+			other.gameObject.BroadcastMessage("TakeDamage", Damage);
 			Debug.Log("we are hitting the Hero");
 		}
     }

@@ -292,7 +292,7 @@ public class Hero : MonoBehaviour {
 		}
 	}
 
-	public void determineAction(string contact, GameObject activeObject)
+	public void determineAction(string contact, GameObject activeObject = null)
 	{
 		if(alive && !(IsPaused.isPaused) && heroIsActive)
 		{

@@ -171,7 +171,7 @@ public class SavageDruid : Entity {
 	public void DoneAttacking() {
 		if(currentTarget.tag == "Hero") {
 			if(Vector2.Distance(new Vector2(hero.transform.position.x, hero.transform.position.y), new Vector2(myTransform.position.x, myTransform.position.y)) > attackingDistance + 1) {
-				hero.BroadcastMessage("takeDamage",1);
+				hero.BroadcastMessage("TakeDamage",1);
 				currentBehaviour = behaviourAfterAttack;
 				behaviourToAnimate = Behaviours.Move;
 			}

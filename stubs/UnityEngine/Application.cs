@@ -55,6 +55,8 @@ namespace UnityEngine
 		{
 			if (pendingLevel == null) return;
 			string name = pendingLevel;
+			foreach (string scene in SceneNames())
+				if (string.Equals(scene, name, StringComparison.OrdinalIgnoreCase)) name = scene;
 			Engine.Unload();
 			level = name;
 			pendingLevel = null;

@@ -108,7 +108,10 @@ namespace UnityEngine
 		public static int depth { get; set; }
 		public static bool enabled { get; set; }
 		public static Matrix4x4 matrix { get; set; }
-		public static GUISkin skin { get; set; }
+		static GUISkin m_skin;
+
+		// No skin is the default skin, as in Unity.
+		public static GUISkin skin { get { return m_skin; } set { m_skin = value ?? defaultSkin; } }
 
 		static GUI () { BeginFrame(); skin = defaultSkin; }
 
@@ -153,6 +156,7 @@ namespace UnityEngine
 		public static void Label (Rect position, GUIContent content, GUIStyle style) { Record("label", position, content.text, null, style); }
 		public static void Label (Rect position, Texture image) { Record("label", position, null, image, null); }
 		public static void Box (Rect position, string text) { Record("box", position, text, null, null); }
+		public static void Box (Rect position, string text, GUIStyle style) { Record("box", position, text, null, style); }
 
 		public static void DrawTexture (Rect position, Texture image) { Record("texture", position, null, image, null); }
 		public static void DrawTexture (Rect position, Texture image, ScaleMode scaleMode) { DrawTexture(position, image); }

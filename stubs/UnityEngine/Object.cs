@@ -162,7 +162,7 @@ namespace UnityEngine
 			Engine.Send(targets, methodName, value, options);
 		}
 
-		internal void SendMessage (string methodName, object value, SendMessageOptions options)
+		public void SendMessage (string methodName, object value, SendMessageOptions options)
 		{
 			Engine.Send(new List<GameObject> { this }, methodName, value, options);
 		}
