@@ -94,14 +94,14 @@ namespace UnityEngine
 		public static void PressButton (string name) { SetButton(name, true); Step(); SetButton(name, false); Step(); }
 
 		// A mouse click at a screen point (origin bottom left, as Input.mousePosition): down one
-		// frame, up the next.
+		// frame, up the next, then a frame that draws what the click changed.
 		public static void Click (Vector2 screenPoint)
 		{
 			SetMousePosition(screenPoint);
 			SetMouseButton(0, true);
 			Step();
 			SetMouseButton(0, false);
-			Step();
+			Step(2);
 		}
 
 		// Clicks the button or toggle drawn in the last frame whose text (or texture name) is
