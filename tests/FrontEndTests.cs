@@ -1,7 +1,9 @@
+using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J36: the first front end.
+// J36: the first front end (002_part), and J1: the Android start screen.
 public class FrontEndTests : HostTest
 {
 	[Fact]
@@ -20,5 +22,100 @@ public class FrontEndTests : HostTest
 		Host.Step();
 		Host.Click(new Vector2(500, 300));
 		Assert.Equal(new[] { "titleScreen" }, Host.LoadedLevels);
+	}
+
+	static GameObject TitleScreen ()
+	{
+		GameObject screen = new GameObject("titleScreen");
+		screen.AddComponent<AudioSource>();
+		screen.AddComponent<titleScreen>();
+		return screen;
+	}
+
+	[Fact]
+	public void TitleScreenOffersStartAndTutorialAfterItsFadeOrATap ()
+	{
+		TitleScreen();
+		Host.Run(11);
+		Assert.Null(Host.Find("Start"));
+		Host.Run(1);
+		Assert.NotNull(Host.Find("Tutorial"));
+		Lumos.ClearRecorded();
+		Host.Click("Tutorial");
+		Assert.Equal("Did Tutorial", Lumos.Recorded.Single().name);
+		Assert.Empty(Host.LoadedLevels);
+		Host.Click("Start");
+		Assert.Equal(new[] { "start 1" }, Host.LoadedLevels);
+
+		Host.Reset();
+		TitleScreen();
+		Host.Step();
+		Host.Click(new Vector2(10, 10));
+		Assert.NotNull(Host.Find("Start"));
+	}
+
+	[Fact]
+	public void TutorialSlidesToTheNextPageOnEachTapAndReturnsAfterTheLast ()
+	{
+		Tutorial tutorial = new GameObject("tutorial").AddComponent<Tutorial>();
+		tutorial.tutImage1 = new Texture2D(4, 4) { name = "page1" };
+		tutorial.tutImage2 = new Texture2D(4, 4) { name = "page2" };
+		tutorial.tutImage3 = new Texture2D(4, 4) { name = "page3" };
+		Host.Step();
+		for (int page = 1; page <= 2; page++)
+		{
+			Host.Click(new Vector2(500, 300));
+			Host.Run(0.6f);
+			GUIRecord shown = Host.Drawn.Single(r => r.rect.x == 0);
+			Assert.Equal("page" + (page + 1), shown.texture.name);
+		}
+		Assert.Empty(Host.LoadedLevels);
+		Host.Click(new Vector2(500, 300));
+		Assert.Equal(new[] { "titleScreen" }, Host.LoadedLevels);
+	}
+
+	[Fact]
+	public void EndCreditsReturnToTheTitleScreenOnATapOnceTheyRoll ()
+	{
+		new GameObject("credits").AddComponent<EndCredits>();
+		Host.Step();
+		Host.Click(new Vector2(500, 300));
+		Assert.Empty(Host.LoadedLevels);
+		Host.Run(12.5f);
+		Host.Click(new Vector2(500, 300));
+		Assert.Equal(new[] { "titleScreen" }, Host.LoadedLevels);
+	}
+
+	[Fact]
+	public void AndroidStartScreenDownloadsOrOpensTheExpansionFileThenLoadsTheMenu ()
+	{
+		string folder = Path.Combine(dataDir, "obb");
+		Directory.CreateDirectory(folder);
+		GooglePlayDownloader.OnAndroidDevice = false;
+		GooglePlayDownloader.ExpansionFolder = folder;
+		try
+		{
+			new GameObject("boot").AddComponent<DownloadObbExample>();
+			Host.Step(2);
+			Assert.Contains(Host.Drawn, r => r.text == "Use GooglePlayDownloader only on Android device!");
+
+			GooglePlayDownloader.OnAndroidDevice = true;
+			Host.Step();
+			Assert.Contains(Host.Drawn, r => r.text != null && r.text.StartsWith("The game needs to download 300MB"));
+			int asked = GooglePlayDownloader.FetchRequests;
+			Host.Click("Start Download");
+			Assert.Equal(asked + 1, GooglePlayDownloader.FetchRequests);
+			Host.Run(2);
+			Assert.Empty(Host.LoadedLevels);
+
+			File.WriteAllText(Path.Combine(folder, "main.1.com.game.obb"), "expansion");
+			Host.Run(1);
+			Assert.Equal(new[] { "StartMenu" }, Host.LoadedLevels);
+		}
+		finally
+		{
+			GooglePlayDownloader.OnAndroidDevice = false;
+			GooglePlayDownloader.ExpansionFolder = null;
+		}
 	}
 }
