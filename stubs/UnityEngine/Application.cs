@@ -84,7 +84,13 @@ namespace UnityEngine
 		{
 			Console.WriteLine(text);
 			if (type != LogType.Log) Host.errors.Add(text);
-			if (Application.logCallback != null) Application.logCallback(text, "", type);
+			// A callback that throws is not called again for its own exception, as in Unity.
+			Application.LogCallback callback = Application.logCallback;
+			if (callback == null) return;
+			Application.logCallback = null;
+			try { callback(text, "", type); }
+			catch (Exception e) { Console.WriteLine(e); }
+			finally { if (Application.logCallback == null) Application.logCallback = callback; }
 		}
 
 		public static void DrawLine (Vector3 start, Vector3 end) { }

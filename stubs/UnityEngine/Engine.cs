@@ -153,10 +153,28 @@ namespace UnityEngine
 		internal static Component AddComponent (GameObject go, Type type)
 		{
 			Component c = (Component)Activator.CreateInstance(type, true);
+			Serialize(c);
 			c.go = go;
 			go.components.Add(c);
 			if (go.live) Wake(c);
 			return c;
+		}
+
+		// A script's public fields that Unity serializes are never null: an empty string, array
+		// or list, or a new instance of a serializable class.
+		static void Serialize (Component c)
+		{
+			if (!(c is MonoBehaviour)) return;
+			foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+			{
+				Type t = f.FieldType;
+				if (f.GetValue(c) != null || f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || typeof(Object).IsAssignableFrom(t)) continue;
+				if (t == typeof(string)) f.SetValue(c, "");
+				else if (t.IsArray && t.GetArrayRank() == 1) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
+				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(t));
+				else if (t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null
+					&& t.Assembly != typeof(object).Assembly) f.SetValue(c, Activator.CreateInstance(t));
+			}
 		}
 
 		static void Wake (Component c)
@@ -430,6 +448,7 @@ namespace UnityEngine
 			{
 				if (c is Transform || c.destroyed) continue;
 				Component n = (Component)Activator.CreateInstance(c.GetType(), true);
+				Serialize(n);
 				n.go = g;
 				g.components.Add(n);
 				map[c] = n;
