@@ -208,7 +208,7 @@ public class ArenaMenu : MonoBehaviour {
 			
 			HighlightMenuItem(1);
 			if( GUI.Button( new Rect(0, starSize, buttonSize, buttonSize), arena1Tex)) {
-				Application.LoadLevel("arena1");
+				Application.LoadLevel("Arena1");
 			}
 			GUI.skin = mySkin;
 			GUI.color = Color.white;
@@ -235,7 +235,7 @@ public class ArenaMenu : MonoBehaviour {
 			
 			HighlightMenuItem(2);
 			if( GUI.Button( new Rect(0, starSize, buttonSize, buttonSize), arena2Tex)) {
-				Application.LoadLevel("arena2");
+				Application.LoadLevel("Arena2");
 			}
 			GUI.skin = mySkin;
 			GUI.color = Color.white;
@@ -259,7 +259,7 @@ public class ArenaMenu : MonoBehaviour {
 			
 			HighlightMenuItem(3);
 			if( GUI.Button( new Rect(0, starSize, buttonSize, buttonSize), arena3Tex)) {
-				Application.LoadLevel("arena3");
+				Application.LoadLevel("Arena3");
 			}
 			GUI.skin = mySkin;
 			GUI.color = Color.white;
@@ -286,7 +286,7 @@ public class ArenaMenu : MonoBehaviour {
 		
 		HighlightMenuItem(4);
 		if( GUI.Button( new Rect(0, starSize, buttonSize, buttonSize), arena4Tex)) {
-			Application.LoadLevel("arena4");
+			Application.LoadLevel("Arena4");
 		}
 		GUI.skin = mySkin;
 		GUI.color = Color.white;
@@ -311,16 +311,16 @@ public class ArenaMenu : MonoBehaviour {
 	void SelectMenuItem() {
 		if (aButtonDown) {
 			if (controllerIndex == 1) {
-				Application.LoadLevel("arena1");
+				Application.LoadLevel("Arena1");
 			} else 
 			if (controllerIndex == 2) {
-				Application.LoadLevel("arena2");
+				Application.LoadLevel("Arena2");
 			} else
 			if (controllerIndex == 3) {
-				Application.LoadLevel("arena3");
+				Application.LoadLevel("Arena3");
 			} else
 			if (controllerIndex == 4) {
-				Application.LoadLevel("arena4");
+				Application.LoadLevel("Arena4");
 			} else
 			if (controllerIndex == 0) {
 				Application.LoadLevel("StartMenu");

@@ -124,25 +124,25 @@ public class WaveManager : MonoBehaviour
 			// Index into CombatArenaHighScore.arenas; any other scene name leaves it at 0, so
 			// scores go to the first arena.
 			currentArena = 0;
-			gameId = "ARENA1_GAME_ID";
+			gameId = "06f63acd58";
 		}
 
 		else if(Application.loadedLevelName == "Arena2")
 		{
 			currentArena = 1;
-			gameId = "ARENA2_GAME_ID";
+			gameId = "faa805c947";
 		}
 
 		else if(Application.loadedLevelName == "Arena3")
 		{
 			currentArena = 2;
-			gameId = "ARENA3_GAME_ID";
+			gameId = "20e512758f";
 		}
 
 		else if(Application.loadedLevelName == "Arena4")
 		{
 			currentArena = 3;
-			gameId = "ARENA4_GAME_ID";
+			gameId = "c29c3ee021";
 		}
 	}
 	
