@@ -55,8 +55,6 @@ namespace UnityEngine
 		{
 			if (pendingLevel == null) return;
 			string name = pendingLevel;
-			foreach (string scene in SceneNames())
-				if (string.Equals(scene, name, StringComparison.OrdinalIgnoreCase)) name = scene;
 			Engine.Unload();
 			level = name;
 			pendingLevel = null;
