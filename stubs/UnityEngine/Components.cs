@@ -164,7 +164,8 @@ namespace UnityEngine
 
 		public Rigidbody () { useGravity = true; mass = 1; }
 
-		public void AddForce (Vector3 force) { velocity += force / mass; sleeping = false; }
+		// ForceMode.Force, Unity's default: a force over the step, so velocity changes by force * dt / mass.
+		public void AddForce (Vector3 force) { velocity += force * Time.deltaTime / mass; sleeping = false; }
 		public void Sleep () { sleeping = true; velocity = Vector3.zero; }
 		public void WakeUp () { sleeping = false; }
 	}
