@@ -33,6 +33,7 @@ public class BalloonGameManager : MonoBehaviour {
 		}
 		if (SCORE >= 8000) {
 			ObjectiveReader.SetObjective(15);
+			GameOver();
 			Application.LoadLevel("FlyingBirdGameEND");
 		}
 	}
@@ -77,6 +78,9 @@ public class BalloonGameManager : MonoBehaviour {
 	{
 		CancelInvoke("IncreaseScore");
 		CancelInvoke("IncreaseDifficulty");
+		BalloonGameHighScore highScore = new BalloonGameHighScore();
+		highScore.Initialize();
+		highScore.CheckHighScore(SCORE, difficulty);
 	}
 	
 }
