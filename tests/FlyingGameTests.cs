@@ -161,10 +161,12 @@ public class FlyingGameTests : HostTest
 		GameObject balloon = GameObject.Find("FlyingBirdActivate");
 		PackedSprite flyingBird = balloon.GetComponentInChildren<PackedSprite>();
 		Host.Step();
+		// The hero uses the balloon before Gustalach falls: nothing happens.
 		balloon.BroadcastMessage("Activate");
 		Host.Run(4);
 		Assert.Null(flyingBird.CurrentAnimationName);
 
+		// Gustalach's death enables the take-off.
 		balloon.GetComponent<GroundBalloon>().enabled = true;
 		Host.Step();
 		balloon.BroadcastMessage("Activate");
@@ -175,6 +177,7 @@ public class FlyingGameTests : HostTest
 		Assert.True(Host.StepUntil(() => Application.loadedLevelName == "FlyingBirdGameTutorial"));
 		Assert.Equal(14, Inventory.objectiveNo);
 
+		// The countdown, then a flight above the clouds' band that meets the first cloud.
 		Host.Run(3.1f);
 		Assert.Contains(Host.Drawn, r => r.text == "10");
 		Host.Run(1);
@@ -192,6 +195,7 @@ public class FlyingGameTests : HostTest
 		Assert.Equal(15, Inventory.objectiveNo);
 		Assert.Equal(new[] { "wasteland_snailCamp_Beta", "FlyingBirdGameTutorial", "FlyingBirdGameEND" }, Host.LoadedLevels);
 
+		// The end level's table asks for the new high score's name and handle.
 		Host.Step();
 		Assert.Contains(Host.Drawn, r => r.text == "Enter Name and Twitter Handle");
 		Host.Type("Rowan", 0);
