@@ -345,9 +345,10 @@ namespace UnityEngine
 		{
 			List<RaycastHit> hits = new List<RaycastHit>();
 			Vector3 dir = direction.normalized;
-			if ((layerMask & 1) == 0 || dir == Vector3.zero) return hits;
+			if (dir == Vector3.zero) return hits;
 			foreach (Collider c in Colliders())
 			{
+				if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
 				float t = c.Enter(origin, dir, radius);
 				if (t >= 0 && t <= maxDistance) hits.Add(new RaycastHit { m_collider = c, m_point = origin + dir * t, distance = t });
 			}

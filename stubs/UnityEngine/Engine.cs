@@ -440,6 +440,7 @@ namespace UnityEngine
 			map[source] = g;
 			map[source.transform] = g.transform;
 			g.tag = source.tag;
+			g.layer = source.layer;
 			g.selfActive = source.selfActive;
 			g.transform.localPos = source.transform.localPos;
 			g.transform.localRot = source.transform.localRot;
