@@ -49,6 +49,7 @@ public class MistFairy : MonoBehaviour {
  		myTransform = transform;
  		charController = GetComponent("CharacterController") as CharacterController;  
 		Hero = GameObject.FindGameObjectWithTag("Hero");
+		knockback = new KnockBack();
  	}
 	void Update() 
 	{

@@ -278,6 +278,8 @@ public class Wolf : Entity {
 	}
 	public void DoneMove() {
 	}
+	public void DoneIdle() {
+	}
 	/// <summary>
 	/// target takes the place of hero as the thing to walk toward. BackAtOrigin restores the real
 	/// hero by tag.
