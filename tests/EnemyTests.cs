@@ -234,7 +234,7 @@ public class EnemyTests : HostTest
 		Enemies.ClickAt(wall.transform.position);
 		Host.Run(2);
 		Assert.True(wall.GetComponent<EnemyDamage>().isDead);
-		Assert.False(door.collider.enabled == false);
+		Assert.True(door.collider.enabled);
 		Enemies.ClickAt(floor.transform.position);
 		Host.Run(2.5f);
 		Assert.True(floor.GetComponent<EnemyDamage>().isDead);
@@ -243,6 +243,143 @@ public class EnemyTests : HostTest
 		Assert.False(door.collider.enabled);
 		Assert.Contains(Host.SoundsPlayed, c => c.name == "win");
 		Assert.Empty(Enemies.ScriptErrors());
+	}
+
+	// ---- the rules the families rest on ----
+
+	static GUIRecord HealthBar () { return new List<GUIRecord>(Host.Drawn).Find(r => r.text == "Enemy Health"); }
+
+	[Fact]
+	public void EnemyDamageHurtsKnocksBackFlashesAndShowsHealthThenKillsOnceAndTheBodyDecays ()
+	{
+		Enemies.Level(Vector3.zero);
+		GameObject group = new GameObject("Group");
+		GameObject go = Enemies.SparkoBot(new Vector3(20, 0, 0));
+		go.transform.parent = group.transform;
+		go.AddComponent<MeshRenderer>();
+		DamageFlash flash = go.AddComponent<DamageFlash>();
+		EnemyDamage life = go.GetComponent<EnemyDamage>();
+		life.Health = 3;
+		life.ShowHealth = true;
+		go.SetActive(true);
+		Host.Step();
+
+		Enemies.Strike(go, 1);
+		Assert.Equal(2, life.Health);
+		Assert.Equal("hurt", Host.SoundsPlayed[Host.SoundsPlayed.Count - 1].name);
+		Assert.True(flash.flashing);
+		Assert.Equal(new Vector3(1.25f, 0, 0), life.impact);
+		Host.Step();
+		Assert.Equal(100, HealthBar().rect.width);
+		Host.Run(1.1f);
+		Assert.False(flash.flashing);
+		Assert.False(life.weWantToKnockBack);
+		Assert.Equal(Vector3.zero, life.impact);
+
+		Enemies.Strike(go, 5);
+		Assert.True(life.isDead);
+		Assert.Equal("die", Host.SoundsPlayed[Host.SoundsPlayed.Count - 1].name);
+		Assert.Equal("death", go.GetComponentInChildren<PackedSprite>().CurrentAnimationName);
+		Assert.False(go.collider.enabled);
+		Assert.Null(go.transform.parent);
+		Enemies.Strike(go, 5);
+		Assert.Equal(-3, life.Health);
+		Host.Step();
+		Assert.Null(HealthBar());
+		Host.Run(9.8f);
+		Assert.True(go != null);
+		Host.Run(0.3f);
+		Assert.True(go == null);
+		Assert.Empty(Enemies.ScriptErrors());
+	}
+
+	[Fact]
+	public void ABodyIsKeptForATurretWithoutCanDecayAfterStopDecayAndInTrollLevels ()
+	{
+		foreach (string level in new[] { "village_trainingGrounds_Beta", "dungeon_troll_Beta" })
+		{
+			Host.Reset();
+			Host.LoadLevel(level);
+			Enemies.Level(Vector3.zero);
+			List<EnemyDamage> bodies = new List<EnemyDamage>();
+			for (int i = 0; i < 4; i++)
+			{
+				GameObject go = Enemies.SparkoBot(new Vector3(20, 3 * i, 0));
+				go.SetActive(true);
+				bodies.Add(go.GetComponent<EnemyDamage>());
+			}
+			Host.Step();
+			bodies[1].isTurret = true;
+			bodies[2].canDecay = false;
+			foreach (EnemyDamage body in bodies) Enemies.Strike(body.gameObject, 5);
+			bodies[3].StopDecay();
+			Host.Run(10.5f);
+			Assert.Equal(level != "dungeon_troll_Beta", bodies[0] == null);
+			Assert.True(bodies[1] != null && bodies[2] != null && bodies[3] != null);
+		}
+	}
+
+	[Fact]
+	public void WithNoPrefabADropCopiesTheLevelsHealthBottleAndATurnedOffDropMakesNone ()
+	{
+		Enemies.Level(Vector3.zero);
+		Enemies.HealthBottle(new GameObject("HealthBottle")).transform.position = new Vector3(30, 30, 0);
+		GameObject dropper = Enemies.SparkoBot(new Vector3(20, 0, 0)), keeper = Enemies.SparkoBot(new Vector3(20, 6, 0));
+		dropper.AddComponent<EnemyDrop>();
+		keeper.AddComponent<EnemyDrop>().doDropItem = false;
+		dropper.SetActive(true);
+		keeper.SetActive(true);
+		Host.Step();
+		Enemies.Strike(dropper, 5);
+		Enemies.Strike(keeper, 5);
+		Host.Run(1);
+
+		GameObject[] bottles = GameObject.FindGameObjectsWithTag("Interactive");
+		Assert.Equal(2, bottles.Length);
+		Assert.InRange(Vector3.Distance(bottles[1].transform.position, dropper.transform.position), 0.1f, 0.8f);
+	}
+
+	[Fact]
+	public void AWolfLeashedToItsEnemyOriginTurnsBackPastItsRadiusAndIdlesOnceHome ()
+	{
+		HeroWorld w = Enemies.Level(Vector3.zero);
+		GameObject origin = new GameObject("EnemyOrigin");
+		origin.transform.position = new Vector3(8, 0, 0);
+		SphereCollider leash = origin.AddComponent<SphereCollider>();
+		leash.radius = 3;
+		leash.isTrigger = true;
+		GameObject go = Enemies.Wolf(new Vector3(9, 0, 0));
+		go.AddComponent<EnemyOrigin>();
+		go.SetActive(true);
+		Wolf wolf = go.GetComponent<Wolf>();
+
+		Enemies.Follow(() => wolf.currentBehaviour, () => wolf.currentBehaviour == global::Wolf.Behaviours.GoBackToOrigin);
+		Assert.True(Vector3.Distance(go.transform.position, origin.transform.position) > 3);
+		Assert.NotSame(w.hero, wolf.hero);
+		Enemies.Follow(() => wolf.currentBehaviour, () => wolf.hero == w.hero);
+		Assert.Equal(global::Wolf.Behaviours.Idle, wolf.currentBehaviour);
+		Assert.True(Vector3.Distance(go.transform.position, origin.transform.position) < 3);
+	}
+
+	[Fact]
+	public void AFlockOfSparkoBotsSpreadsToItsSpacingAsItClosesOnTheHero ()
+	{
+		Enemies.Level(Vector3.zero);
+		GameObject flock = new GameObject("Flock");
+		flock.SetActive(false);
+		Flocking rules = flock.AddComponent<Flocking>();
+		rules.areWeFlocking = true;
+		rules.distanceToKeep = 2;
+		GameObject a = Enemies.SparkoBot(new Vector3(8, 0, 0)), b = Enemies.SparkoBot(new Vector3(8, 0.5f, 0));
+		a.transform.parent = b.transform.parent = flock.transform;
+		a.SetActive(true);
+		b.SetActive(true);
+		flock.SetActive(true);
+		Host.Run(1);
+
+		Assert.True(a.GetComponent<EnemyBehaviour_SparkoBot>().flocking);
+		Assert.InRange(Vector3.Distance(a.transform.position, b.transform.position), 2, 2.5f);
+		Assert.True(a.transform.position.x < 6.5f && b.transform.position.x < 6.5f);
 	}
 }
 
@@ -263,7 +400,7 @@ static class Enemies
 		hurt.AddComponent<ParticleSystem>();
 		w.heroScript.hurtEffect = hurt;
 		w.gameManager.AddComponent<AudioSource>();
-		w.gameManager.GetComponent<QuestManager>().winSound = HeroWorld.Clip("win");
+		w.gameManager.GetComponent<QuestManager>().winSound = Clip("win");
 		return w.Wake();
 	}
 
@@ -312,7 +449,8 @@ static class Enemies
 		return go;
 	}
 
-	static AudioClip[] Clips (string name) { return new[] { HeroWorld.Clip(name) }; }
+	static AudioClip Clip (string name) { return HeroWorld.Clip(name); }
+	static AudioClip[] Clips (string name) { return new[] { Clip(name) }; }
 
 	static readonly string[] Dirs = { "Up", "Down", "Left", "Right", "UpRight", "UpLeft", "DownRight", "DownLeft" };
 
@@ -334,11 +472,12 @@ static class Enemies
 		return sprite;
 	}
 
-	// An enemy's body: tagged Enemy, a CharacterController, a sound source and, with health, EnemyDamage.
-	public static GameObject Body (string name, Vector3 at, int health)
+	// An enemy's body: tagged Enemy, a CharacterController, a sound source and, with health,
+	// EnemyDamage. Made on the prefab when one is given.
+	public static GameObject Body (string name, Vector3 at, int health, GameObject prefab = null)
 	{
-		GameObject go = new GameObject(name);
-		go.SetActive(false);
+		GameObject go = prefab ?? new GameObject(name);
+		if (prefab == null) go.SetActive(false);
 		go.tag = "Enemy";
 		go.transform.position = at;
 		go.AddComponent<AudioSource>();
@@ -358,7 +497,7 @@ static class Enemies
 		GameObject pick = Child(bottle, "HealthBottleCollider");
 		pick.tag = "Interactive";
 		pick.AddComponent<BoxCollider>();
-		pick.AddComponent<AudioSource>().clip = HeroWorld.Clip("gulp");
+		pick.AddComponent<AudioSource>().clip = Clip("gulp");
 		pick.AddComponent<Interact>().thingToDo = Interact.Interactions.PickUpHealth;
 		Interactions use = pick.AddComponent<Interactions>();
 		use.healthbottle = pick;
@@ -436,7 +575,7 @@ static class Enemies
 		GameObject go = Body("Troll", at, 20);
 		TrollBehaviour troll = go.AddComponent<TrollBehaviour>();
 		troll.MusicPlayer = new GameObject("MusicPlayer").AddComponent<AudioSource>();
-		troll.MusicPlayer.clip = HeroWorld.Clip("fight");
+		troll.MusicPlayer.clip = Clip("fight");
 		troll.AttackSound = Clips("roar");
 		GameObject sprite = Child(go, "TrollSprite");
 		Sprite<SuperSprite>(sprite, new[] { "WalkDown", "WalkUp" }, "WakeUp", "AttackDown", "AttackUp", "RangedDown", "RangedUp",
@@ -462,11 +601,11 @@ static class Enemies
 	{
 		GameObject go = Body("SparkoBot", at, 2);
 		EnemyBehaviour_SparkoBot bot = go.AddComponent<EnemyBehaviour_SparkoBot>();
-		bot.rollingSound = HeroWorld.Clip("roll");
-		bot.stunSound = HeroWorld.Clip("fizz");
+		bot.rollingSound = Clip("roll");
+		bot.stunSound = Clip("fizz");
 		EnemyAttack_SparkoBot zap = go.AddComponent<EnemyAttack_SparkoBot>();
 		zap.Range = 3;
-		zap.attackSound = HeroWorld.Clip("zap");
+		zap.attackSound = Clip("zap");
 		zap.damageAmount = 1;
 		GameObject sprite = Child(go, "SparkoSprite");
 		Sprite<PackedSprite>(sprite, new[] { "moveLeft", "moveUp", "moveDown" }, "attackLeft", "attackUp", "attackDown", "Stun", "death");
@@ -475,12 +614,12 @@ static class Enemies
 	}
 
 	// The Hellikin spits its two projectiles in turn.
-	public static GameObject Helikin (Vector3 at)
+	public static GameObject Helikin (Vector3 at, GameObject prefab = null)
 	{
-		GameObject go = Body("Helikin", at, 2);
+		GameObject go = Body("Helikin", at, 2, prefab);
 		go.AddComponent<EnemyBehaviour>().attackRange = 6;
 		EnemyAttack spit = go.AddComponent<EnemyAttack>();
-		spit.fireSound = HeroWorld.Clip("spit");
+		spit.fireSound = Clip("spit");
 		spit.Projectile = new GameObject[2];
 		for (int i = 0; i < 2; i++)
 		{
@@ -492,8 +631,8 @@ static class Enemies
 		Sprite<PackedSprite>(sprite, new[] { "Fly" }, "Attack", "Death", "Stun");
 		AnimationInterface_Hellikin anim = sprite.AddComponent<AnimationInterface_Hellikin>();
 		anim.parent = go;
-		anim.flyLoop = HeroWorld.Clip("flap");
-		anim.stunSound = HeroWorld.Clip("fizz");
+		anim.flyLoop = Clip("flap");
+		anim.stunSound = Clip("fizz");
 		return go;
 	}
 
@@ -507,7 +646,7 @@ static class Enemies
 		fairy.moveSpeed = 3;
 		fairy.explodeRange = 1.5f;
 		fairy.damage = 1;
-		fairy.headExplode = HeroWorld.Clip("pop");
+		fairy.headExplode = Clip("pop");
 		return go;
 	}
 
@@ -515,10 +654,10 @@ static class Enemies
 	public static GameObject Golem (Vector3 at)
 	{
 		GameObject go = Body("Golem", at, 6);
-		go.AddComponent<EnemyBehaviour_SparkoBot>().rollingSound = HeroWorld.Clip("grind");
+		go.AddComponent<EnemyBehaviour_SparkoBot>().rollingSound = Clip("grind");
 		EnemyAttack_Golem slam = go.AddComponent<EnemyAttack_Golem>();
 		slam.AttackDistance = 2;
-		slam.attackSound = HeroWorld.Clip("slam");
+		slam.attackSound = Clip("slam");
 		slam.Weapon = Child(go, "Fist");
 		slam.Weapon.AddComponent<BoxCollider>().isTrigger = true;
 		slam.Weapon.AddComponent<GuardianWeapon>().Damage = 2;
@@ -534,14 +673,14 @@ static class Enemies
 		GameObject go = new GameObject("Turtle");
 		go.SetActive(false);
 		go.transform.position = from;
-		go.AddComponent<AudioSource>().clip = HeroWorld.Clip("plod");
+		go.AddComponent<AudioSource>().clip = Clip("plod");
 		Turtle turtle = go.AddComponent<Turtle>();
 		turtle.wayPoint1 = new GameObject("WayPoint1");
 		turtle.wayPoint1.transform.position = to;
 		turtle.wayPoint2 = new GameObject("WayPoint2");
 		turtle.wayPoint2.transform.position = from;
 		turtle.speed = 0.02f;
-		turtle.prisomPop = HeroWorld.Clip("pop");
+		turtle.prisomPop = Clip("pop");
 		turtle.LaserEmiter = laser;
 		GameObject sprite = Child(go, "TurtleSprite");
 		Sprite<PackedSprite>(sprite, new[] { "walk" }, "down");
@@ -563,7 +702,7 @@ static class Enemies
 		go.AddComponent<LineRenderer>();
 		Sprite<PackedSprite>(Child(go, "TurretSprite"), new string[0], "Open", "Dead");
 		WallTurret turret = go.AddComponent<WallTurret>();
-		turret.activate = HeroWorld.Clip("whirr");
+		turret.activate = Clip("whirr");
 		(turret.laserStart = Child(go, "LaserStart")).AddComponent<MeshRenderer>();
 		GameObject beam = Child(go, "LaserParticles");
 		beam.AddComponent<MeshRenderer>();
@@ -572,7 +711,7 @@ static class Enemies
 		holder.transform.position = aimAt;
 		turret.myTarget = Child(holder, "LaserAim");
 		turret.myTarget.AddComponent<AudioSource>();
-		turret.myTarget.AddComponent<MorriganTarget>().laserSound = HeroWorld.Clip("laser");
+		turret.myTarget.AddComponent<MorriganTarget>().laserSound = Clip("laser");
 		GameObject glow = Child(turret.myTarget, "Glow");
 		glow.AddComponent<MeshRenderer>();
 		glow.AddComponent<ParticleSystem>();
