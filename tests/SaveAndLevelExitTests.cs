@@ -11,29 +11,25 @@ public class SaveAndLevelExitTests : HostTest
 	const string Village = "village_residential_Beta", Training = "village_trainingGrounds_Beta";
 
 	// The village, with an exit to the training grounds on its east side; the training grounds,
-	// with the start markers; and the Bridge between them.
+	// with an exit back; the Bridge between them. Both levels have their start markers.
 	static void Build (string name)
 	{
-		if (name == Village)
+		if (name == Village || name == Training)
 		{
 			PlayableLevel.Hero(Vector3.zero);
-			PlayableLevel.Exit(new Vector3(10, 0, 0), Training, LevelLoader.ScreenStartPosition.West);
+			if (name == Village) PlayableLevel.Exit(new Vector3(6, 0, 0), Training, LevelLoader.ScreenStartPosition.West);
+			else PlayableLevel.Exit(new Vector3(-14, 3, 0), Village, LevelLoader.ScreenStartPosition.East);
+			foreach (string side in new[] { "North", "South", "East", "West" })
+			{
+				GameObject marker = new GameObject(side + "Start");
+				marker.tag = side;
+				marker.transform.position = side == "West" ? new Vector3(-12, 3, 5) : side == "East" ? new Vector3(4, -3, 0) : new Vector3(0, side == "North" ? 8 : -8, 0);
+			}
 		}
 		if (name == "Bridge")
 		{
 			Bridge bridge = new GameObject("Bridge").AddComponent<Bridge>();
 			bridge.blackScreen = new Texture2D(1, 1) { name = "bridge black" };
-		}
-		if (name == Training)
-		{
-			PlayableLevel.Hero(Vector3.zero);
-			PlayableLevel.Exit(new Vector3(-14, 3, 0), Village, LevelLoader.ScreenStartPosition.East);
-			foreach (string side in new[] { "North", "South", "East", "West" })
-			{
-				GameObject marker = new GameObject(side + "Start");
-				marker.tag = side;
-				marker.transform.position = side == "West" ? new Vector3(-12, 3, 5) : new Vector3(0, side == "North" ? 8 : -8, 0);
-			}
 		}
 	}
 
@@ -42,7 +38,7 @@ public class SaveAndLevelExitTests : HostTest
 	{
 		PlayableLevel.Continue(PlayableLevel.Save(Village), Build);
 		Hero hero = GameObject.FindGameObjectWithTag("Hero").GetComponent<Hero>();
-		hero.transform.position = new Vector3(10, 0, 0);
+		hero.transform.position = new Vector3(6, 0, 0);
 		Host.Step();
 		Assert.False(hero.enabled);
 		Host.Run(2.8f);
@@ -57,6 +53,152 @@ public class SaveAndLevelExitTests : HostTest
 		Assert.Equal(Hero.Direction.East, hero.CurrentDirection);
 		Assert.Equal(Training, SaveGame.LoadSaveGame("savegame.dat").levelToLoad);
 		Assert.Empty(PlayableLevel.Faults());
+	}
+
+	[Fact]
+	public void HoldingThePointerOnAnExitWalksTheHeroThereAndUsesIt ()
+	{
+		PlayableLevel.Continue(PlayableLevel.Save(Village), Build);
+		Transform exit = GameObject.FindGameObjectWithTag("Exit").transform;
+		Host.SetMouseButton(0, true);
+		Host.SetButton("Fire1", true);
+		for (int frame = 0; frame < 400 && Application.loadedLevelName == Village; frame++)
+		{
+			if (exit != null) Host.SetMousePosition(Camera.main.WorldToScreenPoint(exit.position));
+			Host.Step();
+		}
+		Assert.Equal("Bridge", Application.loadedLevelName);
+		Assert.Equal(Training, PlayableLevel.GameManager.levelToLoad);
+	}
+
+	// The bars are the GameManager's two black strips, an eighth of the screen high.
+	static Rect[] Bars ()
+	{
+		return Host.Drawn.Where(r => r.kind == "texture" && System.Math.Abs(r.rect.height - 768 / 7.5f) < 0.01f).Select(r => r.rect).ToArray();
+	}
+
+	[Fact]
+	public void AReadyLiftCarriesTheHeroWhileTheCutsceneBarsSlideInThenLoadsItsLevel ()
+	{
+		const string room = "intro_utilityRoom_Beta";
+		Lift lift = null;
+		PlayableLevel.Continue(PlayableLevel.Save(room), name => {
+			if (name != room) { Build(name); return; }
+			PlayableLevel.Hero(Vector3.zero);
+			GameObject platform = new GameObject("Lift");
+			platform.transform.position = new Vector3(3, 0, 0);
+			platform.AddComponent<BoxCollider>().isTrigger = true;
+			platform.AddComponent<AudioSource>().clip = new AudioClip("machine", 20);
+			lift = platform.AddComponent<Lift>();
+			lift.Destination = new GameObject("Top").transform;
+			lift.Destination.position = new Vector3(3, 12, 0);
+			lift.LoadOnArive = true;
+			lift.LevelToLoad = Village;
+		});
+		GameObject hero = GameObject.FindGameObjectWithTag("Hero");
+		hero.transform.position = new Vector3(3, 0, 0);
+		Host.Step();
+		Assert.Null(hero.transform.parent);
+		hero.transform.position = Vector3.zero;
+		Host.Step();
+
+		lift.gameObject.SendMessage("ActivateLift", true, SendMessageOptions.RequireReceiver);
+		hero.transform.position = new Vector3(3, 0, 0);
+		Host.Step();
+		Assert.False(Hero.heroIsActive);
+		Assert.Same(lift.transform, hero.transform.parent);
+		Assert.True(Bars()[0].y < -90);
+		Host.Run(1.5f);
+		Assert.Equal(new[] { 0f, 768 / 1.15f }, Bars().Select(r => r.y));
+		Assert.True(hero.transform.position.y > 0);
+
+		Assert.True(Host.StepUntil(() => Application.loadedLevelName == Village, 600));
+		Host.Step();
+		Assert.True(Hero.heroIsActive);
+		Assert.Empty(Bars());
+		hero = GameObject.FindGameObjectWithTag("Hero");
+		Assert.Equal(new Vector3(4, -3, 0), hero.transform.position);
+		Assert.Equal(Hero.Direction.West, hero.GetComponent<Hero>().CurrentDirection);
+	}
+
+	[Fact]
+	public void TheOldGateLiftTurnsTheHeroToTheCameraThenCarriesHimAndLoadsItsLevel ()
+	{
+		const string gate = "wasteland_beginning_Beta";
+		GameObject loader = null;
+		PlayableLevel.Continue(PlayableLevel.Save(gate), name => {
+			if (name != gate) { Build(name); return; }
+			Hero hero = PlayableLevel.Hero(Vector3.zero);
+			GameObject platform = new GameObject("OldGateLift");
+			platform.transform.position = new Vector3(-3, 0, 0);
+			platform.AddComponent<BoxCollider>().isTrigger = true;
+			platform.AddComponent<AudioSource>();
+			LiftOldGate lift = platform.AddComponent<LiftOldGate>();
+			lift.Destination = new GameObject("Down").transform;
+			lift.Destination.position = new Vector3(-3, -9, 0);
+			lift.heroSprite = hero.heroSprite;
+			lift.theHero = hero.transform;
+			loader = PlayableLevel.Exit(new Vector3(-20, 0, 0), Training, LevelLoader.ScreenStartPosition.East).gameObject;
+			loader.AddComponent<FadeInOut>();
+			lift.loader = loader;
+			lift.LoadOnArive = true;
+			lift.LevelToLoad = Village;
+		});
+		Hero kú = GameObject.FindGameObjectWithTag("Hero").GetComponent<Hero>();
+		kú.CurrentDirection = Hero.Direction.North;
+		kú.transform.position = new Vector3(-3, 0, 0);
+		Host.Step();
+		Assert.False(Hero.heroIsActive);
+		Assert.False(kú.heroSprite.GetComponent<Depth>().enabled);
+		Host.Run(1.1f);
+		Assert.Equal(Hero.Direction.South, kú.CurrentDirection);
+		Host.Run(2);
+		Assert.Equal(128, kú.transform.position.z);
+		Assert.Equal("OldGateLift", kú.transform.parent.name);
+		Host.Run(2);
+		Assert.False(loader.GetComponent<FadeInOut>().fadeIn);
+
+		Assert.True(Host.StepUntil(() => Application.loadedLevelName == Village, 300));
+		Host.Step();
+		Assert.Equal(new Vector3(4, -3, 0), GameObject.FindGameObjectWithTag("Hero").transform.position);
+	}
+
+	[Fact]
+	public void ALoaderTakesAnythingThatEntersItAndATransitionLoadsOnceItArrives ()
+	{
+		Host.BuildLevel = name => {
+			if (name == "wasteland_deadEnd_Beta")
+			{
+				GameObject trigger = new GameObject("Loader");
+				trigger.AddComponent<BoxCollider>().isTrigger = true;
+				trigger.AddComponent<Loader>().LeveltoLoad = "dungeon_entrance";
+			}
+			if (name == "dungeon_entrance")
+			{
+				Transition_Scene ride = new GameObject("Balloon").AddComponent<Transition_Scene>();
+				ride.Destination = new GameObject("Landing").transform;
+				ride.Destination.position = new Vector3(8, 0, 0);
+				ride.fadeInTime = 2;
+				ride.fadeOutTime = 2;
+				ride.LoadOnArive = true;
+				ride.LevelToLoad = "dungeon_entrance_Beta";
+			}
+		};
+		Host.LoadLevel("wasteland_deadEnd_Beta");
+		GameObject crate = new GameObject("Crate");
+		crate.AddComponent<BoxCollider>().transform.position = new Vector3(3, 0, 0);
+		Host.Step(2);
+		Assert.Equal("wasteland_deadEnd_Beta", Application.loadedLevelName);
+		crate.transform.position = new Vector3(0.5f, 0, 0);
+		Host.Step();
+		Assert.Equal("dungeon_entrance", Application.loadedLevelName);
+
+		Host.Run(1);
+		Assert.Equal(0.5f, Host.Drawn.Single().color.a, 2);
+		Host.Run(2);
+		Assert.Equal("dungeon_entrance", Application.loadedLevelName);
+		Host.Run(0.1f);
+		Assert.Equal("dungeon_entrance_Beta", Application.loadedLevelName);
 	}
 
 	[Fact]
@@ -87,7 +229,7 @@ public class SaveAndLevelExitTests : HostTest
 		GameObject hero = GameObject.FindGameObjectWithTag("Hero");
 		hero.SendMessage("equipSword", null, SendMessageOptions.RequireReceiver);
 		hero.SendMessage("TakeDamage", 1, SendMessageOptions.RequireReceiver);
-		hero.transform.position = new Vector3(10, 0, 0);
+		hero.transform.position = new Vector3(6, 0, 0);
 		Host.Run(5.5f);
 		Assert.Equal(Training, Application.loadedLevelName);
 		SaveGame.SaveGameData back = SaveGame.LoadSaveGame("savegame.dat");
@@ -118,6 +260,34 @@ public class SaveAndLevelExitTests : HostTest
 		hero = GameObject.FindGameObjectWithTag("Hero");
 		Assert.True(hero.GetComponent<Hero>().enabled);
 		Assert.Empty(PlayableLevel.Faults());
+	}
+
+	[Fact]
+	public void OnlyOnceTheDeathCountdownEndsDoesInputRestartAndThePadsAttackDoesItToo ()
+	{
+		PlayableLevel.Continue(PlayableLevel.Save(Village), Build);
+		GameObject.FindGameObjectWithTag("Hero").SendMessage("TakeDamage", 12, SendMessageOptions.RequireReceiver);
+		Host.Run(0.5f);
+		int loads = Host.LoadedLevels.Count;
+		PlayableLevel.Click(new Vector2(300, 500));
+		Assert.Equal(loads, Host.LoadedLevels.Count);
+		Assert.Equal(-2, HealthLevel.kuHealth);
+		Host.Run(0.6f);
+
+		Host.SetJoysticks("Pad");
+		Host.SetKey(KeyCode.JoystickButton2, true);
+		Host.PressButton("Attack");
+		Assert.Equal(loads + 1, Host.LoadedLevels.Count);
+		Assert.Equal(Village, Host.LoadedLevels.Last());
+		Assert.Equal(10, HealthLevel.kuHealth);
+	}
+
+	[Fact]
+	public void ALevelEnteredWithoutAGameManagerSavesNothing ()
+	{
+		Host.BuildLevel = name => PlayableLevel.Exit(Vector3.zero, Training, LevelLoader.ScreenStartPosition.North);
+		Host.LoadLevel(Village);
+		Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "savegame.dat")));
 	}
 }
 
@@ -193,6 +363,7 @@ public static class PlayableLevel
 		sprite.AddComponent<SuperSprite>().animations = Animations("IdleUp", "IdleDown", "IdleLeft", "IdleRight",
 			"IdleUpLeft", "IdleUpRight", "IdleDownLeft", "IdleDownRight", "death");
 		sprite.AddComponent<HeroAnimation>().Hero = heroObject;
+		sprite.AddComponent<Depth>();
 		hero.heroSprite = sprite;
 
 		GameObject walkTarget = new GameObject("WalkTarget");
