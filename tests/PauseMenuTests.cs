@@ -32,6 +32,8 @@ public class PauseMenuTests : HostTest
 		menu.questionMarkIcon = Icon("?");
 		menu.fairyRingIcon = Icon("faery rings");
 		menu.oghamIcon = Icon("ogham");
+		menu.Cake = Icon("cake");
+		menu.CakePos = new Rect(0, 0, 80, 80);
 		holder.SetActive(true);
 		Host.Step();
 		return menu;
@@ -48,7 +50,7 @@ public class PauseMenuTests : HostTest
 	[Fact]
 	public void TheTabPausesAndSlidesInTheOwnedItemsTheirDescriptionsTheCountsAndTheObjective ()
 	{
-		Inventory.hasSword = Inventory.hasArgat = true;
+		Inventory.hasSword = Inventory.hasArgat = Inventory.hasCake = true;
 		Inventory.faeryFound = 3;
 		Inventory.oghamsFound = 2;
 		Inventory.objectiveNo = 5;
@@ -57,7 +59,7 @@ public class PauseMenuTests : HostTest
 		ClickTab();
 		Assert.True(IsPaused.isPaused && Inventory.isMenuOpen);
 		Host.Run(3);
-		Assert.Equal(new[] { "argat", "sword", "?", "faery rings", "ogham" },
+		Assert.Equal(new[] { "argat", "sword", "?", "faery rings", "ogham", "cake" },
 			Host.Drawn.Where(r => r.kind == "button" && r.texture != null).Select(r => r.texture.name));
 		Assert.InRange(Host.Drawn.First(r => r.kind == "slider").rect.x, 57, 60);
 		Assert.Contains("3/ 9", Texts());
@@ -67,6 +69,8 @@ public class PauseMenuTests : HostTest
 		Host.Click("sword");
 		Assert.Contains("Sword", Texts());
 		Assert.Contains("Strike enemies up close.", Texts());
+		Host.Click("cake");
+		Assert.Contains("A gift worth carrying.", Texts());
 
 		ClickTab();
 		Assert.False(IsPaused.isPaused || Inventory.isMenuOpen);

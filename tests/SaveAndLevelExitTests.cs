@@ -41,7 +41,9 @@ public class SaveAndLevelExitTests : HostTest
 		hero.transform.position = new Vector3(6, 0, 0);
 		Host.Step();
 		Assert.False(hero.enabled);
-		Host.Run(2.8f);
+		Host.Run(1.5f);
+		Assert.Equal(0.5f, GameObject.FindGameObjectWithTag("Exit").GetComponent<FadeInOut>().fadeAlpha, 1);
+		Host.Run(1.3f);
 		Assert.Equal(Village, Application.loadedLevelName);
 		Host.Run(0.3f);
 		Assert.Equal("Bridge", Application.loadedLevelName);
