@@ -146,17 +146,17 @@ public class SaveAndLevelExitTests : HostTest
 			lift.LoadOnArive = true;
 			lift.LevelToLoad = Village;
 		});
-		Hero kú = GameObject.FindGameObjectWithTag("Hero").GetComponent<Hero>();
-		kú.CurrentDirection = Hero.Direction.North;
-		kú.transform.position = new Vector3(-3, 0, 0);
+		Hero ku = GameObject.FindGameObjectWithTag("Hero").GetComponent<Hero>();
+		ku.CurrentDirection = Hero.Direction.North;
+		ku.transform.position = new Vector3(-3, 0, 0);
 		Host.Step();
 		Assert.False(Hero.heroIsActive);
-		Assert.False(kú.heroSprite.GetComponent<Depth>().enabled);
+		Assert.False(ku.heroSprite.GetComponent<Depth>().enabled);
 		Host.Run(1.1f);
-		Assert.Equal(Hero.Direction.South, kú.CurrentDirection);
+		Assert.Equal(Hero.Direction.South, ku.CurrentDirection);
 		Host.Run(2);
-		Assert.Equal(128, kú.transform.position.z);
-		Assert.Equal("OldGateLift", kú.transform.parent.name);
+		Assert.Equal(128, ku.transform.position.z);
+		Assert.Equal("OldGateLift", ku.transform.parent.name);
 		Host.Run(2);
 		Assert.False(loader.GetComponent<FadeInOut>().fadeIn);
 
