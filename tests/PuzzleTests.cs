@@ -1,0 +1,478 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The player's hands and the level's pieces, shared by the puzzle and story tests (issue 9).
+static class Play
+{
+	// The hero's level. Its quest manager is given the win sound the inspector sets (HeroWorld
+	// leaves it unset).
+	public static HeroWorld Level (Vector3 heroAt)
+	{
+		HeroWorld w = new HeroWorld(heroAt);
+		w.gameManager.GetComponent<QuestManager>().winSound = HeroWorld.Clip("win");
+		return w;
+	}
+
+	public static GameObject Thing (string name, float x, float y, string tag = "Untagged", GameObject parent = null)
+	{
+		GameObject go = new GameObject(name);
+		go.tag = tag;
+		if (parent != null) go.transform.parent = parent.transform;
+		go.transform.position = new Vector3(x, y, 0);
+		return go;
+	}
+
+	// An object made inactive, to wake once its fields are set, as a scene load does.
+	public static GameObject Asleep (string name, float x, float y, string tag = "Untagged")
+	{
+		GameObject go = Thing(name, x, y, tag);
+		go.SetActive(false);
+		return go;
+	}
+
+	public static BoxCollider Box (GameObject go, float w, float h, bool trigger = false)
+	{
+		BoxCollider box = go.AddComponent<BoxCollider>();
+		box.size = new Vector3(w, h, 1);
+		box.isTrigger = trigger;
+		return box;
+	}
+
+	public static AudioSource Sound (GameObject go, string clip = null)
+	{
+		AudioSource source = go.AddComponent<AudioSource>();
+		if (clip != null) source.clip = HeroWorld.Clip(clip);
+		return source;
+	}
+
+	public static PackedSprite Sprite (GameObject go, params string[] once)
+	{
+		PackedSprite sprite = go.AddComponent<PackedSprite>();
+		HeroWorld.Sprites(sprite, new string[0], once);
+		return sprite;
+	}
+
+	public static int Played (string clip) { return Host.SoundsPlayed.Count(c => c.name == clip); }
+
+	public static string Anim (GameObject go) { return go.GetComponent<PackedSprite>().CurrentAnimationName; }
+
+	// The black cutscene bars the GameManager draws while the hero is not in control.
+	public static bool Bars { get { return Host.Drawn.Count(r => r.kind == "texture" && r.rect.width == Screen.width && r.rect.height == Screen.height / 7.5f) == 2; } }
+
+	// Nothing threw, apart from the GameManager's known native heap probe.
+	public static void NoExceptions ()
+	{
+		Assert.DoesNotContain(Host.Errors.OfType<System.Exception>(), e => !(e is System.DllNotFoundException));
+	}
+
+	public static void Point (Vector3 world, bool down)
+	{
+		Host.SetMousePosition(HeroWorld.ScreenPoint(world));
+		Host.SetButton("Fire1", down);
+		Host.SetMouseButton(0, down);
+	}
+
+	public static void Click (GameObject thing)
+	{
+		Point(thing.transform.position, true);
+		Host.Step();
+		Point(thing.transform.position, false);
+		Host.Step();
+	}
+
+	// Holds the pointer on a point of the ground until the hero stands there, then lets go.
+	public static void WalkTo (HeroWorld w, float x, float y)
+	{
+		Vector3 point = new Vector3(x, y, 0);
+		for (int i = 0; i < 500 && Vector2.Distance(w.hero.transform.position, point) > 0.6f; i++)
+		{
+			Point(point, true);
+			Host.Step();
+		}
+		Point(point, false);
+		Host.Step();
+	}
+
+	// The gravity gun: holds Fire1 on the object, moves the pointer to the point, lets go.
+	public static void Drag (GameObject thing, float x, float y)
+	{
+		Vector3 from = thing.transform.position, to = new Vector3(x, y, 0);
+		for (int i = 0; i <= 10; i++)
+		{
+			Point(Vector3.Lerp(from, to, i / 10f), true);
+			Host.Step();
+		}
+		Point(to, false);
+		Host.Step();
+	}
+
+	// The dialogue system (tag Dialogue) and a character who talks when sent StartTalking; when
+	// the talk ends, "after" is sent to target.
+	public static GameObject Talker (string name, GameObject target, string after)
+	{
+		if (GameObject.FindWithTag("Dialogue") == null)
+		{
+			GameObject ui = Asleep("DialogueSystem", 0, 0, "Dialogue");
+			ui.AddComponent<TextOutput>();
+			ui.AddComponent<DialogueBox>();
+			Sound(ui);
+			ui.AddComponent<audioShuffler>().audioArray = new[] { HeroWorld.Clip("page") };
+			ui.SetActive(true);
+		}
+		GameObject npc = Asleep(name, 0, 0);
+		Interactions talk = npc.AddComponent<Interactions>();
+		string sections = "<s><l>Well met.</l></s><s><l>Go on.</l></s><s><l>Good.</l></s>";
+		talk.XMLFile = new TextAsset("<talk><English>" + sections + "</English><Irish>" + sections + "</Irish></talk>");
+		talk.DoSomthingAfterConversation = new[] { after, after, after };
+		talk.ObjectToTargetAfterConversation = new[] { target, target, target };
+		npc.SetActive(true);
+		return npc;
+	}
+
+	// Reads to the end of the open talk and closes it with the pad's X button.
+	public static void EndTalk ()
+	{
+		Host.Run(2);
+		Host.PressButton("Fire3");
+		Host.Run(1.5f);
+	}
+}
+
+// J25, J26, J27, J29, J30: the puzzles, played in the hero's level.
+public class PuzzleTests : HostTest
+{
+	// ---- J25: pressure plates ----
+
+	class Plates
+	{
+		public Gate gate;
+		public GameObject goal, reset;
+		public GameObject[] plates = new GameObject[3];
+		public Material on = new Material(), off = new Material();
+		public Material Lit (int i) { return (i < 3 ? plates[i] : reset).transform.GetChild(0).renderer.material; }
+	}
+
+	// Three plates to step on in order, and the reset plate.
+	static Plates PlatesLevel ()
+	{
+		Plates p = new Plates();
+		GameObject gate = Play.Asleep("Gate", 0, 8);
+		Play.Sound(gate);
+		p.gate = gate.AddComponent<Gate>();
+		p.gate.speed = 3;
+		p.gate.gateSound = HeroWorld.Clip("gate");
+		p.gate.gateCollider = Play.Box(gate, 4, 1);
+		GameObject manager = Play.Asleep("PuzzleManager", 0, 0);
+		Play.Sound(manager, "fail");
+		PuzzleManager001 puzzle = manager.AddComponent<PuzzleManager001>();
+		puzzle.Gate = gate;
+		p.goal = puzzle.goal = Play.Thing("Goal", 0, 9);
+		float[,] at = { { 4, 0 }, { -4, 0 }, { 0, 3 }, { 0, -6 } };
+		GameObject[] all = new GameObject[4];
+		for (int i = 0; i < 4; i++)
+		{
+			GameObject plate = all[i] = Play.Asleep("Plate" + i, at[i, 0], at[i, 1]);
+			Play.Box(plate, 1.5f, 1.5f, true);
+			Play.Sound(plate, "click");
+			GameObject sprite = Play.Thing("Sprite", at[i, 0], at[i, 1], "Untagged", plate);
+			sprite.AddComponent<MeshRenderer>().material = p.off;
+			if (i < 3)
+			{
+				Trigger t = plate.AddComponent<Trigger>();
+				t.puzzleManager = manager; t.sprite = sprite; t.TriggerOn = p.on; t.TriggerOff = p.off;
+				puzzle.triggers.Add(plate);
+				puzzle.solution.Add(p.plates[i] = plate);
+			}
+			else
+			{
+				TriggerReset t = plate.AddComponent<TriggerReset>();
+				t.puzzleManager = manager; t.sprite = sprite; t.TriggerOn = p.on; t.TriggerOff = p.off;
+				p.reset = plate;
+			}
+		}
+		manager.SetActive(true);
+		gate.SetActive(true);
+		foreach (GameObject plate in all) plate.SetActive(true);
+		return p;
+	}
+
+	static void StepOn (HeroWorld w, params GameObject[] plates)
+	{
+		foreach (GameObject plate in plates) Play.WalkTo(w, plate.transform.position.x, plate.transform.position.y);
+	}
+
+	[Fact]
+	public void SteppingOnThePlatesInOrderOpensTheGate ()
+	{
+		HeroWorld w = Play.Level(new Vector3(0, -3, 0)).Wake();
+		Plates p = PlatesLevel();
+		StepOn(w, p.plates);
+		Assert.Same(p.on, p.Lit(2));
+		Assert.True(p.goal == null);
+		Host.Run(3);
+		Assert.Equal(Gate.GateState.Opened, p.gate.gateState);
+		Assert.True(p.gate.transform.position.y >= 14);
+		Assert.False(p.gate.gateCollider.enabled);
+		Assert.Equal(1, Play.Played("gate"));
+		Assert.Equal(0, Play.Played("fail"));
+		Play.NoExceptions();
+	}
+
+	[Fact]
+	public void AWrongOrderFailsOnceEveryPlateIsDownAndTheResetPlateRestarts ()
+	{
+		HeroWorld w = Play.Level(new Vector3(0, -3, 0)).Wake();
+		Plates p = PlatesLevel();
+		StepOn(w, p.plates[0], p.plates[2]);
+		Assert.Equal(0, Play.Played("fail"));
+		StepOn(w, p.plates[1]);
+		Assert.Equal(1, Play.Played("fail"));
+		Host.Run(3);
+		Assert.Equal(Gate.GateState.Closed, p.gate.gateState);
+
+		StepOn(w, p.reset);
+		Assert.Same(p.off, p.Lit(0));
+		Assert.Same(p.on, p.Lit(3));
+		StepOn(w, p.plates);
+		Assert.Same(p.off, p.Lit(3));
+		Host.Run(3);
+		Assert.Equal(Gate.GateState.Opened, p.gate.gateState);
+		Assert.Equal(1, Play.Played("fail"));
+	}
+
+	// ---- J26: cave entrance ----
+
+	class Cave
+	{
+		public CavePuzzleManager manager;
+		public GameObject[] animals = new GameObject[3], sockets = new GameObject[3], glows = new GameObject[6];
+		public GameObject caveOff, blocker;
+	}
+
+	// The owl, elk and fish (free to drag) and their three sockets under the puzzle manager.
+	static Cave CaveLevel ()
+	{
+		Cave c = new Cave();
+		GameObject puzzle = Play.Asleep("CavePuzzle", 0, 0);
+		c.manager = puzzle.AddComponent<CavePuzzleManager>();
+		GameObject door = c.manager.doorToOpen = Play.Thing("CaveEntrance", 0, 6);
+		Play.Sound(door, "rumble");
+		CaveEntrance entrance = door.AddComponent<CaveEntrance>();
+		entrance.CaveOFF = c.caveOff = Play.Thing("CaveOff", 0, 6);
+		entrance.CaveON = Play.Thing("CaveOn", 0, 9);
+		entrance.TongueOut = Play.Thing("Tongue", 0, 5);
+		entrance.CaveBlocker = c.blocker = Play.Thing("Blocker", 0, 5);
+		entrance.lookat = Play.Thing("CaveLookat", 0, 6);
+		entrance.wolfEyesSound = HeroWorld.Clip("wolfEyes");
+		for (int i = 0; i < 3; i++)
+		{
+			c.animals[i] = Play.Thing("Animal" + i, -4, 2 * i - 1, "Movable");
+			c.animals[i].AddComponent<BoxCollider>();
+			c.sockets[i] = Play.Thing("Socket" + i, 2 * i - 2, 2, "Untagged", puzzle);
+			c.sockets[i].AddComponent<SphereCollider>().isTrigger = true;
+			Play.Sound(c.sockets[i], "snap");
+		}
+		for (int i = 0; i < 3; i++)
+		{
+			c.animals[i].AddComponent<MovableObject>().TheKeyHole = c.sockets[i];
+			CaveEntrancePuzzleLogic socket = c.sockets[i].AddComponent<CaveEntrancePuzzleLogic>();
+			socket.owl = c.animals[0]; socket.elk = c.animals[1]; socket.fish = c.animals[2];
+			socket.Key = c.animals[i];
+			socket.LockNumber = i + 1;
+			socket.whatIAm = CaveEntrancePuzzleLogic.ThingsICanBe.nothing;
+		}
+		c.manager.owlCollider = c.sockets[0]; c.manager.elkCollider = c.sockets[1]; c.manager.fishCollider = c.sockets[2];
+		for (int i = 0; i < 6; i++) c.glows[i] = Play.Asleep("Glow" + i, 0, 0);
+		c.manager.owlGlow = c.glows[0]; c.manager.elkGlow = c.glows[1]; c.manager.fishGlow = c.glows[2];
+		c.manager.pedestal1Glow = c.glows[3]; c.manager.pedestal2Glow = c.glows[4]; c.manager.pedestal3Glow = c.glows[5];
+		puzzle.SetActive(true);
+		return c;
+	}
+
+	static void Place (Cave c, int animal, float dx = 0.6f)
+	{
+		Play.Drag(c.animals[animal], c.sockets[animal].transform.position.x + dx, 1.5f);
+	}
+
+	[Fact]
+	public void DraggingTheOwlElkAndFishOntoTheirSocketsOpensTheCave ()
+	{
+		HeroWorld w = Play.Level(new Vector3(0, -3, 0)).Wake();
+		Cave c = CaveLevel();
+		Assert.Equal(16, Inventory.objectiveNo);
+		for (int i = 0; i < 3; i++)
+		{
+			Place(c, i);
+			Assert.Equal(c.sockets[i].transform.position, c.animals[i].transform.position);
+		}
+		Assert.Equal(3, Play.Played("snap"));
+		Assert.Equal(1, Play.Played("win"));
+		Assert.All(c.glows, g => Assert.True(g.activeSelf));
+		Assert.All(c.sockets, s => Assert.False(s.collider.enabled));
+		Host.Run(3.1f);
+		Assert.Equal(17, Inventory.objectiveNo);
+		Assert.False(Hero.heroIsActive);
+		Host.Step();
+		Assert.True(Play.Bars);
+		Host.Run(3);
+		Assert.True(c.caveOff == null);
+		Assert.Equal(1, Play.Played("wolfEyes"));
+		Host.Run(9.6f);
+		Assert.True(c.blocker == null);
+		Assert.False(Hero.heroIsActive);
+		Host.Run(1);
+		Assert.True(Hero.heroIsActive);
+		Play.NoExceptions();
+	}
+
+	[Fact]
+	public void AnAnimalOffItsSocketOrTakenOutAgainKeepsTheCaveShut ()
+	{
+		HeroWorld w = Play.Level(new Vector3(0, -3, 0)).Wake();
+		Cave c = CaveLevel();
+		Play.Drag(c.animals[1], -2, 1);
+		Assert.Equal(new Vector3(-2, 1, 0), c.animals[1].transform.position);
+		Assert.False(c.manager.elk);
+		Place(c, 0);
+		Place(c, 2);
+		Play.Drag(c.animals[0], -5, -2);
+		Assert.False(c.manager.owl);
+		Place(c, 1, -0.6f);
+		Assert.False(c.glows[0].activeSelf);
+		Place(c, 0);
+		Assert.True(c.glows[0].activeSelf);
+	}
+
+	[Fact]
+	public void StrikingTheTreeDropsTheOwlAndABallFreesTheFish ()
+	{
+		HeroWorld w = Play.Level(new Vector3(0, -3, 0)).Wake();
+		GameObject owl = Play.Thing("Owl", -3, 4);
+		owl.AddComponent<BoxCollider>().enabled = false;
+		GameObject fish = Play.Asleep("Fish", 3, 2), pond = Play.Thing("FishManager", 3, 2);
+		GameObject tree = Play.Asleep("Tree", -3, 4), fishHit = Play.Asleep("FishTrigger", 3, 2);
+		foreach (GameObject go in new[] { tree, fishHit })
+		{
+			Play.Box(go, 1, 1, true);
+			Play.Sound(go, "hit");
+			CaveEntrancePuzzleLogic logic = go.AddComponent<CaveEntrancePuzzleLogic>();
+			logic.owl = owl; logic.fish = fish; logic.fishManager = pond;
+			logic.whatIAm = go == tree ? CaveEntrancePuzzleLogic.ThingsICanBe.tree : CaveEntrancePuzzleLogic.ThingsICanBe.fish;
+			go.SetActive(true);
+		}
+		tree.SendMessage("TakeDamage", null, SendMessageOptions.RequireReceiver);
+		Host.Run(1);
+		Assert.InRange(owl.transform.position.y, -4.2f, -3.4f);
+		Assert.Equal("Movable", owl.tag);
+		Assert.True(owl.collider.enabled);
+		Assert.False(tree.activeSelf);
+
+		Assert.Equal("Untagged", fish.tag);
+		GameObject ball = Play.Thing("Ball", 3, -1, "Ball");
+		Play.Box(ball, 0.5f, 0.5f);
+		ball.transform.position = new Vector3(3, 2, 0);
+		Host.Run(1.1f);
+		Assert.True(fish.activeSelf);
+		Assert.Equal("Movable", fish.tag);
+		Assert.Equal(6, fish.transform.position.x, 2);
+		Assert.True(pond == null);
+	}
+
+	// ---- J27: laser ----
+
+	class Laser
+	{
+		public GameObject emitter, splitter, left, right, loader, door, blocker, item, lookat;
+		public LaserSolution solution;
+	}
+
+	// The beam shines down from (0, 4); the receivers sit left and right at y 1.
+	static Laser LaserLevel (int needed)
+	{
+		Laser l = new Laser();
+		l.emitter = Play.Thing("Emitter", 0, 4);
+		l.emitter.AddComponent<LineRenderer>();
+		l.emitter.AddComponent<LaserEmiter>();
+		l.splitter = Play.Thing("Splitter", -3, -1, "Movable");
+		l.splitter.AddComponent<BoxCollider>();
+		l.splitter.AddComponent<MovableObject>();
+		l.splitter.AddComponent<LineRenderer>();
+		l.splitter.AddComponent<LaserSplitter>();
+		l.loader = Play.Asleep("LevelLoader", 0, 8);
+		Play.Box(l.loader, 2, 1, true).enabled = false;
+		l.door = Play.Asleep("DungeonDoor", 0, 7);
+		Play.Sprite(l.door, "open", "on");
+		Play.Box(l.door, 3, 1);
+		DungeonDoor door = l.door.AddComponent<DungeonDoor>();
+		door.blocker = l.blocker = Play.Thing("Blocker", 0, 7);
+		door.theLevelLoader = l.loader;
+		door.theLight = Play.Asleep("Light", 0, 7);
+		l.door.SetActive(true);
+		GameObject holder = Play.Asleep("LaserSolution", 0, 0);
+		l.solution = holder.AddComponent<LaserSolution>();
+		l.solution.NumberOfRecievers = needed;
+		l.solution.Door = l.door.transform;
+		l.solution.levelLoader = l.loader;
+		l.solution.lookat = l.lookat = Play.Thing("LaserLookat", 0, 6);
+		l.solution.items = new[] { l.item = Play.Thing("Bars", 0, 6) };
+		l.left = Play.Thing("Left", -5, 1, "Reciever", holder);
+		l.right = Play.Thing("Right", 5, 1, "Reciever", holder);
+		foreach (GameObject r in new[] { l.left, l.right })
+		{
+			r.AddComponent<BoxCollider>();
+			Play.Sprite(r, "on", "off");
+			Play.Sound(r, "hum");
+			r.AddComponent<LaserReciever>();
+		}
+		holder.SetActive(true);
+		return l;
+	}
+
+	[Fact]
+	public void ASplitterDraggedUnderTheBeamLightsTheReceiversAndOpensTheDoor ()
+	{
+		HeroWorld w = Play.Level(new Vector3(3, -3, 0)).Wake();
+		Laser l = LaserLevel(2);
+		Play.Drag(l.splitter, 0, 1);
+		Assert.Equal("on", Play.Anim(l.left));
+		Assert.Equal("on", Play.Anim(l.right));
+		Assert.Equal(1, Play.Played("win"));
+		Assert.True(l.loader.activeSelf);
+		Assert.False(Hero.heroIsActive);
+		Host.Run(1.1f);
+		Assert.Equal(CameraCode.States.panTo, w.camera.GetComponent<CameraCode>().state);
+		Host.Run(4);
+		Assert.False(l.item.activeSelf);
+		Assert.Equal("open", Play.Anim(l.door));
+		Assert.False(l.door.collider.enabled);
+		Assert.True(l.blocker == null);
+		Assert.True(l.loader.collider.enabled);
+		Host.Run(2);
+		Assert.False(l.solution.gameObject.activeSelf);
+		Host.Run(2);
+		Assert.True(Hero.heroIsActive);
+		Play.NoExceptions();
+	}
+
+	[Fact]
+	public void OnlyTheReceiversTheSplitBeamReachesLightAndTheyGoOutWithTheSplitter ()
+	{
+		HeroWorld w = Play.Level(new Vector3(3, -3, 0)).Wake();
+		Laser l = LaserLevel(2);
+		Play.Thing("Rock", 2.5f, 1).AddComponent<BoxCollider>();
+		Play.Drag(l.splitter, 0, 1);
+		Assert.Equal("on", Play.Anim(l.left));
+		Assert.Null(Play.Anim(l.right));
+		Assert.True(l.splitter.GetComponent<LineRenderer>().enabled);
+		Assert.Equal(1, l.emitter.GetComponent<LaserEmiter>().end.y);
+		Play.Drag(l.splitter, -3, -1);
+		Assert.Equal("off", Play.Anim(l.left));
+		Assert.False(l.splitter.GetComponent<LineRenderer>().enabled);
+		Assert.Equal(-196, l.emitter.GetComponent<LaserEmiter>().end.y);
+		Host.Run(6);
+		Assert.False(l.loader.activeSelf);
+		Assert.Null(Play.Anim(l.door));
+		Assert.Equal(0, Play.Played("win"));
+	}
+}
