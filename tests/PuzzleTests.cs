@@ -85,7 +85,7 @@ static class Play
 	public static void WalkTo (HeroWorld w, float x, float y)
 	{
 		Vector3 point = new Vector3(x, y, 0);
-		for (int i = 0; i < 500 && Vector2.Distance(w.hero.transform.position, point) > 0.6f; i++)
+		for (int i = 0; i < 500 && Hero.heroIsActive && Vector2.Distance(w.hero.transform.position, point) > 0.6f; i++)
 		{
 			Point(point, true);
 			Host.Step();
