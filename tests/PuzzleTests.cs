@@ -475,4 +475,183 @@ public class PuzzleTests : HostTest
 		Assert.Null(Play.Anim(l.door));
 		Assert.Equal(0, Play.Played("win"));
 	}
+
+	// ---- J29: glyphs and the Thwomp ----
+
+	// Four glyphs at y 2, each clickable only while the hero stands in the area below it, and the
+	// force field they cut.
+	static GameObject[] GlyphLevel (out GameObject field, out GameObject[] lines)
+	{
+		field = Play.Asleep("ForceField", 0, 6);
+		Play.Box(field, 8, 1);
+		ForceField f = field.AddComponent<ForceField>();
+		lines = new GameObject[4];
+		GameObject[] glyphs = new GameObject[4];
+		for (int i = 0; i < 4; i++)
+		{
+			lines[i] = Play.Thing("Line" + i, 0, 6);
+			float x = 5 * i - 7.5f;
+			GameObject glyph = glyphs[i] = Play.Asleep("Glyph" + i, x, 2, "Interactive"), area = Play.Asleep("GlyphArea" + i, x, 1);
+			Play.Box(glyph, 1, 1).enabled = false;
+			Play.Sound(glyph);
+			StoneGlyph stone = glyph.AddComponent<StoneGlyph>();
+			stone.stoneOn = Play.Asleep("On", x, 2);
+			stone.stoneOff = Play.Thing("Off", x, 2);
+			stone.stoneSound = HeroWorld.Clip("glow");
+			Play.Box(area, 3, 5, true);
+			area.AddComponent<GlyphTrigger>().glyphToTrigger = glyph;
+			glyph.SetActive(true);
+			area.SetActive(true);
+		}
+		f.electricLine1 = lines[0]; f.electricLine2 = lines[1]; f.electricLine3 = lines[2]; f.electricLine4 = lines[3];
+		field.SetActive(true);
+		return glyphs;
+	}
+
+	[Fact]
+	public void FourLitGlyphsCutTheForceField ()
+	{
+		HeroWorld w = Play.Level(new Vector3(-7.5f, -3, 0)).Wake();
+		GameObject field;
+		GameObject[] lines, glyphs = GlyphLevel(out field, out lines);
+		foreach (GameObject glyph in glyphs)
+		{
+			Play.WalkTo(w, glyph.transform.position.x, 0);
+			Play.Click(glyph);
+			Host.Step();
+			Assert.True(glyph.GetComponent<StoneGlyph>().on);
+		}
+		Assert.All(lines, line => Assert.False(line.activeSelf));
+		Assert.False(field.collider.enabled);
+		Assert.Equal(QuestManager.QuestStages.Completed, w.gameManager.GetComponent<QuestManager>().GlyphPuzzle);
+		Assert.Equal(1, Play.Played("win"));
+		Host.Run(2);
+		Assert.Equal(4, Play.Played("glow"));
+		Play.NoExceptions();
+	}
+
+	[Fact]
+	public void AGlyphLightsOnlyFromItsAreaAndOnlyOnce ()
+	{
+		HeroWorld w = Play.Level(new Vector3(-7.5f, -3, 0)).Wake();
+		GameObject field;
+		GameObject[] lines, glyphs = GlyphLevel(out field, out lines);
+		Play.Click(glyphs[0]);
+		Host.Step();
+		Assert.False(glyphs[0].GetComponent<StoneGlyph>().on);
+		Play.WalkTo(w, -7.5f, 0);
+		Play.Click(glyphs[0]);
+		Play.Click(glyphs[0]);
+		Host.Step();
+		Assert.Equal(1, StoneGlyph.amountOfStonesOn);
+		Assert.False(lines[0].activeSelf);
+		Assert.True(lines[1].activeSelf);
+		Assert.True(field.collider.enabled);
+		Play.WalkTo(w, 2.5f, 0);
+		Assert.False(glyphs[0].collider.enabled);
+
+		w.gameManager.GetComponent<QuestManager>().GlyphPuzzle = QuestManager.QuestStages.Completed;
+		StoneGlyph.amountOfStonesOn = 0;
+		GlyphLevel(out field, out lines);
+		Assert.All(lines, line => Assert.False(line.activeSelf));
+		Assert.False(field.collider.enabled);
+	}
+
+	// The Thwomp hangs at local y 3 on its rail and drops as far as -1.
+	static GameObject Thwomp (HeroWorld w, GameObject enemy)
+	{
+		GameObject rail = Play.Thing("ThwompRail", 0, 0), block = Play.Asleep("Thwomp", 0, 3, "Movable");
+		block.transform.parent = rail.transform;
+		Play.Box(block, 2, 2, true);
+		Play.Sound(block);
+		Tumper t = block.AddComponent<Tumper>();
+		t.ClampedPosition = t.ClampXAxis = true;
+		t.topClamp = 3;
+		t.bottomClamp = -1;
+		t.on = Play.Asleep("ThwompOn", 0, 3);
+		t.off = Play.Thing("ThwompOff", 0, 3);
+		t.Sheel = enemy;
+		t.BloodGroove = Play.Thing("BloodGroove", 0, -3);
+		Play.Sprite(t.BloodGroove, "Blood");
+		t.lookat = Play.Thing("PassageLookat", 0, 5);
+		t.RockPassage = Play.Thing("RockPassage", 0, 6);
+		t.theHero = w.hero;
+		t.thwompHit = HeroWorld.Clip("thwomp");
+		t.eyesSound = HeroWorld.Clip("eyes");
+		t.doorFinish = HeroWorld.Clip("doorFinish");
+		block.SetActive(true);
+		return block;
+	}
+
+	[Fact]
+	public void TheThwompDroppedOnAnEnemyKillsItAndOpensThePassage ()
+	{
+		HeroWorld w = Play.Level(new Vector3(4, -3, 0)).Wake();
+		GameObject sheela = Play.Thing("Sheela", 0, -2, "Enemy");
+		sheela.AddComponent<BoxCollider>();
+		GameObject block = Thwomp(w, sheela);
+		Play.Drag(block, 0, -3);
+		Assert.InRange(block.transform.position.y, -1, -0.95f);
+		Assert.True(sheela == null);
+		Assert.Equal("Blood", Play.Anim(block.GetComponent<Tumper>().BloodGroove));
+		Assert.Equal(1, Play.Played("eyes"));
+		Host.Run(2.1f);
+		Assert.False(Hero.heroIsActive);
+		Assert.True(Play.Bars);
+		Host.Run(8);
+		Assert.Equal(1, Play.Played("doorFinish"));
+		Assert.True(block.GetComponent<Tumper>().RockPassage.transform.position.y > 8);
+		Assert.Equal(3, block.transform.localPosition.y);
+		Host.Run(6);
+		Assert.True(Hero.heroIsActive);
+		Play.NoExceptions();
+	}
+
+	[Fact]
+	public void TheThwompDroppedOnTheHeroHurtsHimAndOpensNothing ()
+	{
+		HeroWorld w = Play.Level(new Vector3(0, -2, 0)).Wake();
+		GameObject sheela = Play.Thing("Sheela", 6, -2, "Enemy");
+		GameObject block = Thwomp(w, sheela);
+		int health = HealthLevel.kuHealth;
+		Play.Drag(block, 0, -3);
+		Assert.Equal(health - 10, HealthLevel.kuHealth);
+		Assert.True(sheela != null);
+		Host.Run(12);
+		Assert.Equal(0, Play.Played("eyes"));
+		Assert.Equal(6, block.GetComponent<Tumper>().RockPassage.transform.position.y);
+	}
+
+	[Fact]
+	public void APuzzleThwompDroppedOrRaisedSendsItsPartnerTheOtherWay ()
+	{
+		HeroWorld w = Play.Level(new Vector3(0, -3, 0)).Wake();
+		TumperPuzzleLogic[] blocks = new TumperPuzzleLogic[2];
+		for (int i = 0; i < 2; i++)
+		{
+			GameObject block = Play.Asleep("Thwomp" + i, 8 * i - 4, 3 - 5 * i, "Movable");
+			block.transform.parent = Play.Thing("Rail" + i, 8 * i - 4, 0).transform;
+			block.AddComponent<BoxCollider>();
+			TumperPuzzleLogic t = blocks[i] = block.AddComponent<TumperPuzzleLogic>();
+			t.ClampedPosition = t.ClampXAxis = true;
+			t.topClamp = 3;
+			t.bottomClamp = -2;
+			t.isDown = i == 1;
+			t.upEffect = "SendDown";
+			t.downEffect = "SendUp";
+		}
+		blocks[0].thingToTargetAfterDrop = blocks[1].gameObject;
+		blocks[0].gameObject.SetActive(true);
+		blocks[1].gameObject.SetActive(true);
+		Assert.Equal(18, Inventory.objectiveNo);
+		Play.Drag(blocks[0].gameObject, -4, -4);
+		Assert.True(blocks[0].isDown && blocks[0].Thwompable);
+		Host.Run(2.1f);
+		Assert.Equal(3, blocks[1].transform.position.y, 2);
+		Assert.False(blocks[0].Thwompable);
+		Play.Drag(blocks[0].gameObject, -4, 4);
+		Host.Run(2.1f);
+		Assert.Equal(-2, blocks[1].transform.position.y, 2);
+		Assert.False(blocks[0].isDown);
+	}
 }
