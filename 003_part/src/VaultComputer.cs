@@ -50,8 +50,8 @@ public class VaultComputer : MonoBehaviour {
 				// and starts blinking.
 				if (whichImage > 2) {
 					button.active = true;
-					StartCoroutine("blinkButton");
 					blink = true;
+					StartCoroutine("blinkButton");
 					whichImage = 0;
 					showImage = false;
 					canShow = true;
