@@ -654,4 +654,136 @@ public class PuzzleTests : HostTest
 		Assert.Equal(-2, blocks[1].transform.position.y, 2);
 		Assert.False(blocks[0].isDown);
 	}
+
+	// ---- J30: computers and power strips ----
+
+	class Hall
+	{
+		public GameObject computer, oldExit, newExit, hallOff, hallOn, wall;
+		public GameObject[] pieces = new GameObject[2];
+	}
+
+	// The main hall: the computer, the two strips it lights (the entrance one after a delay), the
+	// exits it swaps and the room data it wakes (its offState), and the hall's own strip and
+	// secret wall, which the room data switch when the hall loads again.
+	static Hall HallLevel ()
+	{
+		Hall h = new Hall();
+		GameObject strips = Play.Thing("Strips", 0, 5);
+		for (int i = 0; i < 2; i++)
+		{
+			GameObject strip = Play.Asleep("Strip" + i, 0, 5);
+			strip.transform.parent = strips.transform;
+			Play.Thing("Off", 0, 5, "Untagged", strip);
+			h.pieces[i] = Play.Thing("Piece", 0, 5, "Untagged", Play.Thing("On", 0, 5, "Untagged", strip));
+			h.pieces[i].SetActive(false);
+			if (i == 0) strip.AddComponent<PowerStrips>();
+			else strip.AddComponent<PowerStripsEntrance>();
+			strip.SetActive(true);
+		}
+		h.computer = Play.Asleep("Computer", 3, 2, "Interactive");
+		Play.Box(h.computer, 1, 1);
+		Play.Sound(h.computer, "beep");
+		ButtonComputer c = h.computer.AddComponent<ButtonComputer>();
+		c.ThingToActivate = strips;
+		c.messageToSend = "Activate";
+		c.onState = Play.Thing("ComputerOn", 3, 2);
+		c.offState = Play.Asleep("RoomData", 0, 0);
+		c.offState.AddComponent<PersistantRoomData>().triggered = true;
+		c.levelLoaderOld = h.oldExit = Play.Thing("LevelLoader", -6, 0);
+		c.levelLoaderNew = h.newExit = Play.Asleep("NewLevelLoader", 6, 0);
+		h.computer.SetActive(true);
+		GameObject hallStrip = Play.Asleep("HallStrip", 0, -5);
+		SwitchAssest sw = hallStrip.AddComponent<SwitchAssest>();
+		sw.Asset1 = h.hallOff = Play.Thing("HallStripOff", 0, -5);
+		sw.Asset2 = h.hallOn = Play.Asleep("HallStripOn", 0, -5);
+		hallStrip.AddComponent<MainHallPowerStrip>();
+		hallStrip.SetActive(true);
+		h.wall = Play.Thing("SecretWall", -6, 3);
+		return h;
+	}
+
+	Hall hall;
+
+	[Fact]
+	public void TheComputerSwapsTheExitsAndLightsTheStripsAndTheHallStaysLitWhenReloaded ()
+	{
+		Host.BuildLevel = name => hall = HallLevel();
+		Host.LoadLevel("dungeon_mainHall_Beta");
+		Play.Level(new Vector3(0, -1, 0)).Wake();
+		Hall first = hall;
+		Play.Click(first.computer);
+		Host.Step();
+		Assert.False(first.oldExit.activeSelf);
+		Assert.True(first.newExit.activeSelf);
+		Assert.True(first.pieces[0].activeSelf);
+		Assert.False(first.pieces[1].activeSelf);
+		Assert.Equal(1, Play.Played("win"));
+		Assert.Equal(1, Play.Played("beep"));
+		Host.Run(1.6f);
+		Assert.True(first.pieces[1].activeSelf);
+		Assert.False(first.hallOn.activeSelf);
+
+		Application.LoadLevel("dungeon_mainHall_Beta");
+		Host.Step(2);
+		Assert.NotSame(first, hall);
+		Assert.True(hall.hallOn.activeSelf);
+		Assert.False(hall.hallOff.activeSelf);
+		Assert.True(hall.wall == null);
+		Assert.True(PersistantRoomData.roomData == null);
+		Play.NoExceptions();
+	}
+
+	[Fact]
+	public void OnlyTheFirstRoomDataIsKeptAndAHallLoadedWithoutItsTriggerStaysDark ()
+	{
+		Host.BuildLevel = name => hall = HallLevel();
+		GameObject first = Play.Thing("RoomData1", 0, 0), second = Play.Thing("RoomData2", 0, 0);
+		first.AddComponent<PersistantRoomData>();
+		second.AddComponent<PersistantRoomData>();
+		Host.LoadLevel("dungeon_mainHall_Beta");
+		Host.Step();
+		Assert.True(second == null);
+		Assert.Same(first.GetComponent<PersistantRoomData>(), PersistantRoomData.roomData);
+		Assert.False(hall.hallOn.activeSelf);
+		Assert.True(hall.wall != null);
+	}
+
+	static Texture2D Picture (string name) { return new Texture2D(1, 1) { name = name }; }
+
+	[Fact]
+	public void TheVaultComputerShowsThreePicturesWhilePausedThenBlinksItsButton ()
+	{
+		HeroWorld w = Play.Level(new Vector3(0, -3, 0)).Wake();
+		GameObject vault = Play.Asleep("VaultComputer", 0, 4, "Interactive");
+		Play.Box(vault, 1, 1);
+		VaultComputer v = vault.AddComponent<VaultComputer>();
+		v.imagesToShow = new[] { Picture("page1"), Picture("page2"), Picture("page3"), Picture("page4") };
+		v.button = Play.Asleep("Button", 0, 5);
+		MeshRenderer light = v.button.AddComponent<MeshRenderer>();
+		vault.SetActive(true);
+		Host.Step();
+		Assert.Equal(10, w.heroScript.attackRange);
+		Play.Click(vault);
+		Host.Step();
+		Assert.True(IsPaused.isPaused);
+		Assert.Equal(new Rect(0, 0, Screen.width, Screen.height), Host.Find("page1").rect);
+		Host.Click("page1");
+		Assert.NotNull(Host.Find("page2"));
+		Host.Press(KeyCode.Joystick1Button1);
+		Assert.NotNull(Host.Find("page3"));
+		Assert.True(IsPaused.isPaused);
+		Host.Click("page3");
+		Assert.False(IsPaused.isPaused);
+		Assert.Null(Host.Find("page1"));
+		Assert.True(v.button.activeSelf);
+		Host.Run(1.05f);
+		Assert.False(light.enabled);
+		Host.Run(1);
+		Assert.True(light.enabled);
+		vault.SendMessage("disableBlink", null, SendMessageOptions.RequireReceiver);
+		Host.Run(4);
+		Assert.True(light.enabled);
+		Play.NoExceptions();
+	}
 }
