@@ -107,9 +107,9 @@ static class Play
 		Host.Step();
 	}
 
-	// The dialogue system (tag Dialogue) and a character who talks when sent StartTalking; when
-	// the talk ends, "after" is sent to target.
-	public static GameObject Talker (string name, GameObject target, string after)
+	// The dialogue system (tag Dialogue), and the sleeping npc made a character who talks when
+	// sent StartTalking; when the talk ends, "after" is sent to target.
+	public static GameObject Talker (GameObject npc, GameObject target, string after)
 	{
 		if (GameObject.FindWithTag("Dialogue") == null)
 		{
@@ -120,7 +120,6 @@ static class Play
 			ui.AddComponent<audioShuffler>().audioArray = new[] { HeroWorld.Clip("page") };
 			ui.SetActive(true);
 		}
-		GameObject npc = Asleep(name, 0, 0);
 		Interactions talk = npc.AddComponent<Interactions>();
 		string sections = "<s><l>Well met.</l></s><s><l>Go on.</l></s><s><l>Good.</l></s>";
 		talk.XMLFile = new TextAsset("<talk><English>" + sections + "</English><Irish>" + sections + "</Irish></talk>");

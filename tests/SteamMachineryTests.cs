@@ -193,7 +193,7 @@ public class SteamMachineryTests : HostTest
 		Play.Sound(bull);
 		Bull bullScript = bull.AddComponent<Bull>();
 		bullScript.bullFixedSound = HeroWorld.Clip("bullFixed");
-		bullScript.mechanic = Play.Talker("Mechanic", null, "");
+		bullScript.mechanic = Play.Talker(Play.Asleep("Mechanic", 4, 0), null, "");
 		bull.SetActive(true);
 		Play.Sprite(mechSprite, "Idle");
 		GameObject gear = Play.Thing("Gear", -3, 0, "Movable"), keyhole = Play.Asleep("BullKeyhole", 4, 2);
