@@ -89,6 +89,8 @@ namespace UnityEngine
 		public Rect rect;
 		public string text;
 		public Texture texture;
+		// The part of rect that the groups it is drawn in leave visible (a group clips, as in Unity).
+		public Rect visible;
 		public GUIStyle style;
 		public Color color;
 		public bool enabled;
@@ -100,6 +102,7 @@ namespace UnityEngine
 		static GUISkin defaultSkin = new GUISkin();
 		internal static List<GUIRecord> drawn = new List<GUIRecord>();
 		static readonly List<Vector2> groups = new List<Vector2>();
+		static readonly List<Rect> clips = new List<Rect>();
 		internal static string typed;
 		internal static int typedField, textFields;
 
@@ -130,6 +133,7 @@ namespace UnityEngine
 			skin = defaultSkin;
 			depth = 0;
 			groups.Clear();
+			clips.Clear();
 			GUILayout.Reset();
 		}
 
@@ -137,11 +141,21 @@ namespace UnityEngine
 
 		static Vector2 Offset () { return groups.Count == 0 ? Vector2.zero : groups[groups.Count - 1]; }
 
+		// The part of a screen rect inside the innermost group, or all of it outside groups.
+		static Rect Clip (Rect r)
+		{
+			if (clips.Count == 0) return r;
+			Rect c = clips[clips.Count - 1];
+			float x = System.Math.Max(r.x, c.x), y = System.Math.Max(r.y, c.y);
+			return new Rect(x, y, System.Math.Max(0, System.Math.Min(r.x + r.width, c.x + c.width) - x), System.Math.Max(0, System.Math.Min(r.y + r.height, c.y + c.height) - y));
+		}
+
 		internal static GUIRecord Record (string kind, Rect rect, string text, Texture texture, GUIStyle style)
 		{
 			Vector2 o = Offset();
 			GUIRecord r = new GUIRecord { kind = kind, rect = new Rect(rect.x + o.x, rect.y + o.y, rect.width, rect.height),
 				text = text, texture = texture, style = style, color = color, enabled = enabled };
+			r.visible = Clip(r.rect);
 			drawn.Add(r);
 			return r;
 		}
@@ -202,6 +216,7 @@ namespace UnityEngine
 		{
 			Vector2 o = Offset();
 			groups.Add(new Vector2(o.x + position.x, o.y + position.y));
+			clips.Add(Clip(new Rect(o.x + position.x, o.y + position.y, position.width, position.height)));
 		}
 
 		public static void BeginGroup (Rect position, Texture image)
@@ -210,7 +225,11 @@ namespace UnityEngine
 			BeginGroup(position);
 		}
 
-		public static void EndGroup () { if (groups.Count > 0) groups.RemoveAt(groups.Count - 1); }
+		public static void EndGroup ()
+		{
+			if (groups.Count > 0) groups.RemoveAt(groups.Count - 1);
+			if (clips.Count > 0) clips.RemoveAt(clips.Count - 1);
+		}
 	}
 
 	public static class GUIUtility
