@@ -1,13 +1,15 @@
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 
 // A playable level as the game's scenes hold it (scenes and prefabs are not written): the main
 // camera, the ground, the GameManager, the hero with his sprite, footsteps and weapon, the target that takes
-// the player's input, and the "ArgatlamTarget" prefab. Objects are made inactive and their
-// inspector fields set before they wake, as a scene load does.
+// the player's input, and the prefabs loaded by name ("ArgatlamTarget", "blackback"). Objects are
+// made inactive and their inspector fields set before they wake, as a scene load does. The
+// GameManager persists across loads, so a level built while one lives does not make another.
 public class HeroWorld
 {
-	public GameObject hero, sprite, weapon, target, walkTarget, gameManager, camera, ground;
+	public GameObject hero, sprite, weapon, hurtEffect, hud, target, walkTarget, gameManager, camera, ground;
 	public Hero heroScript;
 	public Target targetScript;
 	readonly List<GameObject> made = new List<GameObject>();
@@ -16,15 +18,20 @@ public class HeroWorld
 	{
 		GameObject argat = Host.NewPrefab("ArgatlamTarget");
 		argat.AddComponent<ParticleSystem>();
+		Host.NewPrefab("blackback").AddComponent<MeshRenderer>();
 
 		camera = Make("Main Camera", "MainCamera", new Vector3(heroAt.x, heroAt.y, -10));
 		camera.AddComponent<Camera>();
 		camera.AddComponent<AudioSource>();
 		ground = Make("Ground", "Targetable", new Vector3(0, 0, 1));
 		ground.AddComponent<BoxCollider>().size = new Vector3(400, 400, 0.2f);
-		gameManager = Make("GameManager", "GameManager", Vector3.zero);
-		gameManager.AddComponent<GameManager>();
-		gameManager.AddComponent<QuestManager>();
+		gameManager = GameObject.FindGameObjectWithTag("GameManager");
+		if (gameManager == null)
+		{
+			gameManager = Make("GameManager", "GameManager", Vector3.zero);
+			gameManager.AddComponent<GameManager>();
+			gameManager.AddComponent<QuestManager>();
+		}
 
 		hero = Make("Hero", "Hero", heroAt);
 		hero.AddComponent<AudioSource>();
@@ -33,9 +40,11 @@ public class HeroWorld
 		hero.AddComponent<FlickShooter>().Balls = new GameObject[0];
 		heroScript = hero.AddComponent<Hero>();
 		heroScript.attackSound = new[] { Clip("swing") };
+		heroScript.rollSound = Clip("roll");
 		hero.AddComponent<HeroHealth>().damageSound = new[] { Clip("ouch") };
 		hero.AddComponent<HeroInventory>();
 		hero.AddComponent<HeroSteam>();
+		hero.AddComponent<HeroInput>();
 		sprite = Child(hero, "HeroSprite", "Untagged");
 		Sprites(sprite.AddComponent<SuperSprite>(), HeroAnimations());
 		sprite.AddComponent<HeroAnimation>().Hero = hero;
@@ -54,6 +63,11 @@ public class HeroWorld
 		blade.size = new Vector3(1.5f, 1.5f, 1);
 		weapon.AddComponent<HeroWeapon>();
 		heroScript.heroWeapon = weapon;
+		hurtEffect = Child(hero, "HurtEffect", "Untagged");
+		hurtEffect.AddComponent<ParticleSystem>();
+		heroScript.hurtEffect = hurtEffect;
+		Sprites(Child(hero, "Finisher", "Untagged").AddComponent<PackedSprite>(), new string[0], "Finisher");
+		Hud();
 
 		walkTarget = Make("WalkTarget", "Untagged", heroAt);
 		Sprites(walkTarget.AddComponent<PackedSprite>(), new[] { "Idle" }, "Appear");
@@ -66,13 +80,55 @@ public class HeroWorld
 		camera.AddComponent<CameraCode>().target = hero;
 	}
 
-	// Wakes the level's objects, as its scene load does, and runs its first frame.
+	// Wakes the level's objects, as its scene load does, and runs its first frame. The GameManager
+	// loads the save as it starts: with none written, the save holds the game state set so far.
 	public HeroWorld Wake ()
 	{
+		if (!File.Exists(Path.Combine(Application.persistentDataPath, "savegame.dat")))
+			SaveGame.SaveTheGame(new SaveGame.SaveGameData { gameStarted = true, levelToLoad = Application.loadedLevelName,
+				hasSword = Inventory.hasSword, hasHurley = Inventory.hasHurley, hasArgat = Inventory.hasArgat, heartPieces = Inventory.heartPieces,
+				oghamsFound = Inventory.oghamsFound, faeryFound = Inventory.faeryFound, objective = Inventory.objectiveNo,
+				language = Language.theLanguage, health = HealthLevel.kuHealth, maxHealth = HealthLevel.maxHealth,
+				fairyCirlcesFound = new List<int>() }, "savegame.dat");
 		foreach (GameObject go in made) go.SetActive(true);
 		Host.Step();
 		return this;
 	}
+
+	// The hero's HUD (its messages reach it through the hero): the item pop-up, the segmented
+	// health bar (ends of 4 points, a piece of 32 px for each 2 more) and the 3-section stamina bar.
+	void Hud ()
+	{
+		hud = Child(hero, "HUD", "Untagged");
+		hud.AddComponent<AudioSource>();
+		hud.AddComponent<newItem>().newItemSound = Clip("newItem");
+		HealthBar health = hud.AddComponent<HealthBar>();
+		health.healthStart = Texture("healthStart");
+		health.healthEnd = Texture("healthEnd");
+		health.healthSection = Texture("healthSection");
+		health.healthFull = Texture("healthFull");
+		health.healthBG = Texture("healthBG");
+		health.endFull = Texture("endFull");
+		health.whiteWash = Texture("whiteWash");
+		health.endWidth = 16;
+		health.gaugePieceWidth = 32;
+		health.gaugeHeight = 24;
+		health.BGWidth = 256;
+		health.BGHeight = 48;
+		health.solidHealthWidth = 256;
+		health.border = new Rect(8, 12, 240, 24);
+		steamBar stamina = hud.AddComponent<steamBar>();
+		stamina.max = 150;
+		stamina.barHeight = 12;
+		stamina.foregroundWidth = 200;
+		stamina.foregroundHeight = 48;
+		stamina.steamCrystals = Texture("steamCrystals");
+		stamina.levelBar = Texture("levelBar");
+		stamina.levelBarBG = Texture("levelBarBG");
+		stamina.whiteBox = Texture("whiteBox");
+	}
+
+	public static Texture2D Texture (string name) { return new Texture2D(64, 64) { name = name }; }
 
 	GameObject Make (string name, string tag, Vector3 at)
 	{
@@ -126,4 +182,21 @@ public class HeroWorld
 
 	// The screen point over a world point, for clicks.
 	public static Vector2 ScreenPoint (Vector3 world) { return Camera.main.WorldToScreenPoint(world); }
+
+	// The left mouse button (Fire1) pressed or released over a world point.
+	public static void Press (Vector3 world, bool down)
+	{
+		Host.SetMousePosition(ScreenPoint(world));
+		Host.SetButton("Fire1", down);
+		Host.SetMouseButton(0, down);
+	}
+
+	// A click over a world point: down for a frame, then up for a frame.
+	public static void Click (Vector3 world)
+	{
+		Press(world, true);
+		Host.Step();
+		Press(world, false);
+		Host.Step();
+	}
 }
