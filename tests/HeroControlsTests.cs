@@ -45,8 +45,9 @@ public class HeroControlsTests : HostTest
 		Assert.InRange(w.hero.transform.position.x, -4.5f, -3.5f);
 		Assert.Contains(Host.SoundsPlayed, s => s.name == "roll");
 
-		HeroWorld.Click(spores.transform.parent.position);
+		HeroWorld.Press(spores.transform.parent.position, true);
 		Host.Run(1);
+		HeroWorld.Press(spores.transform.parent.position, false);
 		Assert.Equal(512, spores.emissionRate);
 		Assert.InRange(Vector3.Distance(spores.transform.parent.position, w.hero.transform.position), 4, 4.5f);
 		HeroLevel.NoErrors();
