@@ -3,8 +3,8 @@ using System.IO;
 using UnityEngine;
 
 // A playable level as the game's scenes hold it (scenes and prefabs are not written): the main
-// camera, the ground, the GameManager, the hero with his sprite, footsteps and weapon, the target that takes
-// the player's input, and the prefabs loaded by name ("ArgatlamTarget", "blackback"). Objects are
+// camera, the ground, the GameManager, the hero with his sprite, footsteps, weapon and HUD, the target that
+// takes the player's input, and the prefabs loaded by name ("ArgatlamTarget", "blackback"). Objects are
 // made inactive and their inspector fields set before they wake, as a scene load does. The
 // GameManager persists across loads, so a level built while one lives does not make another.
 public class HeroWorld
@@ -95,8 +95,9 @@ public class HeroWorld
 		return this;
 	}
 
-	// The hero's HUD (its messages reach it through the hero): the item pop-up, the segmented
-	// health bar (ends of 4 points, a piece of 32 px for each 2 more) and the 3-section stamina bar.
+	// The hero's HUD (its messages reach it through the hero): the item pop-up (which tells a pause
+	// menu tagged PauseMenu, made before the hero wakes, of a new item), the segmented health bar
+	// (ends of 4 points, a piece of 32 px for each 2 more) and the 3-section stamina bar.
 	void Hud ()
 	{
 		hud = Child(hero, "HUD", "Untagged");
