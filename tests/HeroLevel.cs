@@ -68,16 +68,26 @@ public static class HeroLevel
 		return item;
 	}
 
-	// A health bottle: its collider (named as the game names it) over the bottle's mesh.
+	// A health bottle in the level: its collider (named as the game names it) over the bottle.
 	public static GameObject Bottle (Vector3 at)
 	{
-		GameObject bottle = Interactive("HealthBottleCollider", at, Interact.Interactions.PickUpHealth);
-		new GameObject("Bottle").transform.parent = bottle.transform;
-		bottle.transform.GetChild(0).gameObject.AddComponent<MeshRenderer>();
+		GameObject bottle = Bottle(new GameObject("HealthBottleCollider"));
+		bottle.transform.position = at;
+		return bottle;
+	}
+
+	// The parts of a health bottle, on a level's object or a prefab.
+	public static GameObject Bottle (GameObject bottle)
+	{
+		bottle.tag = "Interactive";
+		bottle.AddComponent<BoxCollider>();
 		bottle.AddComponent<AudioSource>().clip = HeroWorld.Clip("gulp");
-		Interactions pickUp = bottle.GetComponent<Interactions>();
+		bottle.AddComponent<Interact>().thingToDo = Interact.Interactions.PickUpHealth;
+		Interactions pickUp = bottle.AddComponent<Interactions>();
 		pickUp.healthbottle = pickUp.ItemToPickUp = bottle;
-		bottle.SetActive(true);
+		GameObject mesh = new GameObject("Bottle");
+		mesh.AddComponent<MeshRenderer>();
+		mesh.transform.parent = bottle.transform;
 		return bottle;
 	}
 
