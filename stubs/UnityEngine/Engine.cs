@@ -131,6 +131,11 @@ namespace UnityEngine
 			if (!(target is MonoBehaviour) || target.destroyed) return false;
 			MethodInfo m = FindMethod(target.GetType(), name, arg);
 			if (m == null) return false;
+			if (arg == null && m.GetParameters().Length == 1)
+			{
+				Debug.LogError("Failed to call function " + name + " of class " + target.GetType().Name + ". Calling function " + name + " with no parameters but the function requires 1.");
+				return true;
+			}
 			object r = Invoke(target, m, arg);
 			if (r is IEnumerator) StartCoroutine((MonoBehaviour)target, (IEnumerator)r, null);
 			return true;
