@@ -38,7 +38,7 @@ public class Interactions : MonoBehaviour
 	
 	public void PanToMe()
 	{
-		Camera.mainCamera.BroadcastMessage("StartPan", this.gameObject);
+		Camera.mainCamera.GetComponent<CameraCode>().StartPan(this.gameObject, true);
 	}	
 	
 	public void StartTalking()
