@@ -21,6 +21,24 @@ public static class Ku
 		Host.Step();
 	}
 
+	// Walks the hero to a world point the way a player holds the button down on it: the hero
+	// heads straight for the pointer while it is held (a click alone makes him find his way
+	// around what stands in between, triggers too).
+	public static void WalkTo (Vector3 world)
+	{
+		Transform hero = GameObject.FindWithTag("Hero").transform;
+		Host.SetButton("Fire1", true);
+		Host.SetMouseButton(0, true);
+		for (int i = 0; i < 300 && Vector2.Distance(hero.position, world) > 0.55f; i++)
+		{
+			Host.SetMousePosition(HeroWorld.ScreenPoint(world));
+			Host.Step();
+		}
+		Host.SetButton("Fire1", false);
+		Host.SetMouseButton(0, false);
+		Host.Step(2);
+	}
+
 	// Clicks the middle of a texture drawn in the last frame.
 	public static void ClickTexture (string name)
 	{
