@@ -23,13 +23,14 @@ public static class Ku
 
 	// Walks the hero to a world point the way a player holds the button down on it: the hero
 	// heads straight for the pointer while it is held (a click alone makes him find his way
-	// around what stands in between, triggers too).
+	// around what stands in between, triggers too). The button is let go once he is there or
+	// the game takes control of him.
 	public static void WalkTo (Vector3 world)
 	{
 		Transform hero = GameObject.FindWithTag("Hero").transform;
 		Host.SetButton("Fire1", true);
 		Host.SetMouseButton(0, true);
-		for (int i = 0; i < 300 && Vector2.Distance(hero.position, world) > 0.55f; i++)
+		for (int i = 0; i < 300 && Vector2.Distance(hero.position, world) > 0.55f && Hero.heroIsActive; i++)
 		{
 			Host.SetMousePosition(HeroWorld.ScreenPoint(world));
 			Host.Step();
