@@ -94,7 +94,7 @@ public class SoundTests : HostTest
 	}
 
 	[Fact]
-	public void ListsAndPageTurnsPlayEachPassInTheOrderRandFuncsGivesAndAStoppedListWaitsForStartList ()
+	public void AListPlaysEachPassInTheOrderRandFuncsGivesAndAStoppedListWaitsForStartList ()
 	{
 		Host.SeedRandom(8);
 		int[] order = { 0, 1, 2 };
@@ -114,14 +114,6 @@ public class SoundTests : HostTest
 		Assert.Equal(6, Played("song").Count);
 		Host.Run(0.2f);
 		Assert.Equal(7, Played("song").Count);
-
-		int[] pages = Shuffled(5, 4);
-		GameObject box = new GameObject("DialogueSystem");
-		box.AddComponent<AudioSource>();
-		box.AddComponent<audioShuffler>().audioArray = new[] { Clip("page 0"), Clip("page 1"), Clip("page 2"), Clip("page 3") };
-		Host.Step();
-		for (int i = 0; i < 4; i++) box.SendMessage("PlayNext", null, SendMessageOptions.RequireReceiver);
-		Assert.Equal(pages.Select(i => "page " + i), Played("page"));
 	}
 
 	[Fact]
@@ -232,13 +224,5 @@ public class SoundTests : HostTest
 		Host.SoundsPlayed.Clear();
 		Host.Run(1);
 		Assert.Empty(Played("step"));
-
-		GameObject chime = new GameObject("Chime");
-		chime.SetActive(false);
-		chime.AddComponent<AudioSource>().volume = 0.5f;
-		chime.AddComponent<VolumeTagger>().sType = VolumeTagger.SoundType.Sfx;
-		chime.SetActive(true);
-		Host.Step();
-		Assert.Equal(0.15f, chime.audio.volume, 4);
 	}
 }

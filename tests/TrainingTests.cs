@@ -109,17 +109,15 @@ public class TrainingTests : HostTest
 		race.cliffMoveHere = Part("CliffMoveHere", null, new Vector3(-6, -3, 0));
 		race.finish1 = Part("FinishLine", null, Vector3.zero);
 		for (int i = 0; i < 5; i++) Part("Piece" + i, race.finish1, Vector3.zero).SetActive(false);
-		race.finish1.SetActive(false);
 		race.finish2 = Part("FinishFlags", null, Vector3.zero);
+		race.finish1.SetActive(false);
 		race.finish2.SetActive(false);
 		race.endLineOff = Part("EndLineOff", null, Vector3.zero);
 		race.end = Part("EndMarker", null, Vector3.zero);
 		race.colliderBlock = Part("Block", null, Vector3.zero);
 		GameObject guards = Part("Guards", null, Vector3.zero);
-		race.guardA = Part("GuardA", guards, Vector3.zero);
-		race.guardB = Part("GuardB", guards, Vector3.zero);
-		race.guardA.AddComponent<Interactions>();
-		race.guardB.AddComponent<Interactions>();
+		race.guardA = Part("GuardA", guards, Vector3.zero).AddComponent<Interactions>().gameObject;
+		race.guardB = Part("GuardB", guards, Vector3.zero).AddComponent<Interactions>().gameObject;
 		race.parchment = Ku.Texture("parchment");
 		return race;
 	}
@@ -291,8 +289,7 @@ public class TrainingTests : HostTest
 		CliffQuestChecker checker = grounds.AddComponent<CliffQuestChecker>();
 		checker.cliff = cliff.gameObject;
 		checker.cliffMoveHere = race.cliffMoveHere;
-		checker.trainingDummy = Part("Dummy", null, Vector3.zero);
-		checker.trainingDummy.AddComponent<EnemyDamage_TrainingDummy>();
+		checker.trainingDummy = Part("Dummy", null, Vector3.zero).AddComponent<EnemyDamage_TrainingDummy>().gameObject;
 		checker.finish1 = race.finish1;
 		checker.finish2 = race.finish2;
 		checker.guardA = race.guardA;
