@@ -160,14 +160,12 @@ public class CameraTests : HostTest
 	public void InATransitionBlackBacksFrameTheLevelsBorders ()
 	{
 		Inventory.isTransition = true;
-		GameObject black = Host.NewPrefab("blackback");
-		black.AddComponent<MeshRenderer>();
-		black.transform.localScale = new Vector3(8, 10, 1);
 		GameObject borders = new GameObject("TransitionBorders");
 		borders.AddComponent<MeshRenderer>();
 		borders.transform.localScale = new Vector3(20, 10, 1);
 		borders.transform.position = new Vector3(0, 2, 0);
 		Level();
+		((GameObject)Resources.Load("blackback")).transform.localScale = new Vector3(8, 10, 1);
 		world.Wake();
 
 		Assert.Equal(new Vector3(-13, 2, 0.6f), cam.blackBack1.transform.position);

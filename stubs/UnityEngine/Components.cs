@@ -22,9 +22,10 @@ namespace UnityEngine
 
 		public AudioClip clip { get; set; }
 		public bool loop { get; set; }
-		public float volume { get; set; }
+		float m_volume = 1;
 
-		public AudioSource () { volume = 1; }
+		// Clamped to 0..1, as in Unity.
+		public float volume { get { return m_volume; } set { m_volume = Mathf.Clamp01(value); } }
 
 		public bool isPlaying { get { return playingUntil >= 0 && (loop || Time.time < playingUntil); } }
 
