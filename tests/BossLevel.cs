@@ -106,6 +106,23 @@ public class BossLevel
 		Host.Step();
 	}
 
+	// The player holds the left button on a place (following it with the pointer as the camera
+	// moves) until the hero is there (the camera's own move in the frame keeps him a little short)
+	// or the game takes control away from him.
+	public void WalkTo (Vector3 place)
+	{
+		Host.SetButton("Fire1", true);
+		Host.SetMouseButton(0, true);
+		for (int i = 0; i < 500 && Hero.heroIsActive && Vector2.Distance(hero.transform.position, place) > 1; i++)
+		{
+			Host.SetMousePosition(HeroWorld.ScreenPoint(place));
+			Host.Step();
+		}
+		Host.SetButton("Fire1", false);
+		Host.SetMouseButton(0, false);
+		Host.Step();
+	}
+
 	// The hurley shot (the middle button) towards a world point.
 	public static void Shoot (Vector3 world)
 	{
