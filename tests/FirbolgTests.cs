@@ -1,0 +1,183 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// J23: the Firbolg of the mountain (class Firbolg of Firbolg.2.cs): the boss with his wrists and
+// fists, the one trigger (TriggerUp) that the hero meets again and again along the cliff, the
+// markers it jumps to, the cracks, the falling cliff pieces, the scrolling camera and the exit
+// below the cliff.
+public class FirbolgTests : HostTest
+{
+	BossLevel level;
+	GameObject firbolg, trigger, fistL, music, exit;
+	GameObject[] cracks;
+	Firbolg boss;
+
+	static GameObject Part (GameObject parent, string name, Vector3 local)
+	{
+		GameObject part = BossLevel.Child(parent, name, local);
+		part.AddComponent<BoxCollider>();
+		Rigidbody body = part.AddComponent<Rigidbody>();
+		body.useGravity = false;
+		body.isKinematic = true;
+		return part;
+	}
+
+	static ParticleSystem Particles (BossLevel level, string name)
+	{
+		ParticleSystem p = level.Make(name, Vector3.zero).AddComponent<ParticleSystem>();
+		p.enableEmission = false;
+		return p;
+	}
+
+	void Mountain ()
+	{
+		level = new BossLevel("wasteland_mountain_Beta", new Vector3(-4, 0, 0));
+		firbolg = level.Make("FirBolg", new Vector3(0, -15.26f, 80));
+		firbolg.AddComponent<AudioSource>();
+		firbolg.AddComponent<BobLeftAndRight>().enabled = false;
+		firbolg.AddComponent<audioPlayList>().audioArray = new[] { new AudioClip("roar", 30) };
+		BossLevel.Child(firbolg, "Head", Vector3.zero).AddComponent<BobUpAndDown>().enabled = false;
+		Part(firbolg, "WristL", new Vector3(-4, 0, 0));
+		Part(firbolg, "WristR", new Vector3(4, 0, 0));
+		fistL = Part(firbolg, "FistL", new Vector3(-4, -3, 0));
+		Part(firbolg, "FistR", new Vector3(4, -3, 0));
+		Part(firbolg, "FistColliderL", new Vector3(-4, -3, 0));
+		Part(firbolg, "FistColliderR", new Vector3(4, -3, 0));
+		boss = firbolg.AddComponent<Firbolg>();
+		boss.fistDust1 = Particles(level, "Dust1");
+		boss.fistDust2 = Particles(level, "Dust2");
+		boss.rock1 = Particles(level, "Rocks1");
+		boss.rock2 = Particles(level, "Rocks2");
+		boss.Slams = new[] { HeroWorld.Clip("slam") };
+		boss.CrackSlams = new[] { HeroWorld.Clip("crack") };
+		boss.dieSound = HeroWorld.Clip("die");
+		boss.fireAudio = level.Make("Fire", Vector3.zero);
+		boss.fireAudio.AddComponent<AudioSource>().clip = HeroWorld.Clip("fire");
+		boss.MusicPlayer = music = level.Make("MusicPlayer", Vector3.zero);
+		music.AddComponent<AudioSource>().clip = HeroWorld.Clip("fight");
+		music.AddComponent<Musicfade>();
+
+		trigger = level.Make("FirbolgTrigger", Vector3.zero);
+		BoxCollider zone = trigger.AddComponent<BoxCollider>();
+		zone.isTrigger = true;
+		zone.size = new Vector3(2, 10, 2);
+		trigger.AddComponent<AudioSource>();
+		TriggerUp steps = trigger.AddComponent<TriggerUp>();
+		GameObject[] marks = Enumerable.Range(1, 8).Select(i => level.Make("Mark" + i, new Vector3(6 * i, 0, 0))).ToArray();
+		steps.up1 = marks[0]; steps.attack = marks[1]; steps.down1 = marks[2]; steps.up2 = marks[3];
+		steps.attack2 = marks[4]; steps.down2 = marks[5]; steps.up3 = marks[6]; steps.attack3 = marks[7];
+		cracks = new GameObject[3];
+		for (int i = 0; i < 3; i++)
+		{
+			cracks[i] = level.Make("Crack" + (i + 1), new Vector3(10 * i, 0, 0));
+			cracks[i].AddComponent<MeshRenderer>().enabled = false;
+		}
+		steps.crack1 = cracks[0]; steps.crack2 = cracks[1]; steps.crack3 = cracks[2];
+		steps.cliffPiece1 = level.Make("Cliff1", new Vector3(20, -2, 0));
+		steps.cliffPiece2 = level.Make("Cliff2", new Vector3(30, -2, 0));
+		steps.cliffPiece3 = level.Make("Cliff3", new Vector3(40, -2, 0));
+		steps.endCliff = level.Make("EndCliff", new Vector3(48, -2, 0));
+		steps.rocks = Particles(level, "RockSlideRocks");
+		steps.dust = Particles(level, "RockSlideDust");
+		steps.HurtSmoke1 = Particles(level, "Smoke1");
+		steps.HurtSmoke2 = Particles(level, "Smoke2");
+		steps.HurtSmoke3 = Particles(level, "Smoke3");
+		steps.HurtSmoke4 = Particles(level, "Smoke4");
+		steps.rockSlide = level.Make("RockSlide", new Vector3(-10, -1, 0));
+		steps.rockSlideAudio = level.Make("RockSlideAudio", Vector3.zero);
+		steps.rockSlideAudio.AddComponent<AudioSource>().clip = HeroWorld.Clip("slide");
+		steps.musicPlayaaa = level.Make("BattleMusic", Vector3.zero);
+		steps.musicPlayaaa.AddComponent<AudioSource>().clip = HeroWorld.Clip("battle");
+		steps.shortRumble = HeroWorld.Clip("rumble1");
+		steps.mediumRumble = HeroWorld.Clip("rumble2");
+		steps.longRumble = HeroWorld.Clip("rumble3");
+		steps.moveX = 5;
+		steps.delayShake = 1;
+		steps.fallSpeed = 1;
+		level.Make("CameraFollow", new Vector3(-4, 0, 0)).AddComponent<CameraFollow>();
+		level.world.heroScript.targetToFollow = level.Make("CliffEdge", new Vector3(-3, 0, 0));
+
+		exit = level.Make("Exit", new Vector3(48, -10, 0), "Exit");
+		BoxCollider gap = exit.AddComponent<BoxCollider>();
+		gap.isTrigger = true;
+		gap.size = new Vector3(20, 2, 2);
+		exit.AddComponent<LevelLoader>().LevelToLoad = "dungeon_entrance";
+	}
+
+	// The hero walks on into the trigger, wherever it is now.
+	void Enter ()
+	{
+		level.WalkTo(trigger.transform.position);
+		Host.Step(5);
+	}
+
+	bool Up { get { return firbolg.transform.position.z == 5 && System.Math.Abs(firbolg.transform.position.y - 3.25f) < 0.2f; } }
+	bool Down { get { return firbolg.transform.position.z == 80 && firbolg.transform.position.y < 0; } }
+	bool Slammed { get { return fistL.transform.localPosition.y < boss.fistYDownPos + 0.5f; } }
+
+	[Fact]
+	public void TheTriggerLeadsTheFirbolgUpAndDownThroughTwoCracksToHisDeathAndTheHeroFallsToTheExit ()
+	{
+		Mountain();
+		level.Wake();
+		Enter();
+		Assert.False(Hero.heroIsActive);
+		Assert.True(Host.StepUntil(() => Up, 1500));
+		Assert.True(Host.StepUntil(() => Slammed, 200));
+		Assert.True(Host.StepUntil(() => Down && Hero.heroIsActive, 400));
+		Assert.Equal(20, Inventory.objectiveNo);
+
+		Enter();
+		Assert.True(Host.StepUntil(() => Up, 300));
+		Enter();
+		Assert.True(Host.StepUntil(() => Slammed, 300));
+		Host.Run(8);
+		Assert.True(cracks[1].GetComponent<MeshRenderer>().enabled);
+		Enter();
+		Assert.True(Host.StepUntil(() => Down, 100));
+		Enter();
+		Assert.True(Host.StepUntil(() => Up, 300));
+		Enter();
+		Host.Run(6.5f);
+		Assert.True(cracks[0].GetComponent<MeshRenderer>().enabled);
+		Enter();
+		Assert.True(Host.StepUntil(() => Down, 100));
+		Enter();
+		Enter();
+		Assert.False(Hero.heroIsActive);
+		Assert.True(Host.StepUntil(() => boss.currentBehaviour == Firbolg.Behaviours.Death, 1500));
+		Host.Step();
+		Assert.True(cracks[2].GetComponent<MeshRenderer>().enabled);
+		Assert.Contains(Host.SoundsPlayed, c => c.name == "die");
+		Assert.True(Host.StepUntil(() => Down, 600));
+		Assert.Empty(BossLevel.Errors());
+		Assert.True(Host.StepUntil(() => Application.loadedLevelName == "Bridge", 800));
+		Assert.Equal("dungeon_entrance", level.world.gameManager.GetComponent<GameManager>().levelToLoad);
+	}
+
+	// The older boss (FirBolg.cs) sends Init to the "EndSequence" as it dies; the class Firbolg's
+	// fight never does (see the report). The pieces fall in turn, the one under the hero last,
+	// with him on it.
+	[Fact]
+	public void TheMountainBreaksUpPieceByPieceAndTheHerosPieceFallsLastToDungeonEntrance ()
+	{
+		level = new BossLevel("wasteland_mountain_Beta", new Vector3(12, 0, 0));
+		GameObject end = level.Make("EndSequence", Vector3.zero);
+		end.AddComponent<ParticleSystem>().enableEmission = false;
+		wasteland_Firbolag_MountainBreakup breakUp = end.AddComponent<wasteland_Firbolag_MountainBreakup>();
+		breakUp.speed = 20;
+		breakUp.cliffPieces = Enumerable.Range(0, 5).Select(i => level.Make("Piece" + i, new Vector3(4 * i, -1, 0))).ToArray();
+		foreach (GameObject piece in breakUp.cliffPieces) piece.transform.localScale = new Vector3(4, 2, 1);
+		level.Wake();
+
+		end.BroadcastMessage("Init");
+		Assert.True(end.GetComponent<ParticleSystem>().enableEmission);
+		Assert.True(Host.StepUntil(() => breakUp.cliffPieces[4].transform.position.y <= -20, 300));
+		Assert.All(new[] { 0, 1, 2 }, i => Assert.True(breakUp.cliffPieces[i].transform.position.y <= -20));
+		Assert.True(breakUp.cliffPieces[3].transform.position.y > -2 && level.hero.transform.position.y > -1);
+		Assert.False(Hero.heroIsActive);
+		Assert.True(Host.StepUntil(() => Application.loadedLevelName == "dungeon_entrance", 300));
+		Assert.True(Hero.heroIsActive);
+	}
+}
