@@ -13,6 +13,7 @@ public class iTween : MonoBehaviour
 	enum Kind { MoveTo, MoveBy, ShakePosition, ShakeRotation }
 
 	Kind kind;
+	Hashtable args;
 	bool configured, begun, finished;
 	float duration = 1, elapsed;
 	EaseType ease = EaseType.linear;
@@ -58,13 +59,21 @@ public class iTween : MonoBehaviour
 		Hashtable a = new Hashtable();
 		foreach (DictionaryEntry e in args) a[e.Key.ToString().ToLowerInvariant()] = e.Value;
 
-		// A new MoveTo takes over from one still running on the object.
-		if (kind == Kind.MoveTo)
+		// As iTween's conflict check: a new tween takes over from one of the same kind still running
+		// on the object, but one with the very same arguments is dropped (so a tween started on
+		// every frame runs once). Looping tweens are left alone.
+		if (!a.ContainsKey("looptype"))
 			foreach (iTween other in target.transform.GetComponentsInChildren<iTween>())
-				if (other.gameObject == target && other.kind == Kind.MoveTo && !other.finished) { other.finished = true; Destroy(other); }
+			{
+				if (other.gameObject != target || other.kind != kind || other.finished) continue;
+				if (Same(other.args, a)) return;
+				other.finished = true;
+				Destroy(other);
+			}
 
 		iTween t = target.AddComponent<iTween>();
 		t.kind = kind;
+		t.args = a;
 		if (a["amount"] is Vector3) t.amount = (Vector3)a["amount"];
 		t.hasX = a.ContainsKey("x"); t.hasY = a.ContainsKey("y"); t.hasZ = a.ContainsKey("z");
 		if (t.hasX) t.amount.x = Number(a["x"]);
@@ -75,6 +84,14 @@ public class iTween : MonoBehaviour
 		if (a.ContainsKey("looptype")) t.loop = Parse(a["looptype"], LoopType.none);
 		t.onUpdate = a["onupdate"] as string;
 		t.configured = true;
+	}
+
+	static bool Same (Hashtable a, Hashtable b)
+	{
+		if (a == null || a.Count != b.Count) return false;
+		foreach (DictionaryEntry e in b)
+			if (!a.ContainsKey(e.Key) || !Equals(a[e.Key], e.Value)) return false;
+		return true;
 	}
 
 	static float Number (object value) { return System.Convert.ToSingle(value); }
