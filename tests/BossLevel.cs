@@ -26,6 +26,10 @@ public class BossLevel
 		GameObject hurt = Child(world.hero, "HurtEffect", Vector3.zero);
 		hurt.AddComponent<ParticleSystem>();
 		world.heroScript.hurtEffect = hurt;
+		// The fourth strike of a combo lunges with the hero's finisher sprite.
+		GameObject finisher = Child(world.hero, "Finisher", Vector3.zero);
+		HeroWorld.Sprites(finisher.AddComponent<PackedSprite>(), new string[0], "Finisher");
+		world.sprite.GetComponent<HeroAnimation>().finisherEffect = finisher;
 		// The level's camera may go where the level is.
 		CameraCode cam = world.camera.GetComponent<CameraCode>();
 		cam.leftLimit = cam.botomLimit = -200;
