@@ -19,18 +19,16 @@ public class BossLevel
 			health = 10, maxHealth = 10, fairyCirlcesFound = new List<int>() };
 		Host.LoadLevel(levelName);
 		world = new HeroWorld(heroAt);
-		// The GameManager's QuestManager plays the win sound through its own AudioSource.
-		world.gameManager.AddComponent<AudioSource>();
+		// What HeroWorld does not hold: the GameManager's AudioSource (for the win sound), the
+		// hurt effect a sword strike moves onto its enemy, the finisher sprite of the fourth
+		// strike of a combo, and camera limits wide enough for these levels.
+		Sound(world.gameManager);
 		world.gameManager.GetComponent<QuestManager>().winSound = HeroWorld.Clip("win");
-		// Every sword strike moves the hero's hurt effect onto what it strikes.
-		GameObject hurt = Child(world.hero, "HurtEffect", Vector3.zero);
-		hurt.AddComponent<ParticleSystem>();
-		world.heroScript.hurtEffect = hurt;
-		// The fourth strike of a combo lunges with the hero's finisher sprite.
+		world.heroScript.hurtEffect = Child(world.hero, "HurtEffect", Vector3.zero);
+		world.heroScript.hurtEffect.AddComponent<ParticleSystem>();
 		GameObject finisher = Child(world.hero, "Finisher", Vector3.zero);
 		HeroWorld.Sprites(finisher.AddComponent<PackedSprite>(), new string[0], "Finisher");
 		world.sprite.GetComponent<HeroAnimation>().finisherEffect = finisher;
-		// The level's camera may go where the level is.
 		CameraCode cam = world.camera.GetComponent<CameraCode>();
 		cam.leftLimit = cam.botomLimit = -200;
 		cam.rightLimit = cam.topLimit = 200;
@@ -54,13 +52,12 @@ public class BossLevel
 	public void PauseMenuAndDialogue ()
 	{
 		pauseMenu menu = Make("PauseMenu", Vector3.zero, "PauseMenu").AddComponent<pauseMenu>();
-		menu.pauseSkin = new GUISkin();
-		menu.pauseControllerSkin = new GUISkin();
-		menu.gameObject.AddComponent<AudioSource>();
+		menu.pauseSkin = menu.pauseControllerSkin = new GUISkin();
+		Sound(menu.gameObject);
 		GameObject dialogue = Make("Dialogue", Vector3.zero, "Dialogue");
 		dialogue.AddComponent<TextOutput>();
 		dialogue.AddComponent<DialogueBox>();
-		dialogue.AddComponent<AudioSource>();
+		Sound(dialogue);
 		dialogue.AddComponent<audioShuffler>().audioArray = new[] { HeroWorld.Clip("mumble") };
 	}
 
@@ -74,11 +71,26 @@ public class BossLevel
 		return go;
 	}
 
-	public static T With<T> (GameObject go, AudioClip clip = null) where T : Component
+	public static AudioSource Sound (GameObject go, string clip = null)
 	{
-		T c = go.AddComponent<T>();
-		if (clip != null && c is AudioSource) (c as AudioSource).clip = clip;
-		return c;
+		AudioSource source = go.AddComponent<AudioSource>();
+		if (clip != null) source.clip = HeroWorld.Clip(clip);
+		return source;
+	}
+
+	public static MeshRenderer Shown (GameObject go, bool shown)
+	{
+		MeshRenderer r = go.AddComponent<MeshRenderer>();
+		r.enabled = shown;
+		return r;
+	}
+
+	// Footstep sounds, which take the StartMoving and StopMoving that walkers send.
+	public static void Steps (GameObject walker)
+	{
+		GameObject steps = Child(walker, "Footsteps", Vector3.zero);
+		Sound(steps);
+		steps.AddComponent<SavageWalkingAudio>().SavageSteps = new[] { HeroWorld.Clip("step") };
 	}
 
 	// What the scripts threw or logged as errors, but the known noise of GameManager.CheckMem.
@@ -102,12 +114,16 @@ public class BossLevel
 	public static void Click (Vector3 world)
 	{
 		Host.SetMousePosition(HeroWorld.ScreenPoint(world));
-		Host.SetButton("Fire1", true);
-		Host.SetMouseButton(0, true);
+		Hold(true);
 		Host.Step();
-		Host.SetButton("Fire1", false);
-		Host.SetMouseButton(0, false);
+		Hold(false);
 		Host.Step();
+	}
+
+	static void Hold (bool down)
+	{
+		Host.SetButton("Fire1", down);
+		Host.SetMouseButton(0, down);
 	}
 
 	// The player holds the left button on a place (following it with the pointer as the camera
@@ -115,15 +131,13 @@ public class BossLevel
 	// or the game takes control away from him.
 	public void WalkTo (Vector3 place)
 	{
-		Host.SetButton("Fire1", true);
-		Host.SetMouseButton(0, true);
+		Hold(true);
 		for (int i = 0; i < 500 && Hero.heroIsActive && Vector2.Distance(hero.transform.position, place) > 1; i++)
 		{
 			Host.SetMousePosition(HeroWorld.ScreenPoint(place));
 			Host.Step();
 		}
-		Host.SetButton("Fire1", false);
-		Host.SetMouseButton(0, false);
+		Hold(false);
 		Host.Step();
 	}
 
@@ -134,8 +148,16 @@ public class BossLevel
 		Host.PressButton("Fire3");
 	}
 
+	// The player reads a dialogue to its end (the X button closes its last page).
+	public static void ReadDialogue ()
+	{
+		Host.Run(2);
+		Host.PressButton("Fire3");
+		Host.Run(1.5f);
+	}
+
 	// Clicks on an enemy until the condition holds (a strike lands each time the hero is free).
-	public static bool StrikeUntil (GameObject enemy, System.Func<bool> done, int clicks = 200)
+	public static bool StrikeUntil (GameObject enemy, System.Func<bool> done, int clicks = 60)
 	{
 		for (int i = 0; i < clicks && !done(); i++)
 		{

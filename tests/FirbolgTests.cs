@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static BossLevel;
 
 // J23: the Firbolg of the mountain (class Firbolg of Firbolg.2.cs): the boss with his wrists and
 // fists, the one trigger (TriggerUp) that the hero meets again and again along the cliff, the
@@ -9,13 +10,13 @@ using Xunit;
 public class FirbolgTests : HostTest
 {
 	BossLevel level;
-	GameObject firbolg, trigger, fistL, music, exit;
+	GameObject firbolg, trigger, fistL, music;
 	GameObject[] cracks;
 	Firbolg boss;
 
-	static GameObject Part (GameObject parent, string name, Vector3 local)
+	static GameObject Part (GameObject parent, string name, float x, float y)
 	{
-		GameObject part = BossLevel.Child(parent, name, local);
+		GameObject part = Child(parent, name, new Vector3(x, y, 0));
 		part.AddComponent<BoxCollider>();
 		Rigidbody body = part.AddComponent<Rigidbody>();
 		body.useGravity = false;
@@ -23,82 +24,71 @@ public class FirbolgTests : HostTest
 		return part;
 	}
 
-	static ParticleSystem Particles (BossLevel level, string name)
+	ParticleSystem Dust (string name)
 	{
 		ParticleSystem p = level.Make(name, Vector3.zero).AddComponent<ParticleSystem>();
 		p.enableEmission = false;
 		return p;
 	}
 
+	GameObject Speaker (string name) { GameObject go = level.Make(name, Vector3.zero); Sound(go, name); return go; }
+
 	void Mountain ()
 	{
 		level = new BossLevel("wasteland_mountain_Beta", new Vector3(-4, 0, 0));
 		firbolg = level.Make("FirBolg", new Vector3(0, -15.26f, 80));
-		firbolg.AddComponent<AudioSource>();
+		Sound(firbolg);
 		firbolg.AddComponent<BobLeftAndRight>().enabled = false;
 		firbolg.AddComponent<audioPlayList>().audioArray = new[] { new AudioClip("roar", 30) };
-		BossLevel.Child(firbolg, "Head", Vector3.zero).AddComponent<BobUpAndDown>().enabled = false;
-		Part(firbolg, "WristL", new Vector3(-4, 0, 0));
-		Part(firbolg, "WristR", new Vector3(4, 0, 0));
-		fistL = Part(firbolg, "FistL", new Vector3(-4, -3, 0));
-		Part(firbolg, "FistR", new Vector3(4, -3, 0));
-		Part(firbolg, "FistColliderL", new Vector3(-4, -3, 0));
-		Part(firbolg, "FistColliderR", new Vector3(4, -3, 0));
+		Child(firbolg, "Head", Vector3.zero).AddComponent<BobUpAndDown>().enabled = false;
+		foreach (string side in new[] { "L", "R" })
+		{
+			float x = side == "L" ? -4 : 4;
+			Part(firbolg, "Wrist" + side, x, 0);
+			Part(firbolg, "Fist" + side, x, -3);
+			Part(firbolg, "FistCollider" + side, x, -3);
+		}
+		fistL = firbolg.transform.Find("FistL").gameObject;
 		boss = firbolg.AddComponent<Firbolg>();
-		boss.fistDust1 = Particles(level, "Dust1");
-		boss.fistDust2 = Particles(level, "Dust2");
-		boss.rock1 = Particles(level, "Rocks1");
-		boss.rock2 = Particles(level, "Rocks2");
+		boss.fistDust1 = Dust("Dust1");
+		boss.fistDust2 = Dust("Dust2");
+		boss.rock1 = Dust("Rocks1");
+		boss.rock2 = Dust("Rocks2");
 		boss.Slams = new[] { HeroWorld.Clip("slam") };
 		boss.CrackSlams = new[] { HeroWorld.Clip("crack") };
 		boss.dieSound = HeroWorld.Clip("die");
-		boss.fireAudio = level.Make("Fire", Vector3.zero);
-		boss.fireAudio.AddComponent<AudioSource>().clip = HeroWorld.Clip("fire");
-		boss.MusicPlayer = music = level.Make("MusicPlayer", Vector3.zero);
-		music.AddComponent<AudioSource>().clip = HeroWorld.Clip("fight");
+		boss.fireAudio = Speaker("Fire");
+		boss.MusicPlayer = music = Speaker("MusicPlayer");
 		music.AddComponent<Musicfade>();
 
 		trigger = level.Make("FirbolgTrigger", Vector3.zero);
 		BoxCollider zone = trigger.AddComponent<BoxCollider>();
 		zone.isTrigger = true;
 		zone.size = new Vector3(2, 10, 2);
-		trigger.AddComponent<AudioSource>();
+		Sound(trigger);
 		TriggerUp steps = trigger.AddComponent<TriggerUp>();
 		GameObject[] marks = Enumerable.Range(1, 8).Select(i => level.Make("Mark" + i, new Vector3(6 * i, 0, 0))).ToArray();
 		steps.up1 = marks[0]; steps.attack = marks[1]; steps.down1 = marks[2]; steps.up2 = marks[3];
 		steps.attack2 = marks[4]; steps.down2 = marks[5]; steps.up3 = marks[6]; steps.attack3 = marks[7];
-		cracks = new GameObject[3];
-		for (int i = 0; i < 3; i++)
-		{
-			cracks[i] = level.Make("Crack" + (i + 1), new Vector3(10 * i, 0, 0));
-			cracks[i].AddComponent<MeshRenderer>().enabled = false;
-		}
+		cracks = Enumerable.Range(1, 3).Select(i => level.Make("Crack" + i, new Vector3(10 * i, 0, 0))).ToArray();
+		foreach (GameObject crack in cracks) Shown(crack, false);
 		steps.crack1 = cracks[0]; steps.crack2 = cracks[1]; steps.crack3 = cracks[2];
-		steps.cliffPiece1 = level.Make("Cliff1", new Vector3(20, -2, 0));
-		steps.cliffPiece2 = level.Make("Cliff2", new Vector3(30, -2, 0));
-		steps.cliffPiece3 = level.Make("Cliff3", new Vector3(40, -2, 0));
-		steps.endCliff = level.Make("EndCliff", new Vector3(48, -2, 0));
-		steps.rocks = Particles(level, "RockSlideRocks");
-		steps.dust = Particles(level, "RockSlideDust");
-		steps.HurtSmoke1 = Particles(level, "Smoke1");
-		steps.HurtSmoke2 = Particles(level, "Smoke2");
-		steps.HurtSmoke3 = Particles(level, "Smoke3");
-		steps.HurtSmoke4 = Particles(level, "Smoke4");
+		GameObject[] cliff = Enumerable.Range(1, 4).Select(i => level.Make("Cliff" + i, new Vector3(12 * i, -2, 0))).ToArray();
+		steps.cliffPiece1 = cliff[0]; steps.cliffPiece2 = cliff[1]; steps.cliffPiece3 = cliff[2]; steps.endCliff = cliff[3];
+		steps.rocks = Dust("RockSlideRocks");
+		steps.dust = Dust("RockSlideDust");
+		steps.HurtSmoke1 = Dust("Smoke1");
+		steps.HurtSmoke2 = Dust("Smoke2");
+		steps.HurtSmoke3 = Dust("Smoke3");
+		steps.HurtSmoke4 = Dust("Smoke4");
 		steps.rockSlide = level.Make("RockSlide", new Vector3(-10, -1, 0));
-		steps.rockSlideAudio = level.Make("RockSlideAudio", Vector3.zero);
-		steps.rockSlideAudio.AddComponent<AudioSource>().clip = HeroWorld.Clip("slide");
-		steps.musicPlayaaa = level.Make("BattleMusic", Vector3.zero);
-		steps.musicPlayaaa.AddComponent<AudioSource>().clip = HeroWorld.Clip("battle");
-		steps.shortRumble = HeroWorld.Clip("rumble1");
-		steps.mediumRumble = HeroWorld.Clip("rumble2");
-		steps.longRumble = HeroWorld.Clip("rumble3");
-		steps.moveX = 5;
-		steps.delayShake = 1;
+		steps.rockSlideAudio = Speaker("RockSlideAudio");
+		steps.musicPlayaaa = Speaker("BattleMusic");
 		steps.fallSpeed = 1;
 		level.Make("CameraFollow", new Vector3(-4, 0, 0)).AddComponent<CameraFollow>();
 		level.world.heroScript.targetToFollow = level.Make("CliffEdge", new Vector3(-3, 0, 0));
 
-		exit = level.Make("Exit", new Vector3(48, -10, 0), "Exit");
+		GameObject exit = level.Make("Exit", new Vector3(48, -10, 0), "Exit");
 		BoxCollider gap = exit.AddComponent<BoxCollider>();
 		gap.isTrigger = true;
 		gap.size = new Vector3(20, 2, 2);
@@ -151,14 +141,13 @@ public class FirbolgTests : HostTest
 		Assert.True(cracks[2].GetComponent<MeshRenderer>().enabled);
 		Assert.Contains(Host.SoundsPlayed, c => c.name == "die");
 		Assert.True(Host.StepUntil(() => Down, 600));
-		Assert.Empty(BossLevel.Errors());
+		Assert.Empty(Errors());
 		Assert.True(Host.StepUntil(() => Application.loadedLevelName == "Bridge", 800));
 		Assert.Equal("dungeon_entrance", level.world.gameManager.GetComponent<GameManager>().levelToLoad);
 	}
 
-	// The older boss (FirBolg.cs) sends Init to the "EndSequence" as it dies; the class Firbolg's
-	// fight never does (see the report). The pieces fall in turn, the one under the hero last,
-	// with him on it.
+	// The older boss (FirBolg.cs) sends Init to the "EndSequence" as it dies; nothing in the class
+	// Firbolg's fight sends it. The pieces fall in turn, the one under the hero last, with him on it.
 	[Fact]
 	public void TheMountainBreaksUpPieceByPieceAndTheHerosPieceFallsLastToDungeonEntrance ()
 	{

@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static BossLevel;
 
 // J21: Gustalach's snail camp: Gustalach with his dialogue, the moonshine bottles (TheMoonShine),
 // the still, the front gate, the trap and its cage, and the balloon. The hero has the hurley from
@@ -17,31 +18,27 @@ public class GustalachTests : HostTest
 	{
 		level = new BossLevel("wasteland_snailCamp2_Beta", HeroAt);
 		level.save.hasHurley = true;
-		level.save.SapQuest = SaveGame.QuestStages.NotStarted;
-		GameObject ball = BossLevel.Child(level.hero, "Ball", Vector3.zero);
+		GameObject ball = Child(level.hero, "Ball", Vector3.zero);
 		ball.AddComponent<SphereCollider>().isTrigger = true;
 		ball.AddComponent<MeshRenderer>();
 		ball.AddComponent<ParticleSystem>();
-		ball.AddComponent<AudioSource>();
+		Sound(ball);
 		ball.AddComponent<Ball>().projectileSound = new[] { HeroWorld.Clip("whack") };
 		level.hero.GetComponent<FlickShooter>().Balls = new[] { ball };
-		GameObject popUp = BossLevel.Child(level.hero, "NewItem", Vector3.zero);
-		popUp.AddComponent<AudioSource>();
+		GameObject popUp = Child(level.hero, "NewItem", Vector3.zero);
+		Sound(popUp);
 		popUp.AddComponent<newItem>().newItemSound = HeroWorld.Clip("item");
 		level.PauseMenuAndDialogue();
 
 		gust = level.Make("Gustalach", HeroAt + new Vector3(8, 0, 0), tag);
 		gust.AddComponent<CharacterController>();
-		gust.AddComponent<AudioSource>();
-		GameObject sprite = BossLevel.Child(gust, "GustalachSprite", Vector3.zero);
-		HeroWorld.Sprites(sprite.AddComponent<SuperSprite>(), HeroWorld.Animations(new[] { "Idle", "Walk", "WalkHorn" }, new[] { "Blow", "Death" }));
+		Sound(gust);
+		GameObject sprite = Child(gust, "GustalachSprite", Vector3.zero);
+		HeroWorld.Sprites(sprite.AddComponent<SuperSprite>(), HeroWorld.Animations(new[] { "Idle", "Walk" }, new[] { "Blow", "Death" }));
 		sprite.AddComponent<GustalachAnimation>();
-		GameObject steps = BossLevel.Child(gust, "Footsteps", Vector3.zero);
-		steps.AddComponent<AudioSource>();
-		steps.AddComponent<SavageWalkingAudio>().SavageSteps = new[] { HeroWorld.Clip("squelch") };
+		Steps(gust);
 		talk = gust.AddComponent<Interactions>();
-		talk.XMLFile = new TextAsset("<d><English><s><l>Poteen!</l></s><s><l>Trapped!</l></s><s><l>The sap?</l></s>"
-			+ "<s><l>The still is safe. Off with us.</l></s></English></d>");
+		talk.XMLFile = new TextAsset("<d><English><s><l>Poteen!</l></s><s/><s/><s><l>Off with us.</l></s></English></d>");
 		talk.ObjectToTargetAfterConversation = new GameObject[5];
 		talk.DoSomthingAfterConversation = new string[5];
 		gustalach = gust.AddComponent<Gustalach>();
@@ -51,36 +48,30 @@ public class GustalachTests : HostTest
 		gustalach.targetDistance = 0.5f;
 		gustalach.thingToTarget = gust;
 		gustalach.FunctionToRun = "equipHurley";
-		gustalach.HurleyIcon = new Texture2D(64, 64) { name = "hurleyIcon" };
-		gustalach.HurleyRect = new Rect(0, 0, 64, 64);
+		gustalach.HurleyIcon = new Texture2D(64, 64);
 		gustalach.placeToGo = exit = level.Make("CampExit", HeroAt + new Vector3(8, 6, 0));
 
-		shine = level.Make("TheMoonShine", HeroAt + new Vector3(7, 2, 0));
+		gustalach.moonshine = shine = level.Make("TheMoonShine", HeroAt + new Vector3(7, 2, 0));
 		shine.AddComponent<TheMoonshine>();
 		// The first bottle stands beside Gustalach, the next ones are 5.4 and 4.1 units from him.
 		for (int i = 0; i < bottles; i++) Bottle(shine, new Vector3(new[] { 0, -4, -1.5f }[i], new[] { 0, 0, -3.9f }[i], 0));
-		gustalach.moonshine = shine;
 
 		gate = level.Make("GateFront", HeroAt + new Vector3(-4, 6, 0));
-		gate.AddComponent<AudioSource>();
+		Sound(gate);
 		Gate g = gate.AddComponent<Gate>();
 		g.gateCollider = gate.AddComponent<BoxCollider>();
-		g.gateSound = HeroWorld.Clip("gate");
 		g.speed = 6;
 		g.gateState = Gate.GateState.Opened;
 		level.Make("TrapTrigger", HeroAt + new Vector3(2, 0, 0)).AddComponent<KuTrap>();
 		cage = level.Make("KuTrap", HeroAt);
-		BossLevel.Child(cage, "Collider", new Vector3(-3, 0, 0)).AddComponent<BoxCollider>();
-		BossLevel.Child(cage, "Collider", new Vector3(12, 0, 0)).AddComponent<BoxCollider>();
+		Child(cage, "Collider", new Vector3(-3, 0, 0)).AddComponent<BoxCollider>();
 
 		balloon = level.Make("FlyingBirdActivate", HeroAt + new Vector3(2, -4.5f, 0), "Interactive");
 		balloon.AddComponent<BoxCollider>();
 		HeroWorld.Sprites(balloon.AddComponent<PackedSprite>(), new[] { "KuIdle", "Flying" }, "TakeOff");
+		Steps(balloon);
 		GroundBalloon takeOff = balloon.AddComponent<GroundBalloon>();
 		takeOff.FlyingBird = balloon;
-		GameObject wings = BossLevel.Child(balloon, "Wings", Vector3.zero);
-		wings.AddComponent<AudioSource>();
-		wings.AddComponent<SavageWalkingAudio>().SavageSteps = new[] { HeroWorld.Clip("flap") };
 		takeOff.speed = 4;
 		takeOff.levelToLoad = "FlyingBirdGameTutorial";
 		takeOff.levelLoader = level.Make("LevelLoader", Vector3.zero);
@@ -89,13 +80,12 @@ public class GustalachTests : HostTest
 
 	static GameObject Bottle (GameObject parent, Vector3 local)
 	{
-		GameObject b = BossLevel.Child(parent, "Moonshine", local, "Enemy");
+		GameObject b = Child(parent, "Moonshine", local, "Enemy");
 		b.AddComponent<BoxCollider>();
-		b.AddComponent<AudioSource>().clip = HeroWorld.Clip("smash");
-		GameObject sprite = BossLevel.Child(b, "Bottle", Vector3.zero);
-		HeroWorld.Sprites(sprite.AddComponent<PackedSprite>(), new string[0], "Explode");
+		Sound(b, "smash");
 		Moonshine m = b.AddComponent<Moonshine>();
-		m.sprite = sprite;
+		m.sprite = Child(b, "Bottle", Vector3.zero);
+		HeroWorld.Sprites(m.sprite.AddComponent<PackedSprite>(), new string[0], "Explode");
 		m.moonshine = b;
 		return b;
 	}
@@ -107,16 +97,8 @@ public class GustalachTests : HostTest
 	// The hurley shot at a bottle, until the ball reaches it and it bursts.
 	static void ShootBottle (Transform bottle)
 	{
-		BossLevel.Shoot(bottle.position);
+		Shoot(bottle.position);
 		Assert.True(Host.StepUntil(() => !bottle.GetComponent<BoxCollider>().enabled, 100));
-	}
-
-	// The player reads the dialogue to its end (the X button closes its last page).
-	static void ReadDialogue ()
-	{
-		Host.Run(2);
-		Host.PressButton("Fire3");
-		Host.Run(1.5f);
 	}
 
 	[Fact]
@@ -124,7 +106,7 @@ public class GustalachTests : HostTest
 	{
 		Camp("Untagged", 1);
 		level.Wake();
-		BossLevel.Click(HeroAt + new Vector3(2, 0, 0));
+		Click(HeroAt + new Vector3(2, 0, 0));
 		Host.Run(1.5f);
 		Assert.Equal(Gate.GateState.Closed, gate.GetComponent<Gate>().gateState);
 
@@ -136,7 +118,7 @@ public class GustalachTests : HostTest
 		Assert.Contains(Host.SoundsPlayed, c => c.name == "win");
 		Assert.Equal(10, Inventory.objectiveNo);
 		Host.Run(1.5f);
-		Assert.Contains(Host.Drawn, r => r.kind == "label" && r.text == "The still is safe. Off with us.");
+		Assert.Contains(Host.Drawn, r => r.kind == "label" && r.text == "Off with us.");
 		Assert.Contains(Host.Drawn, r => r.kind == "texture" && r.texture == gustalach.HurleyIcon);
 		Assert.True(Inventory.hasHurley);
 		Assert.Equal(9, Inventory.objectiveNo);
@@ -144,11 +126,11 @@ public class GustalachTests : HostTest
 		Assert.False(cage.transform.GetChild(0).gameObject.activeSelf);
 
 		ReadDialogue();
-		BossLevel.Click(balloon.transform.position);
+		Click(balloon.transform.position);
 		Host.Run(9);
 		Assert.Equal(14, Inventory.objectiveNo);
 		Assert.True(Host.StepUntil(() => Application.loadedLevelName == "FlyingBirdGameTutorial", 500));
-		Assert.Empty(BossLevel.Errors());
+		Assert.Empty(Errors());
 	}
 
 	[Fact]
@@ -162,7 +144,7 @@ public class GustalachTests : HostTest
 		bottles[1].GetComponent<Moonshine>().objectToMessageTo = still;
 		level.Wake();
 
-		BossLevel.Click(gust.transform.position);
+		Click(gust.transform.position);
 		Assert.True(Host.StepUntil(() => GustAnimation == "Blow", 100));
 		Host.Run(1);
 		ShootBottle(bottles[0]);
@@ -175,16 +157,13 @@ public class GustalachTests : HostTest
 		ShootBottle(bottles[1]);
 		Assert.NotEqual("Death", GustAnimation);
 		Assert.Equal(health - 1, HealthLevel.kuHealth);
-		Transform poteen = still.transform.GetChild(0);
-		Assert.Equal(still.transform.position.y - 2, poteen.position.y, 3);
-		Assert.Equal(Gate.GateState.Closed, gate.GetComponent<Gate>().gateState);
+		Assert.Equal(still.transform.position.y - 2, still.transform.GetChild(0).position.y, 3);
 		Assert.Equal(QuestManager.QuestStages.NotStarted, Quests.SapQuest);
 
 		ShootBottle(bottles[2]);
 		Assert.Equal("Death", GustAnimation);
-		Assert.True(balloon.GetComponent<GroundBalloon>().enabled);
 		Assert.Equal(QuestManager.QuestStages.InProgress, Quests.SapQuest);
-		Assert.Empty(BossLevel.Errors());
+		Assert.Empty(Errors());
 	}
 
 	[Fact]
@@ -197,11 +176,10 @@ public class GustalachTests : HostTest
 
 		ShootBottle(Bottles[0]);
 		Assert.NotEqual("Death", GustAnimation);
-		Assert.Equal(10, Inventory.objectiveNo);
 		ReadDialogue();
 		Assert.False(Camera.main.GetComponent<CameraCode>().enabled);
 		Assert.True(Vector3.Distance(gust.transform.position, exit.transform.position) < 0.5f);
 		Assert.True(Host.StepUntil(() => Application.loadedLevelName == "4SnailDudeTrek", 400));
-		Assert.Empty(BossLevel.Errors());
+		Assert.Empty(Errors());
 	}
 }

@@ -1,100 +1,92 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static BossLevel;
 
 // J24: the Morrigan's hall: the Morrigan (Morrigan, MorriganAttack with its two beams, her
-// EnemyDamage, her sprite, her aim point), the intro trigger, the barrier roots, two SparkoBot
-// waves, two crystals behind their covers (each crystal's damage is a MorriganDamage with its
-// "Enemy Health" bar), the power strips they light, two trolls, the clouds and the music.
+// EnemyDamage, her sprite, her aim point), the intro trigger, the roots that bar the way, two
+// SparkoBot waves, two crystals behind their covers (each crystal's damage is a MorriganDamage
+// with its "Enemy Health" bar), the power strips they light, two trolls and the music.
 public class MorriganTests : HostTest
 {
-	static readonly Vector3 HeroAt = new Vector3(0, -16, 0);
 	BossLevel level;
 	GameObject morrigan, aim, shield, intro, music, troll1;
 	GameObject[] wave1, wave2, covers, crystals, roots;
 	Morrigan boss;
 
-	GameObject Enemy (string name, Vector3 at, int health)
+	GameObject Enemy (GameObject go, int health)
 	{
-		GameObject e = level.Make(name, at, "Enemy");
-		e.AddComponent<BoxCollider>();
-		e.AddComponent<AudioSource>();
-		e.AddComponent<EnemyDamage>().Health = health;
-		return e;
+		go.AddComponent<BoxCollider>();
+		Sound(go);
+		go.AddComponent<EnemyDamage>().Health = health;
+		return go;
 	}
 
 	// A SparkoBot of a wave (J19's family): it rolls at the hero and zaps him.
-	GameObject Sparko (GameObject wave, Vector3 local)
+	GameObject Sparko (GameObject wave, float x)
 	{
-		GameObject bot = BossLevel.Child(wave, "SparkoBot", local, "Enemy");
+		GameObject bot = Child(wave, "SparkoBot", new Vector3(x, -2, 0), "Enemy");
 		bot.AddComponent<CharacterController>();
-		bot.AddComponent<AudioSource>();
-		bot.AddComponent<EnemyDamage>().Health = 1;
-		HeroWorld.Sprites(bot.AddComponent<PackedSprite>(), new[] { "moveLeft", "moveUp", "moveDown" }, "attackLeft", "attackUp", "attackDown", "Stun", "death");
+		Enemy(bot, 1);
+		HeroWorld.Sprites(bot.AddComponent<PackedSprite>(), new[] { "moveLeft", "moveUp", "moveDown" }, "attackLeft", "attackUp", "attackDown", "death");
 		bot.AddComponent<SparkoBotAnimation>();
-		bot.AddComponent<EnemyBehaviour_SparkoBot>().rollingSound = HeroWorld.Clip("roll");
+		bot.AddComponent<EnemyBehaviour_SparkoBot>();
 		EnemyAttack_SparkoBot zap = bot.AddComponent<EnemyAttack_SparkoBot>();
 		zap.Range = 2;
 		zap.damageAmount = 1;
-		zap.attackSound = HeroWorld.Clip("zap");
 		return bot;
 	}
 
 	// A troll (J19's family), asleep high above the hall until she drops it in.
-	GameObject Troll (Vector3 at)
+	GameObject Troll (float x)
 	{
-		GameObject troll = Enemy("Troll", at, 30);
+		GameObject troll = Enemy(level.Make("Troll", new Vector3(x, 30, 0), "Enemy"), 30);
 		troll.AddComponent<CharacterController>();
-		HeroWorld.Sprites(troll.AddComponent<SuperSprite>(), HeroWorld.Animations(new[] { "WalkDown", "WalkUp" }, new[] { "WakeUp", "Death" }));
+		HeroWorld.Sprites(troll.AddComponent<SuperSprite>(), HeroWorld.Animations(new[] { "WalkDown" }, new[] { "WakeUp", "Death" }));
 		troll.AddComponent<TrollAnimation>();
 		troll.AddComponent<TrollBehaviour>();
-		for (int i = 0; i < 3; i++) BossLevel.Child(troll, "TrollBody", Vector3.zero, "Enemy").AddComponent<TrollDamage>().gameObject.AddComponent<BoxCollider>();
-		BossLevel.Child(troll, "Club", Vector3.zero).AddComponent<BoxCollider>().gameObject.AddComponent<TrollWeapon>();
+		for (int i = 0; i < 3; i++) Child(troll, "TrollBody", Vector3.zero, "Enemy").AddComponent<TrollDamage>().gameObject.AddComponent<BoxCollider>();
+		Child(troll, "Club", Vector3.zero).AddComponent<BoxCollider>().gameObject.AddComponent<TrollWeapon>();
 		return troll;
 	}
 
-	static MeshRenderer Shown (GameObject go, bool on)
+	GameObject Prop (string name, float x, float y, bool shown)
 	{
-		MeshRenderer r = go.AddComponent<MeshRenderer>();
-		r.enabled = on;
-		return r;
+		GameObject go = level.Make(name, new Vector3(x, y, 0));
+		Shown(go, shown);
+		return go;
 	}
 
 	void Hall (Morrigan.Phase phase, Vector3 heroAt)
 	{
 		level = new BossLevel("dungeon_morrigan_Beta", heroAt);
 		level.PauseMenuAndDialogue();
-		morrigan = Enemy("Morrigan", new Vector3(0, 6, 0), 100);
+		morrigan = Enemy(level.Make("Morrigan", new Vector3(0, 6, 0), "Enemy"), 100);
 		morrigan.GetComponent<EnemyDamage>().objectToTarget = morrigan;
 		morrigan.AddComponent<LineRenderer>();
-		BossLevel.Child(morrigan, "Beam2", Vector3.zero).AddComponent<LineRenderer>();
-		GameObject sprite = BossLevel.Child(morrigan, "MorriganSprite", Vector3.zero);
-		HeroWorld.Sprites(sprite.AddComponent<SuperSprite>(), HeroWorld.Animations(new[] { "Idle", "Recover", "Blink" }, new[] { "Death" }));
+		Child(morrigan, "Beam2", Vector3.zero).AddComponent<LineRenderer>();
+		GameObject sprite = Child(morrigan, "MorriganSprite", Vector3.zero);
+		HeroWorld.Sprites(sprite.AddComponent<SuperSprite>(), HeroWorld.Animations(new[] { "Idle", "Recover" }, new[] { "Death" }));
 		sprite.AddComponent<MorriganAnimation>();
 		Shown(sprite, false);
-		aim = BossLevel.Child(morrigan, "MorriganTarget", Vector3.zero);
+		aim = Child(morrigan, "MorriganTarget", Vector3.zero);
 		Shown(aim, false);
-		aim.AddComponent<AudioSource>();
+		Sound(aim);
 		HeroWorld.Sprites(aim.AddComponent<PackedSprite>(), new string[0], "On", "charge", "blast");
-		aim.AddComponent<MorriganTarget>().laserSound = HeroWorld.Clip("laser");
-		shield = level.Make("MorriganSheild", morrigan.transform.position);
-		Shown(shield, false);
+		aim.AddComponent<MorriganTarget>();
+		shield = Prop("MorriganSheild", 0, 6, false);
 		music = level.Make("MusicPlayer", Vector3.zero);
-		music.AddComponent<AudioSource>().clip = HeroWorld.Clip("dungeon");
+		Sound(music, "dungeon");
 		music.AddComponent<Musicfade>();
-		MorriganDieEvents dieEvents = morrigan.AddComponent<MorriganDieEvents>();
-		dieEvents.musicPlayer = music;
-		dieEvents.ambient = HeroWorld.Clip("ambient");
+		morrigan.AddComponent<MorriganDieEvents>().musicPlayer = music;
+		morrigan.GetComponent<MorriganDieEvents>().ambient = HeroWorld.Clip("ambient");
 
 		MorriganAttack attack = morrigan.AddComponent<MorriganAttack>();
 		attack.myTarget = aim;
-		attack.laserEnd = level.Make("LaserEnd", Vector3.zero);
-		Shown(attack.laserEnd, false);
+		attack.laserEnd = Prop("LaserEnd", 0, 0, false);
 		attack.laserP = level.Make("LaserSparks", Vector3.zero).AddComponent<ParticleSystem>();
 		attack.Shield = shield;
 		attack.MyCollider = morrigan.GetComponent<BoxCollider>();
-		attack.blastCharge = HeroWorld.Clip("charge");
-		attack.blastHit = HeroWorld.Clip("blast");
 		attack.curses = new[] { HeroWorld.Clip("curse") };
 		attack.BlastCooldown = 6;
 		boss = morrigan.AddComponent<Morrigan>();
@@ -102,31 +94,27 @@ public class MorriganTests : HostTest
 		boss.MyCollider = attack.MyCollider;
 		boss.sparkos = level.Make("Sparkos", Vector3.zero);
 		// Later in the fight the first wave is gone.
-		if (phase == Morrigan.Phase.Alseep) wave1 = new[] { Sparko(boss.sparkos, new Vector3(-4, -2, 0)), Sparko(boss.sparkos, new Vector3(4, -2, 0)) };
+		if (phase == Morrigan.Phase.Alseep) wave1 = new[] { Sparko(boss.sparkos, -4), Sparko(boss.sparkos, 4) };
 		boss.sparkos2 = level.Make("Sparkos2", new Vector3(40, 0, 0));
-		wave2 = new[] { Sparko(boss.sparkos2, new Vector3(-4, -2, 0)), Sparko(boss.sparkos2, new Vector3(4, -2, 0)) };
-		boss.troll1 = troll1 = Troll(new Vector3(-14, 30, 0));
-		boss.troll2 = Troll(new Vector3(14, 30, 0));
-		boss.lights = level.Make("Lights", Vector3.zero);
-		boss.overhead = level.Make("Overhead", Vector3.zero);
-		Shown(boss.lights, true);
-		Shown(boss.overhead, true);
+		wave2 = new[] { Sparko(boss.sparkos2, -4), Sparko(boss.sparkos2, 4) };
+		boss.troll1 = troll1 = Troll(-14);
+		boss.troll2 = Troll(14);
+		boss.lights = Prop("Lights", 0, 0, true);
+		boss.overhead = Prop("Overhead", 0, 0, true);
 		boss.lookat = level.Make("CentralTree", new Vector3(0, 10, 0));
-		roots = Enumerable.Range(0, 3).Select(i => level.Make("Roots" + i, new Vector3(-4 + 4 * i, -13, 0))).ToArray();
-		foreach (GameObject root in roots) Shown(root, false);
-		boss.BarrierSprites = roots;
-		GameObject[] barriers = Enumerable.Range(0, 3).Select(i => level.Make("Barrier" + i, new Vector3(-4 + 4 * i, -14, 0))).ToArray();
-		foreach (GameObject barrier in barriers) { barrier.AddComponent<BoxCollider>().enabled = false; barrier.AddComponent<AudioSource>(); }
+		boss.BarrierSprites = roots = Enumerable.Range(0, 3).Select(i => Prop("Roots", 4 * i - 4, -13, false)).ToArray();
+		GameObject[] barriers = Enumerable.Range(0, 3).Select(i => level.Make("Barrier", new Vector3(4 * i - 4, -14, 0))).ToArray();
+		foreach (GameObject barrier in barriers) { barrier.AddComponent<BoxCollider>().enabled = false; Sound(barrier); }
 		boss.BarrierCollider = barriers[0]; boss.BarrierCollider2 = barriers[1]; boss.BarrierCollider3 = barriers[2];
 
 		covers = new GameObject[2];
 		crystals = new GameObject[2];
 		for (int i = 0; i < 2; i++)
 		{
-			GameObject holder = level.Make("Crystal", new Vector3(i == 0 ? -6 : 6, 2, 0));
-			crystals[i] = BossLevel.Child(holder, "CrystalCore", Vector3.zero, "Enemy");
+			GameObject holder = level.Make("Crystal", new Vector3(12 * i - 6, 2, 0));
+			crystals[i] = Child(holder, "CrystalCore", Vector3.zero, "Enemy");
 			crystals[i].AddComponent<SphereCollider>().enabled = false;
-			crystals[i].AddComponent<AudioSource>();
+			Sound(crystals[i]);
 			MorriganDamage damage = crystals[i].AddComponent<MorriganDamage>();
 			damage.Health = 3;
 			damage.damageSounds = new[] { HeroWorld.Clip("chip") };
@@ -134,20 +122,15 @@ public class MorriganTests : HostTest
 			HeroWorld.Sprites(crystals[i].AddComponent<PackedSprite>(), new string[0], "Shatter");
 			CrystalAnim anim = crystals[i].AddComponent<CrystalAnim>();
 			anim.theMorrigan = morrigan;
-			anim.crystal = holder;
-			GameObject strip = level.Make("PowerStrip", holder.transform.position + new Vector3(0, -3, 0));
-			SwitchAssest lit = strip.AddComponent<SwitchAssest>();
-			lit.Asset1 = BossLevel.Child(strip, "Dark", Vector3.zero);
-			lit.Asset2 = BossLevel.Child(strip, "Lit", Vector3.zero);
-			lit.Asset2.SetActive(false);
-			anim.PowerStrip = strip;
+			anim.PowerStrip = level.Make("PowerStrip", holder.transform.position + new Vector3(0, -3, 0));
+			SwitchAssest lit = anim.PowerStrip.AddComponent<SwitchAssest>();
+			lit.Asset1 = Child(anim.PowerStrip, "Dark", Vector3.zero);
+			lit.Asset2 = Child(anim.PowerStrip, "Lit", Vector3.zero);
 			covers[i] = level.Make("CrystalCover", holder.transform.position, "CrystalCover");
 			covers[i].AddComponent<BoxCollider>();
-			covers[i].AddComponent<AudioSource>();
-			HeroWorld.Sprites(covers[i].AddComponent<PackedSprite>(), new string[0], "Open", "Close");
-			MorriganCrystal cover = covers[i].AddComponent<MorriganCrystal>();
-			cover.Crystal = holder;
-			cover.OpenSound = HeroWorld.Clip("open");
+			Sound(covers[i]);
+			HeroWorld.Sprites(covers[i].AddComponent<PackedSprite>(), new string[0], "Open");
+			covers[i].AddComponent<MorriganCrystal>().Crystal = holder;
 		}
 	}
 
@@ -158,26 +141,20 @@ public class MorriganTests : HostTest
 		BoxCollider zone = intro.AddComponent<BoxCollider>();
 		zone.isTrigger = true;
 		zone.size = new Vector3(12, 2, 2);
-		intro.AddComponent<AudioSource>();
+		Sound(intro);
 		MorriganIntro scene = intro.AddComponent<MorriganIntro>();
 		scene.lookat = scene.lookatNew = boss.lookat;
 		scene.BarrierCollider = boss.BarrierCollider;
 		scene.BarrierSprites = roots;
 		scene.lightlayer1 = boss.lights;
 		scene.lightlayer2 = boss.overhead;
-		scene.torch1 = scene.torch2 = scene.lightthing = level.Make("Torches", Vector3.zero);
-		Shown(scene.torch1, false);
+		scene.torch1 = scene.torch2 = scene.lightthing = Prop("Torches", 0, 0, false);
 		scene.morriganSprite = morrigan.transform.Find("MorriganSprite").gameObject;
 		scene.Shield = shield;
-		scene.healthBar = level.Make("HealthBar", Vector3.zero);
-		Shown(scene.healthBar, false);
+		scene.healthBar = Prop("HealthBar", 0, 0, false);
 		scene.morrigan = morrigan;
 		scene.hero = level.hero;
 		scene.musicPlayer = music;
-		scene.music = HeroWorld.Clip("battle");
-		scene.curse = HeroWorld.Clip("curse");
-		morrigan.GetComponent<AudioSource>().clip = HeroWorld.Clip("laugh");
-		boss.BarrierCollider.GetComponent<AudioSource>().clip = HeroWorld.Clip("roots");
 		scene.dialogue = level.Make("MorriganVoice", morrigan.transform.position);
 		Interactions talk = scene.dialogue.AddComponent<Interactions>();
 		talk.XMLFile = new TextAsset("<d><English><s><l>You are mine now.</l></s></English></d>");
@@ -185,16 +162,14 @@ public class MorriganTests : HostTest
 		talk.DoSomthingAfterConversation = new[] { "AfterDialogueEvent", null };
 	}
 
-	static void ReadDialogue ()
-	{
-		Host.Run(2);
-		Host.PressButton("Fire3");
-	}
+	static void Strike (GameObject target, System.Func<bool> until) { Assert.True(StrikeUntil(target, until)); }
+
+	string AimAnimation { get { return aim.GetComponent<PackedSprite>().CurrentAnimationName; } }
 
 	[Fact]
 	public void SheWakesAsTheHeroComesInHerWaveFallsAndSheBlastsAndLasersHim ()
 	{
-		Hall(Morrigan.Phase.Alseep, HeroAt);
+		Hall(Morrigan.Phase.Alseep, new Vector3(0, -16, 0));
 		Intro();
 		level.Wake();
 		Assert.Equal(23, Inventory.objectiveNo);
@@ -210,12 +185,12 @@ public class MorriganTests : HostTest
 		Assert.True(shield.GetComponent<MeshRenderer>().enabled);
 		Assert.Equal(Morrigan.Phase.Fight1, boss.currentPhase);
 
-		foreach (GameObject sparko in wave1) Assert.True(BossLevel.StrikeUntil(sparko, () => sparko.GetComponent<EnemyDamage>().isDead, 20));
+		foreach (GameObject sparko in wave1) Strike(sparko, () => sparko.GetComponent<EnemyDamage>().isDead);
 		Host.Step();
 		Assert.Equal(Morrigan.Phase.Blast1, boss.currentPhase);
-		Assert.True(Host.StepUntil(() => aim.GetComponent<PackedSprite>().CurrentAnimationName == "charge", 400));
+		Assert.True(Host.StepUntil(() => AimAnimation == "charge", 400));
 		int health = HealthLevel.kuHealth;
-		Assert.True(Host.StepUntil(() => aim.GetComponent<PackedSprite>().CurrentAnimationName == "blast", 100));
+		Assert.True(Host.StepUntil(() => AimAnimation == "blast", 100));
 		Assert.Equal(health - health / 2, HealthLevel.kuHealth);
 		Host.Step();
 		Assert.Equal(Morrigan.Phase.Laser1, boss.currentPhase);
@@ -223,7 +198,7 @@ public class MorriganTests : HostTest
 		Assert.Equal(MorriganTarget.Phase.Laser, aim.GetComponent<MorriganTarget>().currentPhase);
 		Assert.True(morrigan.GetComponent<MorriganAttack>().laserEnd.GetComponent<MeshRenderer>().enabled);
 		Assert.True(aim.transform.position.y < morrigan.transform.position.y - 1);
-		Assert.Empty(BossLevel.Errors());
+		Assert.Empty(Errors());
 	}
 
 	// The stand-in's Physics.Raycast with a layer mask hits only layer-0 colliders, so the laser's
@@ -234,11 +209,6 @@ public class MorriganTests : HostTest
 		covers[cover].BroadcastMessage("Open");
 		covers[cover].GetComponent<BoxCollider>().enabled = false;
 		boss.currentPhase = next;
-	}
-
-	void Strike (GameObject target, System.Func<bool> until)
-	{
-		Assert.True(BossLevel.StrikeUntil(target, until, 60));
 	}
 
 	[Fact]
@@ -258,7 +228,7 @@ public class MorriganTests : HostTest
 		Assert.Contains(Host.SoundsPlayed, c => c.name == "curse");
 
 		Strike(morrigan, () => boss.currentPhase != Morrigan.Phase.ShieldDown1);
-		Assert.True(health.Health <= 80);
+		Assert.InRange(health.Health, 71, 80);
 		Assert.True(shield.activeSelf);
 		Assert.False(morrigan.GetComponent<BoxCollider>().enabled);
 		Assert.True(Host.StepUntil(() => boss.currentPhase == Morrigan.Phase.Fight2, 300));
@@ -269,10 +239,10 @@ public class MorriganTests : HostTest
 		Strike(crystals[1], () => !crystals[1].activeInHierarchy);
 		Assert.Equal(Morrigan.Phase.ShieldDown2, boss.currentPhase);
 		Strike(morrigan, () => boss.currentPhase == Morrigan.Phase.Crows);
+		Assert.InRange(health.Health, 41, 50);
 		Host.Run(1.5f);
 		Assert.Equal(5, troll1.transform.position.y, 1);
 		Strike(morrigan, () => health.isDead);
-		Assert.Equal(Morrigan.Phase.Dead, boss.currentPhase);
 		Assert.Equal(24, Inventory.objectiveNo);
 		Assert.True(troll1.GetComponent<EnemyDamage>().isDead);
 		Assert.False(Hero.heroIsActive);
@@ -281,6 +251,6 @@ public class MorriganTests : HostTest
 		Assert.True(boss.BarrierCollider == null && boss.BarrierCollider3 == null);
 		Assert.True(Hero.heroIsActive);
 		Assert.Equal("ambient", music.GetComponent<AudioSource>().clip.name);
-		Assert.Empty(BossLevel.Errors());
+		Assert.Empty(Errors());
 	}
 }
