@@ -89,6 +89,7 @@ public class MorriganTests : HostTest
 		attack.MyCollider = morrigan.GetComponent<BoxCollider>();
 		attack.curses = new[] { HeroWorld.Clip("curse") };
 		attack.BlastCooldown = 6;
+		attack.LaserDuration = 3;
 		boss = morrigan.AddComponent<Morrigan>();
 		boss.currentPhase = phase;
 		boss.MyCollider = attack.MyCollider;
@@ -201,20 +202,21 @@ public class MorriganTests : HostTest
 		Assert.Empty(Errors());
 	}
 
-	// The stand-in's Physics.Raycast with a layer mask hits only layer-0 colliders, so the laser's
-	// ray (mask 1 << 8) never meets a cover here. This does what MorriganAttack does when it does:
-	// the cover opens and lets go of its collider, and the fight turns to the next blasts.
+	// The laser's ray (mask 1 << 8) meets what the scene puts on layer 8, the covers and the
+	// hero: the player stands where a cover is between her and him, and the beam opens it.
 	void LaserOpens (int cover, Morrigan.Phase next)
 	{
-		covers[cover].BroadcastMessage("Open");
-		covers[cover].GetComponent<BoxCollider>().enabled = false;
-		boss.currentPhase = next;
+		Vector3 her = morrigan.transform.position, behind = her + (covers[cover].transform.position - her) * 1.6f;
+		level.WalkTo(behind);
+		Assert.True(Host.StepUntil(() => !covers[cover].GetComponent<BoxCollider>().enabled, 600));
+		Assert.Equal(next, boss.currentPhase);
 	}
 
 	[Fact]
 	public void EachCrystalSheLosesOpensHerShieldAndHerDeathClearsTheRoots ()
 	{
 		Hall(Morrigan.Phase.Laser1, new Vector3(-4, -1, 0));
+		level.hero.layer = covers[0].layer = covers[1].layer = 8;
 		level.Wake();
 		EnemyDamage health = morrigan.GetComponent<EnemyDamage>();
 		LaserOpens(0, Morrigan.Phase.Blast3);
