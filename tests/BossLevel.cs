@@ -111,14 +111,7 @@ public class BossLevel
 	}
 
 	// A click of the left button on a world point, as the Target script reads it.
-	public static void Click (Vector3 world)
-	{
-		Host.SetMousePosition(HeroWorld.ScreenPoint(world));
-		Hold(true);
-		Host.Step();
-		Hold(false);
-		Host.Step();
-	}
+	public static void Click (Vector3 world) { HeroWorld.Click(world); }
 
 	static void Hold (bool down)
 	{

@@ -405,16 +405,7 @@ static class Enemies
 	}
 
 	// Clicks a world point as the player does: the Target script reads Fire1 and the mouse.
-	public static void ClickAt (Vector3 world)
-	{
-		Host.SetMousePosition(HeroWorld.ScreenPoint(world));
-		Host.SetButton("Fire1", true);
-		Host.SetMouseButton(0, true);
-		Host.Step();
-		Host.SetButton("Fire1", false);
-		Host.SetMouseButton(0, false);
-		Host.Step();
-	}
+	public static void ClickAt (Vector3 world) { HeroWorld.Click(world); }
 
 	// A sword blow as Hero.attack deals it.
 	public static void Strike (GameObject enemy, int damage) { enemy.BroadcastMessage("TakeDamage", damage, SendMessageOptions.DontRequireReceiver); }

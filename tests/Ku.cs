@@ -10,16 +10,7 @@ public static class Ku
 	public static void NewGame () { new SaveGame().NewGame(); }
 
 	// A left click on a world point: the target reads Fire1 and the mouse for one frame.
-	public static void Click (Vector3 world)
-	{
-		Host.SetMousePosition(HeroWorld.ScreenPoint(world));
-		Host.SetButton("Fire1", true);
-		Host.SetMouseButton(0, true);
-		Host.Step();
-		Host.SetButton("Fire1", false);
-		Host.SetMouseButton(0, false);
-		Host.Step();
-	}
+	public static void Click (Vector3 world) { HeroWorld.Click(world); }
 
 	// Walks the hero to a world point the way a player holds the button down on it: the hero
 	// heads straight for the pointer while it is held (a click alone makes him find his way

@@ -66,20 +66,9 @@ static class Play
 		Assert.DoesNotContain(Host.Errors.OfType<System.Exception>(), e => !(e is System.DllNotFoundException));
 	}
 
-	public static void Point (Vector3 world, bool down)
-	{
-		Host.SetMousePosition(HeroWorld.ScreenPoint(world));
-		Host.SetButton("Fire1", down);
-		Host.SetMouseButton(0, down);
-	}
+	public static void Point (Vector3 world, bool down) { HeroWorld.Press(world, down); }
 
-	public static void Click (GameObject thing)
-	{
-		Point(thing.transform.position, true);
-		Host.Step();
-		Point(thing.transform.position, false);
-		Host.Step();
-	}
+	public static void Click (GameObject thing) { HeroWorld.Click(thing.transform.position); }
 
 	// Holds the pointer on a point of the ground until the hero stands there, then lets go.
 	public static void WalkTo (HeroWorld w, float x, float y)
