@@ -19,16 +19,7 @@ public class BossLevel
 			health = 10, maxHealth = 10, fairyCirlcesFound = new List<int>() };
 		Host.LoadLevel(levelName);
 		world = new HeroWorld(heroAt);
-		// What HeroWorld does not hold: the GameManager's AudioSource (for the win sound), the
-		// hurt effect a sword strike moves onto its enemy, the finisher sprite of the fourth
-		// strike of a combo, and camera limits wide enough for these levels.
-		Sound(world.gameManager);
-		world.gameManager.GetComponent<QuestManager>().winSound = HeroWorld.Clip("win");
-		world.heroScript.hurtEffect = Child(world.hero, "HurtEffect", Vector3.zero);
-		world.heroScript.hurtEffect.AddComponent<ParticleSystem>();
-		GameObject finisher = Child(world.hero, "Finisher", Vector3.zero);
-		HeroWorld.Sprites(finisher.AddComponent<PackedSprite>(), new string[0], "Finisher");
-		world.sprite.GetComponent<HeroAnimation>().finisherEffect = finisher;
+		// Camera limits wide enough for these levels.
 		CameraCode cam = world.camera.GetComponent<CameraCode>();
 		cam.leftLimit = cam.botomLimit = -200;
 		cam.rightLimit = cam.topLimit = 200;

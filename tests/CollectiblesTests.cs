@@ -12,19 +12,12 @@ public class CollectiblesTests : HostTest
 
 	HeroWorld world;
 
-	// The glade with the hero, his pop-up for new things (which the hero's level lacks: newItem
-	// with the health bar it makes shine), and what the test puts there.
+	// The glade with the hero (his pop-up for new things shines his health bar), and what the
+	// test puts there.
 	void Glade ()
 	{
 		Host.LoadLevel("wasteland_glade_Beta");
 		world = new HeroWorld(Vector3.zero);
-		GameObject hud = new GameObject("HUD");
-		hud.SetActive(false);
-		hud.transform.parent = world.hero.transform;
-		hud.AddComponent<AudioSource>();
-		hud.AddComponent<newItem>().newItemSound = HeroWorld.Clip("new");
-		hud.AddComponent<HealthBar>();
-		hud.SetActive(true);
 	}
 
 	static FairyCircle Circle (Vector3 at)

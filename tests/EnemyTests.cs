@@ -387,21 +387,13 @@ public class EnemyTests : HostTest
 // prefabs are not written): made inactive with their inspector fields set; SetActive(true) wakes them.
 static class Enemies
 {
-	// The hero's level from a save that holds the sword and full health, with what HeroWorld does
-	// not make: the hurt effect Hero's sword parents to the enemy it strikes, and the GameManager's
-	// sound source for the quest win sound.
+	// The hero's level from a save that holds the sword and full health.
 	public static HeroWorld Level (Vector3 heroAt)
 	{
 		Host.SeedRandom(8);
 		SaveGame.SaveTheGame(new SaveGame.SaveGameData { gameStarted = true, levelToLoad = "wasteland_glade_Beta", hasSword = true,
 			health = 10, maxHealth = 10, fairyCirlcesFound = new List<int>() }, "savegame.dat");
-		HeroWorld w = new HeroWorld(heroAt);
-		GameObject hurt = Child(w.hero, "HurtEffect");
-		hurt.AddComponent<ParticleSystem>();
-		w.heroScript.hurtEffect = hurt;
-		w.gameManager.AddComponent<AudioSource>();
-		w.gameManager.GetComponent<QuestManager>().winSound = Clip("win");
-		return w.Wake();
+		return new HeroWorld(heroAt).Wake();
 	}
 
 	// Clicks a world point as the player does: the Target script reads Fire1 and the mouse.

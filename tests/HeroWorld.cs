@@ -30,7 +30,7 @@ public class HeroWorld
 		{
 			gameManager = Make("GameManager", "GameManager", Vector3.zero);
 			gameManager.AddComponent<GameManager>();
-			gameManager.AddComponent<QuestManager>();
+			gameManager.AddComponent<QuestManager>().winSound = Clip("win");
 		}
 
 		hero = Make("Hero", "Hero", heroAt);

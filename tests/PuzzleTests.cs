@@ -5,14 +5,7 @@ using Xunit;
 // The player's hands and the level's pieces, shared by the puzzle and story tests (issue 9).
 static class Play
 {
-	// The hero's level. Its quest manager is given the win sound the inspector sets (HeroWorld
-	// leaves it unset).
-	public static HeroWorld Level (Vector3 heroAt)
-	{
-		HeroWorld w = new HeroWorld(heroAt);
-		w.gameManager.GetComponent<QuestManager>().winSound = HeroWorld.Clip("win");
-		return w;
-	}
+	public static HeroWorld Level (Vector3 heroAt) { return new HeroWorld(heroAt); }
 
 	public static GameObject Thing (string name, float x, float y, string tag = "Untagged", GameObject parent = null)
 	{

@@ -145,10 +145,7 @@ public class SteamMachineryTests : HostTest
 	public void PillarsStruckTogetherOpenTheOldGate ()
 	{
 		Inventory.hasSword = true;
-		HeroWorld w = Play.Level(new Vector3(0, -1, 0));
-		w.heroScript.hurtEffect = Play.Thing("HurtEffect", 0, 0);
-		w.heroScript.hurtEffect.AddComponent<ParticleSystem>();
-		w.Wake();
+		HeroWorld w = Play.Level(new Vector3(0, -1, 0)).Wake();
 		Pillars p = PillarLevel();
 		foreach (GameObject pillar in p.pillars)
 		{

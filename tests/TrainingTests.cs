@@ -11,9 +11,7 @@ public class TrainingTests : HostTest
 	Interactions cliff;
 	QuestManager quests;
 
-	// The training grounds: the hero with his sword (and what the hero's level lacks: the hurt
-	// effect and finishing-blow sprite his attacks use, and the stamina bar a roll spends), and
-	// Cliff.
+	// The training grounds: the hero with his sword, and Cliff.
 	void Grounds (SaveGame.QuestStages cliffStage = SaveGame.QuestStages.InProgress)
 	{
 		Ku.NewGame();
@@ -23,20 +21,7 @@ public class TrainingTests : HostTest
 		SaveGame.SaveTheGame(save, "savegame.dat");
 		Host.LoadLevel("village_trainingGrounds_Beta");
 		world = new HeroWorld(Vector3.zero);
-		GameObject hurt = new GameObject("HurtEffect");
-		hurt.AddComponent<ParticleSystem>();
-		hurt.transform.parent = world.hero.transform;
-		world.heroScript.hurtEffect = hurt;
-		GameObject finisher = new GameObject("Finisher");
-		HeroWorld.Sprites(finisher.AddComponent<PackedSprite>(), new string[0], "Finisher");
-		finisher.transform.parent = world.hero.transform;
 		quests = world.gameManager.GetComponent<QuestManager>();
-		quests.winSound = HeroWorld.Clip("win");
-		GameObject hud = new GameObject("HUD");
-		hud.SetActive(false);
-		hud.transform.parent = world.hero.transform;
-		hud.AddComponent<steamBar>().max = 90;
-		hud.SetActive(true);
 		GameObject man = new GameObject("Cliff");
 		man.SetActive(false);
 		man.transform.position = new Vector3(-6, 0, 0);
