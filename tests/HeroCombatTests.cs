@@ -10,9 +10,8 @@ public class HeroCombatTests : HostTest
 	public void AClickOnAnEnemyHurtsAndKnocksItBackAndAHurleySwipeStunsIt ()
 	{
 		Inventory.hasSword = Inventory.hasHurley = true;
-		HeroWorld w = new HeroWorld(Vector3.zero);
-		GameObject ball = HeroLevel.Ball(w);
-		w.Wake();
+		GameObject ball;
+		HeroWorld w = HeroLevel.WithBall(out ball);
 		GameObject bot = HeroLevel.SparkoBot(new Vector3(5, 0, 0), 4);
 		EnemyDamage health = bot.GetComponent<EnemyDamage>();
 
@@ -80,9 +79,8 @@ public class HeroCombatTests : HostTest
 	public void ChangeWeaponIsOfferedOnceTheHurleyIsOwnedAndBringsTheOtherWeaponToTheFront ()
 	{
 		Inventory.hasSword = true;
-		HeroWorld w = new HeroWorld(Vector3.zero);
-		HeroLevel.Ball(w);
-		w.Wake();
+		GameObject ball;
+		HeroWorld w = HeroLevel.WithBall(out ball);
 		GameObject hud = new GameObject("WeaponHUD");
 		hud.SetActive(false);
 		WeaponSwap swap = hud.AddComponent<WeaponSwap>();

@@ -98,9 +98,8 @@ public class HeroControlsTests : HostTest
 	public void AFastLongDragIsAHurleySwipeAndASlowOrShortOneIsAWalk ()
 	{
 		Inventory.hasHurley = true;
-		HeroWorld w = new HeroWorld(Vector3.zero);
-		GameObject ball = HeroLevel.Ball(w);
-		w.Wake();
+		GameObject ball;
+		HeroWorld w = HeroLevel.WithBall(out ball);
 		Vector2 at = new Vector2(512, 384);
 
 		Drag(at, at + new Vector2(250, 0), 0.5f);
@@ -119,9 +118,8 @@ public class HeroControlsTests : HostTest
 	public void ATapWalksADoubleTapRollsAndAFastSwipeShoots ()
 	{
 		Inventory.hasSword = Inventory.hasHurley = true;
-		HeroWorld w = new HeroWorld(Vector3.zero);
-		GameObject ball = HeroLevel.Ball(w);
-		w.Wake();
+		GameObject ball;
+		HeroWorld w = HeroLevel.WithBall(out ball);
 		Input.multiTouchEnabled = true;
 		Vector3 there = new Vector3(3, 3, 0), back = new Vector3(-3, 3, 0);
 
@@ -160,9 +158,8 @@ public class HeroControlsTests : HostTest
 	public void ThePadStickWalksTheRightStickShootsAndFire3ActivatesTheNearestInteractive ()
 	{
 		Inventory.hasSword = Inventory.hasHurley = true;
-		HeroWorld w = new HeroWorld(Vector3.zero);
-		GameObject ball = HeroLevel.Ball(w);
-		w.Wake();
+		GameObject ball;
+		HeroWorld w = HeroLevel.WithBall(out ball);
 		ParticleSystem near = Mushroom(new Vector3(5, 2, 0)).GetComponent<ParticleSystem>(), far = Mushroom(new Vector3(-5, 0, 0)).GetComponent<ParticleSystem>();
 		Host.SetJoysticks("Controller");
 

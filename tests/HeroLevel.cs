@@ -91,6 +91,14 @@ public static class HeroLevel
 		return bottle;
 	}
 
+	// The hero's level at the origin with his hurley's ball, woken.
+	public static HeroWorld WithBall (out GameObject ball)
+	{
+		HeroWorld w = new HeroWorld(Vector3.zero);
+		ball = Ball(w);
+		return w.Wake();
+	}
+
 	// The hurley's ball, carried by the hero (before the level wakes).
 	public static GameObject Ball (HeroWorld w)
 	{
