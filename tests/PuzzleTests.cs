@@ -731,7 +731,7 @@ public class PuzzleTests : HostTest
 	public void TheVaultComputerShowsThreePicturesWhilePausedThenBlinksItsButton ()
 	{
 		HeroWorld w = Play.Level(new Vector3(0, -3, 0)).Wake();
-		GameObject vault = Play.Asleep("VaultComputer", 0, 4, "Interactive");
+		GameObject vault = Play.Asleep("VaultComputer", 0, 1, "Interactive");
 		Play.Box(vault, 1, 1);
 		VaultComputer v = vault.AddComponent<VaultComputer>();
 		v.imagesToShow = new[] { Picture("page1"), Picture("page2"), Picture("page3"), Picture("page4") };

@@ -61,6 +61,7 @@ public class SceneryTests : HostTest
 
 		Obj("Screen", Vector3.zero).AddComponent<MeshRenderer>().gameObject.AddComponent<ScreenBlink>();
 		Obj("Lantern", new Vector3(0, 1, 0)).AddComponent<BobUpAndDown>().BobAmount = 0.5f;
+		Obj("Leaves", Vector3.zero).AddComponent<LeafOverlay>();
 	}
 
 	[Fact]
@@ -69,13 +70,14 @@ public class SceneryTests : HostTest
 		Load("dungeon_morrigan_Beta", MorriganHall);
 		Transform butterfly = GameObject.Find("Butterfly").transform, cloud = GameObject.Find("StormCloud").transform;
 		Transform ceiling = GameObject.Find("Ceiling").transform, lantern = GameObject.Find("Lantern").transform;
+		Transform leaves = GameObject.Find("Leaves").transform;
 		Renderer light = GameObject.Find("LightLayer").renderer, screen = GameObject.Find("Screen").renderer;
 		Host.Run(0.9f);
 		Assert.Null(Anim("Eye"));
 
 		bool cloudWrapped = false, lightWentOff = false, dropFell = false;
 		int flashes = 0, mostDrops = 0;
-		float lastX = cloud.position.x, wander = 0, bobLow = 9, bobHigh = -9;
+		float lastX = cloud.position.x, wander = 0, bobLow = 9, bobHigh = -9, leafHigh = 0;
 		bool shown = screen.enabled;
 		for (int frame = 0; frame < 300; frame++)
 		{
@@ -87,6 +89,7 @@ public class SceneryTests : HostTest
 			wander = System.Math.Max(wander, System.Math.Max(System.Math.Abs(butterfly.position.x - 3), System.Math.Abs(butterfly.position.y - 2)));
 			bobLow = System.Math.Min(bobLow, lantern.position.y);
 			bobHigh = System.Math.Max(bobHigh, lantern.position.y);
+			leafHigh = System.Math.Max(leafHigh, leaves.position.x);
 			List<Transform> drops = ceiling.Cast<Transform>().Where(t => t.name == "Droplet(Clone)").ToList();
 			mostDrops = System.Math.Max(mostDrops, drops.Count);
 			dropFell |= drops.Any(t => t.position.y < 3);
@@ -103,6 +106,8 @@ public class SceneryTests : HostTest
 		Assert.True(flashes > 20);
 		Assert.InRange(bobLow, 0.99f, 1.1f);
 		Assert.InRange(bobHigh, 1.4f, 1.51f);
+		Assert.InRange(leafHigh, 1.5f, 2.01f);
+		Assert.InRange(leaves.position.x, 0, 2.01f);
 		Assert.Empty(Host.Errors);
 	}
 

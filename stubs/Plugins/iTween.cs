@@ -61,15 +61,14 @@ public class iTween : MonoBehaviour
 
 		// As iTween's conflict check: a new tween takes over from one of the same kind still running
 		// on the object, but one with the very same arguments is dropped (so a tween started on
-		// every frame runs once). Looping tweens are left alone.
-		if (!a.ContainsKey("looptype"))
-			foreach (iTween other in target.transform.GetComponentsInChildren<iTween>())
-			{
-				if (other.gameObject != target || other.kind != kind || other.finished) continue;
-				if (Same(other.args, a)) return;
-				other.finished = true;
-				Destroy(other);
-			}
+		// every frame runs once), looping or not.
+		foreach (iTween other in target.transform.GetComponentsInChildren<iTween>())
+		{
+			if (other.gameObject != target || other.kind != kind || other.finished) continue;
+			if (Same(other.args, a)) return;
+			other.finished = true;
+			Destroy(other);
+		}
 
 		iTween t = target.AddComponent<iTween>();
 		t.kind = kind;

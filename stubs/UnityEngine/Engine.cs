@@ -382,7 +382,7 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in Scripts(true))
 			{
 				if (b.destroyed || !b.enabled || !b.go.live || Methods(b.GetType(), "OnGUI").Length == 0) continue;
-				GUI.BeginScript();
+				GUI.BeginScript(b);
 				Call(b, "OnGUI");
 			}
 			GUI.EndFrame();

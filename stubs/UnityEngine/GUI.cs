@@ -1,6 +1,6 @@
 // A stand-in for Unity 4's engine (UnityEngine), not the engine itself: immediate-mode GUI.
 // Nothing is rendered; what OnGUI draws is recorded for the host (Host.Drawn), and buttons,
-// toggles and sliders answer the host's mouse in the frame it is released or held.
+// toggles and sliders answer the host's mouse in the frame it is released (after a press on them) or held.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -105,6 +105,10 @@ namespace UnityEngine
 		static readonly List<Rect> clips = new List<Rect>();
 		internal static string typed;
 		internal static int typedField, textFields;
+		// The buttons (script and rect) the mouse went down on: as Unity's hot control, a button
+		// fires only on a release over it after a press that began on it.
+		static readonly List<KeyValuePair<object, Rect>> hot = new List<KeyValuePair<object, Rect>>();
+		static object script;
 
 		public static Color color { get; set; }
 		public static Color backgroundColor { get; set; }
@@ -126,10 +130,12 @@ namespace UnityEngine
 			enabled = true;
 			matrix = Matrix4x4.identity;
 			textFields = 0;
+			if (Input.GetMouseButtonDown(0)) hot.Clear();
 		}
 
-		internal static void BeginScript ()
+		internal static void BeginScript (object owner)
 		{
+			script = owner;
 			skin = defaultSkin;
 			depth = 0;
 			groups.Clear();
@@ -137,7 +143,7 @@ namespace UnityEngine
 			GUILayout.Reset();
 		}
 
-		internal static void EndFrame () { typed = null; }
+		internal static void EndFrame () { typed = null; if (Input.GetMouseButtonUp(0)) hot.Clear(); }
 
 		static Vector2 Offset () { return groups.Count == 0 ? Vector2.zero : groups[groups.Count - 1]; }
 
@@ -162,7 +168,14 @@ namespace UnityEngine
 
 		static Vector2 Pointer () { return new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y); }
 
-		static bool Released (GUIRecord r) { return r.enabled && Input.GetMouseButtonUp(0) && r.rect.Contains(Pointer()); }
+		static bool Released (GUIRecord r)
+		{
+			if (!r.enabled || !r.rect.Contains(Pointer())) return false;
+			KeyValuePair<object, Rect> key = new KeyValuePair<object, Rect>(script, r.rect);
+			if (Input.GetMouseButtonDown(0)) hot.Add(key);
+			return Input.GetMouseButtonUp(0) && hot.Contains(key);
+		}
+
 		static bool Pressed (GUIRecord r) { return r.enabled && Input.GetMouseButton(0) && r.rect.Contains(Pointer()); }
 
 		public static void Label (Rect position, string text) { Record("label", position, text, null, null); }
