@@ -97,6 +97,8 @@ public class PauseMenuTests : HostTest
 		Assert.True(IsPaused.isPaused);
 		Host.Press(KeyCode.Escape);
 		Assert.False(IsPaused.isPaused);
+		Host.PressButton("ShowControls");
+		Assert.True(IsPaused.isPaused);
 	}
 
 	static AudioSource Sound (string name, float volume, Vector3 at)

@@ -1239,11 +1239,12 @@ public class pauseMenu : MonoBehaviour
 				
 			}
 			
-			// These flags stay set until the opposite action clears them. While one is set, the
-			// tween and menu state are reapplied on every OnGUI call.
+			// The close flag is cleared once applied. While the open flag is set, the tween and
+			// menu state are reapplied on every OnGUI call.
 			if(controllerCloseMenu)
 			{		
 				controllerOpenMenu = false;
+				controllerCloseMenu = false;
 				
 				iTween.MoveTo(slideGO, 
 				    iTween.Hash("x", -pauseRect.width,
