@@ -110,6 +110,10 @@ public class CollectiblesTests : HostTest
 		Assert.Null(CloseButton());
 		Assert.False(IsPaused.isPaused);
 		Assert.Equal(0.7f, Inventory.sfxVolume);
+		Ku.Click(stone.transform.position);
+		Host.Step();
+		Assert.Equal(0, Inventory.sfxVolume);
+		Host.Click(new Vector2(close.rect.center.x, Screen.height - close.rect.center.y));
 
 		HealthLevel.kuHealth = 6;
 		Ku.Click(heart.transform.position);
@@ -179,6 +183,7 @@ public class CollectiblesTests : HostTest
 
 		Ku.Click(stone.transform.position);
 		Assert.True(IsPaused.isPaused);
+		Assert.Equal(0, Inventory.sfxVolume);
 		Assert.Equal(1, Inventory.oghamsFound);
 	}
 }

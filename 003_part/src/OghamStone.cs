@@ -74,6 +74,7 @@ public class OghamStone : MonoBehaviour {
 		IsPaused.isPaused = false;
 		Inventory.isTransition = false;
 		Inventory.sfxVolume = currentVolume;
+		volumeStored = false;
 		print ("hello! I'm a lady!");
 	}
 	
@@ -81,7 +82,7 @@ public class OghamStone : MonoBehaviour {
 		if(showOgham)
 		{
 			// On the first draw, store the sound effect volume and then mute it. Every close path
-			// restores currentVolume.
+			// restores currentVolume and clears volumeStored.
 			if(!volumeStored)
 			{
 				currentVolume = Inventory.sfxVolume;
@@ -108,6 +109,7 @@ public class OghamStone : MonoBehaviour {
 					IsPaused.isPaused = false;
 					Inventory.isTransition = false;
 					Inventory.sfxVolume = currentVolume;
+					volumeStored = false;
 				}
 			}else if (controller){
 			// Drawn only as a prompt and its result is ignored. Controller closing happens in
