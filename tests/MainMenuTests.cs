@@ -84,7 +84,7 @@ public class MainMenuTests : HostTest
 	}
 
 	[Fact]
-	public void LanguageRelabelsTheMenuInIrishAndEscapeQuits ()
+	public void LanguageRelabelsTheMenuInIrishAndEscapeOrThePadsAOnExitQuits ()
 	{
 		OpenMenu();
 		Host.Click("Language");
@@ -94,6 +94,14 @@ public class MainMenuTests : HostTest
 		Language.theLanguage = Language.Languages.English;
 
 		Host.Press(KeyCode.Escape);
+		Assert.True(Host.QuitCalled);
+
+		// In a debug build, before the game is complete, Exit is the fourth item down.
+		Host.Reset();
+		Host.SetDebugBuild(true);
+		OpenMenu();
+		for (int i = 0; i < 4; i++) { Host.SetAxis("Vertical", -1); Host.Step(); Host.SetAxis("Vertical", 0); Host.Step(); }
+		Host.Press(KeyCode.Joystick1Button0);
 		Assert.True(Host.QuitCalled);
 	}
 

@@ -458,7 +458,7 @@ public class TestMenu : MonoBehaviour
 
             }
             else if(((controllerIndex == 4 && !newGameCheck && !languageButton) && isGameComplete  ||
-               (controllerIndex == 4 && !newGameCheck && !languageButton) && isGameComplete ))
+               (controllerIndex == 3 && !newGameCheck && !languageButton) && !isGameComplete ))
             {
                 newGameCheck = false;
                 languageButton = false;
