@@ -93,7 +93,16 @@ public class DialogueTests : HostTest
 	[Fact]
 	public void TheWordsComeInTheChosenLanguageAndASectionPastTheLastFallsBackOne ()
 	{
+		Host.LoadLevel("wasteland_snailCamp_Beta");
 		Interactions cliff = Level();
+		// In the snail camp, the end of the talk opens the gate, which brings out Gust's second dialogue.
+		GameObject gate = new GameObject("SnailGate"), gust2 = new GameObject("GustSnailCamp2");
+		gate.SetActive(false);
+		gate.AddComponent<ChangeDialoguesTrigger>().GustSnailCamp2 = gust2;
+		gate.SetActive(true);
+		cliff.ObjectToTargetAfterConversation[0] = gate;
+		cliff.DoSomthingAfterConversation[0] = "OpenSnailGate";
+		Assert.False(gust2.activeSelf);
 		Language.theLanguage = Language.Languages.Irish;
 		Talk(cliff);
 		Assert.Equal("Dia duit.", Page());
@@ -102,6 +111,7 @@ public class DialogueTests : HostTest
 		Assert.Equal("Slan.", Page());
 		Host.PressButton("Fire3");
 		Host.Run(1);
+		Assert.True(gust2.activeSelf);
 
 		cliff.SetXMLSection(2);
 		Talk(cliff);

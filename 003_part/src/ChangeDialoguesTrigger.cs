@@ -10,7 +10,7 @@ public class ChangeDialoguesTrigger : MonoBehaviour {
 	// Use this for initialization
 	void Awake () {
 	
-		if (Application.loadedLevelName == "wasteland_SnailCamp")
+		if (Application.loadedLevelName == "wasteland_snailCamp_Beta")
 		{
 			GustSnailCamp2.SetActive (false);
 		}	
@@ -19,7 +19,7 @@ public class ChangeDialoguesTrigger : MonoBehaviour {
 	void OpenSnailGate () {
 
 
-		if (Application.loadedLevelName == "wasteland_SnailCamp"){
+		if (Application.loadedLevelName == "wasteland_snailCamp_Beta"){
 			GustSnailCamp2.SetActive (true);
 
 	}
