@@ -86,6 +86,39 @@ public class FrontEndTests : HostTest
 		Assert.Equal(new[] { "titleScreen" }, Host.LoadedLevels);
 	}
 
+	// A mouse held down at one screen point for some frames and let go at another.
+	static void Drag (Vector2 from, Vector2 to)
+	{
+		Host.SetMousePosition(from);
+		Host.SetMouseButton(0, true);
+		Host.Step();
+		Host.SetMousePosition(to);
+		Host.Step(6);
+		Host.SetMouseButton(0, false);
+		Host.Step();
+	}
+
+	[Fact]
+	public void TheOpenedPausePanelsItemIconDraggedAndDroppedGoesBackHome ()
+	{
+		GameObject panel = new GameObject("PauseContainer"), sword = new GameObject("sword");
+		panel.SetActive(false);
+		sword.SetActive(false);
+		panel.AddComponent<PauseContainer>().buttonWidth = 80;
+		panel.GetComponent<PauseContainer>().buttonHeight = 100;
+		itemButton icon = sword.AddComponent<itemButton>();
+		icon.buttonTexture = new Texture2D(64, 64) { name = "sword" };
+		icon.buttonX = icon.buttonY = 150;
+		icon.buttonWidth = icon.buttonHeight = 64;
+		panel.SetActive(true);
+		sword.SetActive(true);
+		Host.Step();
+		Drag(new Vector2(10, 384), new Vector2(800, 384));
+		Host.Run(1);
+		Drag(new Vector2(182, 586), new Vector2(400, 300));
+		Assert.Equal(new Rect(150, 150, 64, 64), Host.Drawn.Single(r => r.texture == icon.buttonTexture).rect);
+	}
+
 	[Fact]
 	public void AndroidStartScreenDownloadsOrOpensTheExpansionFileThenLoadsTheMenu ()
 	{

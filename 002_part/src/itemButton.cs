@@ -53,8 +53,8 @@ public class itemButton : MonoBehaviour{
 
 	void Awake()
 	{
-		initialButtonX = (int)(buttonX + PauseContainer.menuPos.x);
-		initialButtonY = (int)(buttonY + PauseContainer.menuPos.y);
+		initialButtonX = buttonX;
+		initialButtonY = buttonY;
 
 	}
 
