@@ -74,6 +74,7 @@ public class SteamMachineryTests : HostTest
 		Assert.All(l.levers, lever => Assert.False(lever.collider.enabled));
 		Assert.All(l.down, d => Assert.False(d.renderer.enabled));
 		Assert.Equal(2.5f, w.heroScript.attackRange);
+		Assert.True(LeverLevel(w).loader.activeSelf);
 		Play.NoExceptions();
 	}
 
@@ -83,10 +84,12 @@ public class SteamMachineryTests : HostTest
 		HeroWorld w = Play.Level(new Vector3(0, -3, 0)).Wake();
 		Levers l = LeverLevel(w);
 		Pull(l, 4);
+		Pull(l, 1);
 		Pull(l, 4);
-		Assert.Equal(4, l.lockScript.counter);
+		Assert.Equal(5, l.lockScript.counter);
 		Host.Run(2);
 		Pull(l, 4);
+		Pull(l, 1);
 		Assert.Equal(0, l.lockScript.counter);
 		Assert.False(l.down[3].renderer.enabled);
 		foreach (int lever in new[] { 2, 3, 4 })
@@ -103,6 +106,7 @@ public class SteamMachineryTests : HostTest
 		Assert.False(l.loader.activeSelf);
 		Assert.Equal(QuestManager.QuestStages.InProgress, l.quests.SteamDoor);
 		Assert.Equal(10, w.heroScript.attackRange);
+		Assert.False(LeverLevel(w).loader.activeSelf);
 	}
 
 	class Pillars
@@ -160,6 +164,7 @@ public class SteamMachineryTests : HostTest
 		Assert.All(p.pillars, pillar => Assert.Equal("Untagged", pillar.tag));
 		Host.Run(2);
 		Assert.Equal(8, Inventory.objectiveNo);
+		Assert.False(PillarLevel().gate.collider.enabled);
 		Play.NoExceptions();
 	}
 
@@ -214,6 +219,8 @@ public class SteamMachineryTests : HostTest
 		hole.liftObject = lift; hole.liftFunction = "ActivateLift";
 		hole.steamObject = new[] { pipeSteam }; hole.steamFunction = "SteamOff";
 		keyhole.SetActive(true);
+		w.camera.GetComponent<CameraCode>().StartPan(bull, false);
+		Assert.True(Hero.heroIsActive);
 
 		Play.Drag(gear, 0, 1);
 		Assert.False(liftScript.ready);

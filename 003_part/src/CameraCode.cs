@@ -231,7 +231,7 @@ public class CameraCode : MonoBehaviour {
 		// Flattens the pan target onto z = 0; this moves the target object itself.
 		panTarget.transform.position = new Vector3(panTarget.transform.position.x, panTarget.transform.position.y, 0);
 		// The hero keeps control during pans only in this one level.
-		if(Application.loadedLevelName != "intro_bullPlatform_ Beta")
+		if(Application.loadedLevelName != "intro_bullplatform_Beta")
 			Hero.heroIsActive = false;
 	}
 	

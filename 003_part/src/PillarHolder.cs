@@ -16,7 +16,7 @@ public class PillarHolder : MonoBehaviour {
 	{
 		GM = GameObject.Find("GameManager");
 		
-		if (GM.GetComponent<QuestManager>().OldGate == QuestManager.QuestStages.InProgress)
+		if (GM.GetComponent<QuestManager>().OldGate == QuestManager.QuestStages.Completed)
 		{
 			Gate.transform.GetComponent<PackedSprite>().PlayAnim("Open");
 			Gate.collider.enabled = false;

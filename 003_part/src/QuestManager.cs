@@ -121,7 +121,7 @@ public class QuestManager : MonoBehaviour {
 		if (OldGate != QuestStages.Completed)
 		{
 		int i = OldGate.GetHashCode();
-		// Same two-step move; PillarHolder relies on InProgress here to leave the gate open.
+		// Same two-step move, straight to Completed, on which PillarHolder leaves the gate open.
 		i +=2;
 		OldGate = (QuestStages)i;
 		}

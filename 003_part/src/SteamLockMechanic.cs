@@ -58,9 +58,9 @@ public class SteamLockMechanic : MonoBehaviour
 
         steamDoorPS = steamDoor.GetComponent<PackedSprite>();
 
-        // Restores the powered door look when the quest was already started before this scene
+        // Restores the powered door look when the door was already solved before this scene
         // loaded.
-        if (GM.GetComponent<QuestManager>().SteamDoor == QuestManager.QuestStages.InProgress)
+        if (GM.GetComponent<QuestManager>().SteamDoor == QuestManager.QuestStages.Completed)
         {
             steamDoorPS.DoAnim("PowerOn");
             levelLoader.active = true;
@@ -318,8 +318,7 @@ public class SteamLockMechanic : MonoBehaviour
     }
 
 	/// <summary>
-	/// safetyLever is shared: pulling another lever within 1.7s changes it, so this lever's lock is
-	/// never lifted and stays until it is set again.
+	/// Each lever lifts its own lock after 1.7s, whichever lever was pulled since.
 	/// </summary>
 	IEnumerator leverSafety1 () {
 		if( safetyLever == 1) {
@@ -328,9 +327,7 @@ public class SteamLockMechanic : MonoBehaviour
 		
 			yield return new WaitForSeconds (1.7f);
 		
-				if( safetyLever == 1) {
-					lever1safe = true;
-				}
+			lever1safe = true;
 		}
 	
 	IEnumerator leverSafety2 () {
@@ -340,9 +337,7 @@ public class SteamLockMechanic : MonoBehaviour
 		
 			yield return new WaitForSeconds (1.7f);
 		
-				if( safetyLever == 2) {
-					lever2safe = true;
-				}
+			lever2safe = true;
 		}
 	
 	IEnumerator leverSafety3 () {
@@ -353,9 +348,7 @@ public class SteamLockMechanic : MonoBehaviour
 	
 	yield return new WaitForSeconds (1.7f);
 	
-		if( safetyLever == 3) {
-			lever3safe = true;
-		}
+	lever3safe = true;
 }
 
 	IEnumerator leverSafety4 () {
@@ -366,9 +359,7 @@ public class SteamLockMechanic : MonoBehaviour
 	
 	yield return new WaitForSeconds (1.7f);
 	
-		if( safetyLever == 4) {
-			lever4safe = true;
-		}
+	lever4safe = true;
 }
 
     private IEnumerator OpenSteamDoor()
