@@ -48,6 +48,7 @@ public class SoundTests : HostTest
 		steps.GrassSteps = new[] { Clip("step grass") };
 		steps.StoneSteps = new[] { Clip("step stone") };
 		steps.MetalSteps = new[] { Clip("step metal") };
+		steps.WoodSteps = new[] { Clip("step wood") };
 	}
 
 	[Fact]
@@ -80,8 +81,7 @@ public class SoundTests : HostTest
 		Ku.WalkTo(new Vector3(4, 0, 0));
 		Host.SoundsPlayed.Clear();
 		Ku.WalkTo(new Vector3(6, 0, 0));
-		// The wood of the bridge plays the metal steps, as the script maps it (surface 3).
-		Assert.Equal("step metal", Played("step").Distinct().Single());
+		Assert.Equal("step wood", Played("step").Distinct().Single());
 		Ku.WalkTo(new Vector3(9, 0, 0));
 		Host.SoundsPlayed.Clear();
 		Ku.WalkTo(new Vector3(12, 0, 0));

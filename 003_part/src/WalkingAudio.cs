@@ -10,7 +10,7 @@ public class WalkingAudio : MonoBehaviour {
     public AudioClip[] WoodSteps = null;
     
     /// <summary>
-    /// Indices match the surface values set in Update: 0 grass, 1 stone, 2 gravel, 3 metal.
+    /// Indices match the surface values set in Update: 0 grass, 1 stone, 2 gravel, 3 metal, 4 wood.
     /// </summary>
     private AudioClip[][] AudioArrayHolder = new AudioClip[5][];
     
@@ -55,6 +55,7 @@ public class WalkingAudio : MonoBehaviour {
     	AudioArrayHolder[1] = StoneSteps;
     	AudioArrayHolder[2] = GravelSteps;
     	AudioArrayHolder[3] = MetalSteps;
+    	AudioArrayHolder[4] = WoodSteps;
     	
     	audioMaxStart = audioMax;
     }
@@ -80,7 +81,7 @@ public class WalkingAudio : MonoBehaviour {
 				break;
 				
 			case GroundType.Wood:
-				surface = 3;
+				surface = 4;
 				break;	
 		}
 
