@@ -285,11 +285,15 @@ public class SaveAndLevelExitTests : HostTest
 	}
 
 	[Fact]
-	public void ALevelEnteredWithoutAGameManagerSavesNothing ()
+	public void ALevelEnteredWithoutAGameManagerSavesNothingUnlessItAddsOne ()
 	{
 		Host.BuildLevel = name => PlayableLevel.Exit(Vector3.zero, Training, LevelLoader.ScreenStartPosition.North);
 		Host.LoadLevel(Village);
 		Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "savegame.dat")));
+		// A level that adds its own GameManager saves into it.
+		Host.BuildLevel = name => { new GameObject("AddGameManager").AddComponent<AddGameManager>(); PlayableLevel.Exit(Vector3.zero, Village, LevelLoader.ScreenStartPosition.North); };
+		Host.LoadLevel(Training);
+		Assert.Equal(Training, SaveGame.LoadSaveGame("savegame.dat").levelToLoad);
 	}
 }
 

@@ -10,6 +10,7 @@ public class AddGameManager : MonoBehaviour {
 		// if loading into level directly, GM object won't exist, so create here
 		if (GameObject.FindGameObjectWithTag("GameManager") == null) {
 			GameObject manager = new GameObject("GameManager");
+			manager.tag = "GameManager";
 			manager.AddComponent<GameManager>();
 			manager.AddComponent<QuestManager>();
 		}
