@@ -125,7 +125,7 @@ public class MainMenuTests : HostTest
 		SaveGame.SaveGameData missing = SaveGame.LoadSaveGame("none.dat");
 		Assert.False(missing.gameStarted);
 		Assert.Null(missing.levelToLoad);
-		Assert.Null(missing.fairyCirlcesFound);
+		Assert.Empty(missing.fairyCirlcesFound);
 
 		using (BinaryWriter w = new BinaryWriter(File.Create(SavePath)))
 		{

@@ -164,6 +164,7 @@ public class SaveGame
 
                 try
                 {
+                    gameData.fairyCirlcesFound = new List<int>();
                     gameData.gameStarted = br.ReadBoolean();
                     gameData.levelToLoad = br.ReadString();
                     gameData.Golem = (QuestStages)br.ReadInt32();
@@ -192,10 +193,6 @@ public class SaveGame
                     gameData.language = (Language.Languages)br.ReadInt32();
                     gameData.health = br.ReadInt32();
                     gameData.maxHealth = br.ReadInt32();
-
-                    // If reading stops before this line, fairyCirlcesFound stays null in the
-                    // returned data rather than becoming an empty list.
-                    gameData.fairyCirlcesFound = new List<int>();
 
                     //FAIRYCRICLES
                     while (true){
