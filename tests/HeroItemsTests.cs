@@ -70,7 +70,8 @@ public class HeroItemsTests : HostTest
 		for (int i = 0; i < items.Length; i++)
 		{
 			float angle = i * 2 * Mathf.PI / items.Length;
-			items[i] = HeroLevel.Item("Stone" + i, new Vector3(3 * System.MathF.Sin(angle), 3 * System.MathF.Cos(angle), 0));
+			Vector3 at = new Vector3(3 * System.MathF.Sin(angle), 3 * System.MathF.Cos(angle), 0);
+			items[i] = i == 0 ? Decoy(at).gameObject : HeroLevel.Item("Stone" + i, at);
 			items[i].SetActive(true);
 		}
 		foreach (GameObject item in items)
@@ -91,6 +92,11 @@ public class HeroItemsTests : HostTest
 		Assert.Same(inventory.inventory[9], w.heroScript.activeItem);
 		RightClick(Vector3.one);
 		Assert.Equal(10, inventory.inventory.Count);
+		// Using the decoy frees a place for the eleventh item.
+		Host.Press(KeyCode.RightBracket);
+		RightClick(Vector3.one);
+		HeroWorld.Click(items[10].transform.position);
+		Assert.Same(items[10].GetComponent<InventoryItem>(), inventory.inventory.Last());
 	}
 
 	[Fact]

@@ -10,7 +10,7 @@ public class HeroInventory : MonoBehaviour
     private int activeItemIndex = 0;
     public static int INVENTORY_CAPACITY = 10;
     /// <summary>
-    /// Static count shared by every inventory; RemoveItem never decreases it.
+    /// Static count shared by every inventory; RemoveItem decreases it.
     /// </summary>
     public static int inventoryNoItems;
 
@@ -146,6 +146,7 @@ public class HeroInventory : MonoBehaviour
     public void RemoveItem(InventoryItem itemToRemove)
     {
         inventory.Remove(itemToRemove);
+        inventoryNoItems--;
 
         // Removal always resets the active item to the first entry, even if a different item was
         // removed.
