@@ -104,11 +104,13 @@ public class HeroItemsTests : HostTest
 	{
 		Host.SetDebugBuild(true);
 		Inventory.hasSword = true;
+		// The target is made before the hero, so a lookup by the "Hero" tag meets it first.
+		GameObject b = HeroLevel.SparkoBot(new Vector3(1.5f, 0, 0), 4);
 		HeroWorld w = new HeroWorld(new Vector3(0, -4.5f, 0)).Wake();
 		GameObject flower = HeroLevel.Item("Flower", new Vector3(2, -4.5f, 0));
 		flower.AddComponent<Item_ControlEnemy>().controlTime = 4;
 		flower.SetActive(true);
-		GameObject a = HeroLevel.SparkoBot(new Vector3(-1.5f, 0, 0), 4), b = HeroLevel.SparkoBot(new Vector3(1.5f, 0, 0), 4);
+		GameObject a = HeroLevel.SparkoBot(new Vector3(-1.5f, 0, 0), 4);
 		Host.Step();
 		HeroWorld.Click(flower.transform.position);
 		Assert.Same(flower.GetComponent<InventoryItem>(), w.heroScript.activeItem);

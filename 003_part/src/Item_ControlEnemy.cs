@@ -71,8 +71,8 @@ public class Item_ControlEnemy : MonoBehaviour
 		
 		// This searches for the "Hero" tag only after the target has lost it again, so it finds
 		// the real hero.
-		enemyToControl.BroadcastMessage("changeHero", GameObject.FindGameObjectWithTag("Hero"));
 		enemyToAttack.tag = "Enemy";
+		enemyToControl.BroadcastMessage("changeHero", GameObject.FindGameObjectWithTag("Hero"));
 		
 		
 		
