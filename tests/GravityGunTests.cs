@@ -111,7 +111,7 @@ public class GravityGunTests : HostTest
 	{
 		Inventory.hasSword = true;
 		HeroWorld w = new HeroWorld(Vector3.zero).Wake();
-		MovableObject near = Rock(new Vector3(2, 1, 0)), far = Rock(new Vector3(-5, 1, 0)), unseen = Rock(new Vector3(1, 9, 0));
+		MovableObject near = Rock(new Vector3(2, 1, 0)), far = Rock(new Vector3(-5, 1, 0)), unseen = Rock(new Vector3(1, 9, 0)), unseen2 = Rock(new Vector3(-1, 9, 0));
 		KeyHole hole = NewKeyHole(new Vector3(4.5f, 1, 0), near);
 		Gate gate = NewGate(Gate.GateState.Closed);
 		hole.ThingToTrigger = gate.gameObject;
@@ -123,6 +123,11 @@ public class GravityGunTests : HostTest
 		Host.Step();
 		Assert.True(marker.enableEmission);
 		Assert.Equal(Hero.Action.MoveObject, w.heroScript.currentAction);
+		// Next and Previous pass over the two unseen rocks, one way and back.
+		Host.PressButton("NextMoveableObject");
+		Assert.Equal(-5, marker.transform.position.x);
+		Host.PressButton("PreviousMoveableObject");
+		Assert.Equal(2, marker.transform.position.x);
 		Host.SetAxis("Horizontal", 1);
 		Host.Run(0.5f);
 		Host.SetAxis("Horizontal", 0);

@@ -893,7 +893,7 @@ public class Target : MonoBehaviour {
 			{
 				moveableIndex = 0;
 			}
-			ChangeObject(false);
+			ChangeObject(true);
 		}
 		else
 		{
@@ -902,7 +902,7 @@ public class Target : MonoBehaviour {
 			{
 				moveableIndex = moveableObjects.Length - 1;
 			}
-			ChangeObject(true);
+			ChangeObject(false);
 		}
 	}
 
