@@ -50,6 +50,19 @@ public class HeroControlsTests : HostTest
 		HeroWorld.Press(spores.transform.parent.position, false);
 		Assert.Equal(512, spores.emissionRate);
 		Assert.InRange(Vector3.Distance(spores.transform.parent.position, w.hero.transform.position), 4, 4.5f);
+
+		// A click from afar does as the hold: the hero walks to the interactive, or the exit, and
+		// uses it.
+		Host.Step();
+		HeroWorld.Click(new Vector3(2, -2, 0));
+		Host.Run(2);
+		HeroWorld.Click(spores.transform.parent.position);
+		Host.Run(1.5f);
+		Assert.Equal(512, spores.emissionRate);
+		LevelLoader exit = PlayableLevel.Exit(new Vector3(6, -3, 0), "village_residential_Beta", LevelLoader.ScreenStartPosition.West);
+		HeroWorld.Click(exit.transform.position);
+		Host.Run(2.5f);
+		Assert.NotNull(exit.GetComponent<FadeInOut>());
 		HeroLevel.NoErrors();
 	}
 

@@ -742,6 +742,7 @@ public class Target : MonoBehaviour {
 			{
 				//hero movement
 				followFinger = true;
+				myTransform.position = new Vector3(hit.point.x, hit.point.y, 0);
 				heroScript.determineAction("exit", hit.collider.gameObject);
 					
 			}
@@ -750,6 +751,7 @@ public class Target : MonoBehaviour {
 			{
 				//hero movement
 				followFinger = true;
+				myTransform.position = new Vector3(hit.point.x, hit.point.y, 0);
 				heroScript.determineAction("interact", hit.collider.gameObject);
                 
 				
