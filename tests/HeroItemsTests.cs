@@ -70,7 +70,8 @@ public class HeroItemsTests : HostTest
 		for (int i = 0; i < items.Length; i++)
 		{
 			float angle = i * 2 * Mathf.PI / items.Length;
-			items[i] = HeroLevel.Item("Stone" + i, new Vector3(3 * System.MathF.Sin(angle), 3 * System.MathF.Cos(angle), 0));
+			Vector3 at = new Vector3(3 * System.MathF.Sin(angle), 3 * System.MathF.Cos(angle), 0);
+			items[i] = i == 0 ? Decoy(at).gameObject : HeroLevel.Item("Stone" + i, at);
 			items[i].SetActive(true);
 		}
 		foreach (GameObject item in items)
@@ -91,6 +92,11 @@ public class HeroItemsTests : HostTest
 		Assert.Same(inventory.inventory[9], w.heroScript.activeItem);
 		RightClick(Vector3.one);
 		Assert.Equal(10, inventory.inventory.Count);
+		// Using the decoy frees a place for the eleventh item.
+		Host.Press(KeyCode.RightBracket);
+		RightClick(Vector3.one);
+		HeroWorld.Click(items[10].transform.position);
+		Assert.Same(items[10].GetComponent<InventoryItem>(), inventory.inventory.Last());
 	}
 
 	[Fact]
@@ -98,11 +104,13 @@ public class HeroItemsTests : HostTest
 	{
 		Host.SetDebugBuild(true);
 		Inventory.hasSword = true;
+		// The target is made before the hero, so a lookup by the "Hero" tag meets it first.
+		GameObject b = HeroLevel.SparkoBot(new Vector3(1.5f, 0, 0), 4);
 		HeroWorld w = new HeroWorld(new Vector3(0, -4.5f, 0)).Wake();
 		GameObject flower = HeroLevel.Item("Flower", new Vector3(2, -4.5f, 0));
 		flower.AddComponent<Item_ControlEnemy>().controlTime = 4;
 		flower.SetActive(true);
-		GameObject a = HeroLevel.SparkoBot(new Vector3(-1.5f, 0, 0), 4), b = HeroLevel.SparkoBot(new Vector3(1.5f, 0, 0), 4);
+		GameObject a = HeroLevel.SparkoBot(new Vector3(-1.5f, 0, 0), 4);
 		Host.Step();
 		HeroWorld.Click(flower.transform.position);
 		Assert.Same(flower.GetComponent<InventoryItem>(), w.heroScript.activeItem);

@@ -742,6 +742,7 @@ public class Target : MonoBehaviour {
 			{
 				//hero movement
 				followFinger = true;
+				myTransform.position = new Vector3(hit.point.x, hit.point.y, 0);
 				heroScript.determineAction("exit", hit.collider.gameObject);
 					
 			}
@@ -750,6 +751,7 @@ public class Target : MonoBehaviour {
 			{
 				//hero movement
 				followFinger = true;
+				myTransform.position = new Vector3(hit.point.x, hit.point.y, 0);
 				heroScript.determineAction("interact", hit.collider.gameObject);
                 
 				
@@ -893,7 +895,7 @@ public class Target : MonoBehaviour {
 			{
 				moveableIndex = 0;
 			}
-			ChangeObject(false);
+			ChangeObject(true);
 		}
 		else
 		{
@@ -902,7 +904,7 @@ public class Target : MonoBehaviour {
 			{
 				moveableIndex = moveableObjects.Length - 1;
 			}
-			ChangeObject(true);
+			ChangeObject(false);
 		}
 	}
 
