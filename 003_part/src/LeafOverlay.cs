@@ -10,7 +10,7 @@ public class LeafOverlay : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		// This is called every frame, so a new looping move is added on every frame.
+		// This is called every frame; the same looping move is asked for each time and iTween keeps the one that runs.
 		iTween.MoveBy(gameObject, iTween.Hash("x",2, "time",4, "looptype", iTween.LoopType.pingPong, "easeType",iTween.EaseType.easeOutSine));
 	}
 }
