@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -197,6 +198,13 @@ public class EnemyTests : HostTest
 		Host.Run(1);
 		Assert.Equal("walk", sprite.CurrentAnimationName);
 		Assert.True(go.transform.position.x > x);
+		// Told not to recover, a downed turtle stays down.
+		go.BroadcastMessage("doNotRecover");
+		Enemies.ClickAt(go.transform.position);
+		Enemies.Follow(() => go.transform.position, () => Host.SoundsPlayed.Count(c => c.name == "pop") == 2);
+		x = go.transform.position.x;
+		Host.Run(3);
+		Assert.Equal(x, go.transform.position.x);
 		Assert.Empty(Enemies.ScriptErrors());
 	}
 

@@ -15,8 +15,8 @@ public class Turtle : MonoBehaviour {
 	private Vector3 destination;
 	private bool walking = true;
 	/// <summary>
-	/// Once set by doNotRecover, the walk sound no longer restarts and the hit animation is not
-	/// broadcast.
+	/// Once set by doNotRecover, the walk sound no longer restarts, the hit animation is not
+	/// broadcast and a hit no longer starts Recover.
 	/// </summary>
 	private bool notRecovering;
 
@@ -100,7 +100,8 @@ public class Turtle : MonoBehaviour {
 			BroadcastMessage("WeAreHit");
 		}
 		
-		StartCoroutine("Recover");
+		if(!notRecovering)
+			StartCoroutine("Recover");
 		LaserEmiter.BroadcastMessage("checkSolution");
 	}
 	
