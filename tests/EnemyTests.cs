@@ -59,6 +59,8 @@ public class EnemyTests : HostTest
 		GameObject savage = Enemies.Savage(new Vector3(6, 3, 0)), druid = Enemies.Druid(new Vector3(12, 0, 0));
 		savage.SetActive(true);
 		druid.SetActive(true);
+		// A druid outside every camp keeps no origin.
+		Enemies.Druid(new Vector3(40, 0, 0)).SetActive(true);
 		Host.Step(2);
 		Enemies.Strike(savage, 5);
 		Savage s = savage.GetComponent<Savage>();

@@ -38,9 +38,9 @@ public class SavageDruid : Entity {
 			for(int i = 0; i < possibleOrigins.Length; i++) {
 				if(Vector3.Distance(possibleOrigins[i].transform.position,myTransform.position) < possibleOrigins[i].GetComponent<SphereCollider>().radius) {
 					savageOrigin = possibleOrigins[i];
+					maxDistanceFromOrigin = savageOrigin.GetComponent<SphereCollider>().radius;
 				}
 			}
-			maxDistanceFromOrigin = savageOrigin.GetComponent<SphereCollider>().radius;
 		}
 		if(savageOrigin != null) {
 			GameObject[] gos = GameObject.FindGameObjectsWithTag("Enemy");
