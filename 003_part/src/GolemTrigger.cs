@@ -34,10 +34,10 @@ public class GolemTrigger : MonoBehaviour
 
     void OnTriggerEnter(Collider other)
     {
-        if (other.tag == ("Hero"))
+        // Entering again while the golem walks, or once it is gone, does nothing.
+        if (other.tag == ("Hero") && !isWalking && golem != null)
         {
             isWalking = true;
-            // Entering again starts another 120-second coroutine.
             StartCoroutine("DestroyGolem");
         }
     }
