@@ -113,7 +113,7 @@ public class SavageAnimation : MonoBehaviour {
 			case Direction.NE: superSprite.DoAnim("SavageIdleUpRight"); break; 
 			case Direction.NW: superSprite.DoAnim("SavageIdleUpLeft"); break; 
 			case Direction.SE: superSprite.DoAnim("SavageIdleDownRight"); break; 
-			case Direction.SW: superSprite.DoAnim("SavageIdleLeft"); break; 
+			case Direction.SW: superSprite.DoAnim("SavageIdleDownLeft"); break; 
 		}
 	}
 	

@@ -26,15 +26,15 @@ public class SavageWalkingAudio : MonoBehaviour {
 			// Counting starts at 1 and increments before the checks, so footfall values must lie
 			// between 2 and framesInAnimation to ever play.
 			if(currentFrame == firstFootfall) {
-				audio.PlayOneShot(SavageSteps[UnityEngine.Random.Range(0, SavageSteps.Length - 1)]);
+				audio.PlayOneShot(SavageSteps[UnityEngine.Random.Range(0, SavageSteps.Length)]);
 				audio.volume = UnityEngine.Random.Range(0.4f, 0.6f) * Inventory.sfxVolume;
 			}
 			if(currentFrame == secondFootfall) {
-				audio.PlayOneShot(SavageSteps[UnityEngine.Random.Range(0, SavageSteps.Length - 1)]);
+				audio.PlayOneShot(SavageSteps[UnityEngine.Random.Range(0, SavageSteps.Length)]);
 				audio.volume = UnityEngine.Random.Range(0.4f, 0.6f) * Inventory.sfxVolume;
 			}
 			if(currentFrame == thirdFootfall) {
-				audio.PlayOneShot(SavageSteps[UnityEngine.Random.Range(0, SavageSteps.Length - 1)]);
+				audio.PlayOneShot(SavageSteps[UnityEngine.Random.Range(0, SavageSteps.Length)]);
 				audio.volume = UnityEngine.Random.Range(0.4f, 0.6f) * Inventory.sfxVolume;
 			}
 			// After the reset to 1 the next increment gives 2, so frame 1 is never tested.
