@@ -169,4 +169,60 @@ public class FirbolgTests : HostTest
 		Assert.True(Host.StepUntil(() => Application.loadedLevelName == "dungeon_entrance", 300));
 		Assert.True(Hero.heroIsActive);
 	}
+
+	// The older boss (FirBolg.cs) at his resting place, a wrist with its fist on each side (the left
+	// one on the right, mirrored), and the hero lined up under the one on his side.
+	FirBolg oldBoss;
+
+	void OldBoss (float heroX)
+	{
+		level = new BossLevel("wasteland_mountain_Beta", new Vector3(heroX, -2, 0));
+		level.Make("EndSequence", Vector3.zero);
+		GameObject go = level.Make("FirBolg", new Vector3(13.32114f, 3.670868f, 0));
+		go.AddComponent<ParticleSystem>();
+		go.AddComponent<BobUpAndDown>().enabled = false;
+		oldBoss = go.AddComponent<FirBolg>();
+		oldBoss.startHealth = 1;
+		oldBoss.readyYPos = 1;
+		oldBoss.readySpeed = 2;
+		oldBoss.speed = 4;
+		oldBoss.waitAfterAttack = 1.5f;
+		oldBoss.body = oldBoss.leftShoulder = oldBoss.rightShoulder = Child(go, "Body", Vector3.zero);
+		oldBoss.leftWrist = Child(go, "WristL", new Vector3(4, 0, 0));
+		oldBoss.leftWrist.transform.localScale = new Vector3(-1, 1, 1);
+		oldBoss.rightWrist = Child(go, "WristR", new Vector3(-4, 0, 0));
+		oldBoss.leftFist = Part(oldBoss.leftWrist, "FistL", 0, -1);
+		oldBoss.rightFist = Part(oldBoss.rightWrist, "FistR", 0, -1);
+		oldBoss.leftFist.AddComponent<FirBolgWrist>().startHealth = oldBoss.rightFist.AddComponent<FirBolgWrist>().startHealth = 3;
+		level.Wake();
+	}
+
+	// His fist rests on the ground for waitAfterAttack (1.5 s, not rounded to a whole second), and
+	// a boss that dies meanwhile stays dead.
+	[Fact]
+	public void TheOldFirbolgsFistRestsForWaitAfterAttackAndHeStaysDeadIfKilledMeanwhile ()
+	{
+		OldBoss(17.32114f);
+		Assert.True(Host.StepUntil(() => oldBoss.currentAction == FirBolg.Action.Nothing, 300));
+		Host.Run(1.6f);
+		Assert.Equal(FirBolg.Action.BringFistBackUp, oldBoss.currentAction);
+
+		Assert.True(Host.StepUntil(() => oldBoss.currentAction == FirBolg.Action.Nothing, 600));
+		oldBoss.TakeDamage(1);
+		Host.Run(2);
+		Assert.Equal(FirBolg.Action.Dead, oldBoss.currentAction);
+	}
+
+	// The hero crossing under the other fist while one rises: that one strikes and comes back up.
+	[Fact]
+	public void TheOldFirbolgsRisingFistFollowsTheHeroAcrossAndAllComeBackUp ()
+	{
+		OldBoss(17.32114f);
+		Assert.True(Host.StepUntil(() => oldBoss.currentAction == FirBolg.Action.ReadyingAttack, 300));
+		Host.Step(5);
+		level.hero.transform.position = new Vector3(9.32114f, -2, 0);
+		Assert.True(Host.StepUntil(() => oldBoss.currentAction == FirBolg.Action.Idle, 600));
+		Assert.Equal(0, oldBoss.leftWrist.transform.localPosition.y, 1);
+		Assert.Equal(0, oldBoss.rightWrist.transform.localPosition.y, 1);
+	}
 }

@@ -108,9 +108,9 @@ public class FirBolg : Entity {
 			#endregion
 			#region ReadyingAttack
 			case Action.ReadyingAttack:
-				// Strafing continues while the fist rises, so the boss keeps following the hero
-				// until the fist reaches readyYPos.
-				Moving();
+				// Strafing continues while the fist rises, so the boss keeps lining the rising fist
+				// up with the hero until it reaches readyYPos.
+				moveToRightFist(activeFist, activeFist == leftWrist ? "right" : "left");
 				ReadyingAttack();
 				break;
 			#endregion
@@ -495,12 +495,13 @@ public class FirBolg : Entity {
 		}
 	}
 	
-	IEnumerator FinishedAttack(int time) 
+	IEnumerator FinishedAttack(float time) 
 	{
 		
 		yield return new WaitForSeconds(time);
 		
-		currentAction = Action.BringFistBackUp;
+		if(currentAction != Action.Dead)
+			currentAction = Action.BringFistBackUp;
 		activeFist.BroadcastMessage("CanHit", false);
 		
 	}
