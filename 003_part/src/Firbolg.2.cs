@@ -494,14 +494,13 @@ public class Firbolg : Entity
 				if(rightSlam)
 				{
 					rightSlam = false;
-					// This hand compares against a fixed 3, not the CrackSmasher limit.
-					if(!isCrackSmash || (isCrackSmash && crackcounter < 3))
+					if(!isCrackSmash || (isCrackSmash && crackcounter < crackPlay))
 					{
 						int rand = Random.Range(0, Slams.Length-1);
 						audio.PlayOneShot(Slams[rand]);
 						crackcounter ++;
 					}
-					else if(isCrackSmash && crackcounter == 3)
+					else if(isCrackSmash && crackcounter == crackPlay)
 					{
 						int rand = Random.Range(0, CrackSlams.Length-1);
 						audio.PlayOneShot(CrackSlams[rand]);
@@ -726,9 +725,7 @@ public class Firbolg : Entity
 	{
 		fistRCollider.GetComponent<Collider> ().enabled = true;
 		yield return new WaitForSeconds (0.7f);
-		// This coroutine leaves the collider enabled; the left-hand version is the one that
-		// switches it off.
-		fistRCollider.GetComponent<Collider> ().enabled = true;
+		fistRCollider.GetComponent<Collider> ().enabled = false;
 	}
 
 	public void SetEnd ()
