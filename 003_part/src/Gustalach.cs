@@ -127,14 +127,10 @@ public class Gustalach : Entity {
 		}		
 	
 		if(fadeSNG == true) {
-			// Each frame the volume is first scaled by the music setting and then lowered by 0.1
-			// per second. With musicVolume 0.5, a volume of 1 drops to about 0.5 on the first
-			// frame and keeps halving.
-			SNGvol = SNGvol * Inventory.musicVolume;
-			
+			// The fade is lowered by 0.1 per second and played at that share of the music setting.
 			if(SNGvol > 0) {
 				SNGvol -= 0.1f * Time.deltaTime;
-				sngMusic.audio.volume = SNGvol;
+				sngMusic.audio.volume = SNGvol * Inventory.musicVolume;
 			}
 		}
 	}
@@ -162,9 +158,10 @@ public class Gustalach : Entity {
 		// Have we gotten there?
 		if(Vector3.Distance(transform.position, target.transform.position) < targetDistance) {
 			
-			// goToExit stays set, so every frame spent inside targetDistance starts another
-			// DelayExit.
+			// goToExit is cleared on arrival, so DelayExit starts once and the next frame turns to
+			// behaviourAfterWalk.
 			if(goToExit) {
+				goToExit = false;
 				hero.GetComponent<Hero>().determineAction("idle");
 				Hero.heroIsActive = true;
 				StartCoroutine("DelayExit");
