@@ -255,4 +255,36 @@ public class MorriganTests : HostTest
 		Assert.Equal("ambient", music.GetComponent<AudioSource>().clip.name);
 		Assert.Empty(Errors());
 	}
+
+	// Called every frame of the crow phase, Crow lets its music play through and sends the crows
+	// down after three seconds, then once every CrowCoolDown (5) seconds.
+	[Fact]
+	public void HerCrowCallLetsItsMusicPlayAndSendsTheCrowsOncePerCooldown ()
+	{
+		Hall(Morrigan.Phase.Dead, new Vector3(0, -16, 0));
+		MorriganAttack attack = morrigan.GetComponent<MorriganAttack>();
+		attack.crowSection = HeroWorld.Clip("crows");
+		attack.Crows = level.Make("Crows", Vector3.zero);
+		GameObject crow = Child(attack.Crows, "Crow", Vector3.zero);
+		Sound(crow);
+		MorriganCrow dive = crow.AddComponent<MorriganCrow>();
+		dive.Speed = 200;
+		dive.crowSound = HeroWorld.Clip("caw");
+		level.Wake();
+		for (int i = 0; i < 450; i++) { attack.Crow(); Host.Step(); }
+		Assert.InRange(Host.SoundsPlayed.Count(c => c.name == "crows"), 17, 19);
+		Assert.Equal(2, Host.SoundsPlayed.Count(c => c.name == "caw"));
+	}
+
+	// The aim point's looping laser hum starts once each time she fires, not on every frame.
+	[Fact]
+	public void HerLaserHumStartsOncePerFiring ()
+	{
+		Hall(Morrigan.Phase.Laser1, new Vector3(0, -16, 0));
+		aim.GetComponent<MorriganTarget>().laserSound = HeroWorld.Clip("hum");
+		level.Wake();
+		Host.Run(3);
+		Assert.Equal(2, Host.SoundsPlayed.Count(c => c.name == "hum"));
+		Assert.True(aim.GetComponent<AudioSource>().isPlaying);
+	}
 }

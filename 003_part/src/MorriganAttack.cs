@@ -305,10 +305,13 @@ public class MorriganAttack : MonoBehaviour
 	
 	public void Crow()
 	{
-		// Restarts the clip on every call, so calling this every frame restarts the sound each
-		// frame.
-		audio.clip = crowSection;
-		audio.Play();
+		// Starts the clip only when it is not already playing, so calling this every frame lets
+		// the sound play through.
+		if (audio.clip != crowSection || !audio.isPlaying)
+		{
+			audio.clip = crowSection;
+			audio.Play();
+		}
 		
 		
 		if (CrowTimer > 0)
@@ -321,12 +324,11 @@ public class MorriganAttack : MonoBehaviour
 			CrowTimer = 0;
 		}
 		
-		// CrowTimer is never reset here, so once it reaches zero every later call sends Enable
-		// again.
+		// CrowTimer is rearmed here, so Enable is sent once every CrowCoolDown seconds.
 		if (CrowTimer == 0)
 		{
 			Crows.BroadcastMessage("Enable");
-			BlastTimer = BlastCooldown;
+			CrowTimer = CrowCoolDown;
 		}
 	}
 	

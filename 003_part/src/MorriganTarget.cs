@@ -85,8 +85,10 @@ public class MorriganTarget : MonoBehaviour
 		
 		audio.clip = laserSound;
 		audio.loop = true;
-		// Runs every frame while lasering, so the looping clip restarts each frame.
-		audio.Play();
+		// Runs every frame while lasering, so the looping clip is started only when it is not
+		// already playing.
+		if (!audio.isPlaying)
+			audio.Play();
 		
 		
 		transform.position += moveVector;
