@@ -762,4 +762,39 @@ public class PuzzleTests : HostTest
 		Assert.True(light.enabled);
 		Play.NoExceptions();
 	}
+
+	// ---- J27: the beam once what crossed it has moved ----
+
+	// The hero's weapon on the Ignore Raycast layer, so the beam meets the hero himself.
+	[Fact]
+	public void TheBeamGrowsBackOnceTheHeroHasWalkedOutOfIt ()
+	{
+		HeroWorld w = Play.Level(new Vector3(3, -3, 0)).Wake();
+		w.weapon.layer = 2;
+		LaserEmiter beam = LaserLevel(2).emitter.GetComponent<LaserEmiter>();
+		Play.WalkTo(w, 0, -3);
+		Assert.InRange(beam.end.y, -4, -2);
+		Play.WalkTo(w, 3, -3);
+		Assert.Equal(-196, beam.end.y);
+		Play.Thing("Rock", 0, -8).AddComponent<BoxCollider>();
+		Play.WalkTo(w, 0, -3);
+		Play.WalkTo(w, 3, -3);
+		Assert.Equal(-196, beam.end.y);
+	}
+
+	[Fact]
+	public void ASplitterPutInTheBeamAboveAnotherPutsTheOtherOut ()
+	{
+		Play.Level(new Vector3(3, -3, 0)).Wake();
+		Laser l = LaserLevel(2);
+		GameObject below = Play.Thing("Splitter2", 0, -2, "Movable");
+		below.AddComponent<BoxCollider>();
+		below.AddComponent<LineRenderer>();
+		below.AddComponent<LaserSplitter>();
+		Host.Step();
+		Assert.True(below.GetComponent<LineRenderer>().enabled);
+		Play.Drag(l.splitter, 0, 1);
+		Assert.True(l.splitter.GetComponent<LineRenderer>().enabled);
+		Assert.False(below.GetComponent<LineRenderer>().enabled);
+	}
 }

@@ -29,7 +29,8 @@ public class LaserEmiter : MonoBehaviour
         {
             if (hit.collider.tag == "Movable")
             {
-
+                if (!defaultLasering && splitter != hit.collider.transform)
+                    splitter.BroadcastMessage("StopSplitting");
                 splitter = hit.collider.transform;
                 defaultLasering = false;
                 SetLaser(hit.collider.transform.position.y);
@@ -49,7 +50,7 @@ public class LaserEmiter : MonoBehaviour
             }
             else
             {
-                
+                SetLaser(transform.position.y - 200);
             }
         }
         else
@@ -58,8 +59,8 @@ public class LaserEmiter : MonoBehaviour
             {
                 splitter.BroadcastMessage("StopSplitting");
                 defaultLasering = true;
-                SetLaser(transform.position.y - 200);
             }
+            SetLaser(transform.position.y - 200);
         }
     }
 
