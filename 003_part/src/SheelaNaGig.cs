@@ -198,8 +198,9 @@ public class SheelaNaGig : Entity {
             burrowedDown = false;
             burrowedUp = true;
         }
-        // Facing the negated hero position turns the sprite away from the hero while burrowing.
-        LookAtTargetNew(-hero.transform.position);
+        // Facing the hero's position mirrored through the boss turns the sprite away from the hero
+        // while burrowing.
+        LookAtTargetNew(transform.position * 2 - hero.transform.position);
 
         if (Application.loadedLevelName == "cave_sacrificeChamber_Beta")
         {

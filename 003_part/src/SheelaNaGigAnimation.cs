@@ -9,7 +9,7 @@ public class SheelaNaGigAnimation : MonoBehaviour {
     
     private enum Direction {West=1, NW=2, North=3, NE=4, East=5, SE=6, South=7, SW=8, NONE=9}
     private Direction currentDirection;
-    private Quaternion left = new Quaternion(0f, 0f, 0f, 0f);
+    private Quaternion left = new Quaternion(0f, 0f, 0f, 1f);
     /// <summary>
     /// These are raw quaternion components, not Euler angles; they are assigned as they stand.
     /// </summary>
