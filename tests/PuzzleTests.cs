@@ -725,6 +725,51 @@ public class PuzzleTests : HostTest
 		Assert.True(hall.wall != null);
 	}
 
+	// ---- Thwomps again: the enemy killed once, the puzzle block's half second ----
+
+	[Fact]
+	public void TheThwompKillsItsEnemyAndOpensThePassageOnce ()
+	{
+		HeroWorld w = Play.Level(new Vector3(4, -3, 0)).Wake();
+		GameObject sheela = Play.Thing("Sheela", 0, -2, "Enemy"), wolf = Play.Thing("Wolf", 0.5f, -2, "Enemy");
+		sheela.AddComponent<BoxCollider>();
+		wolf.AddComponent<BoxCollider>();
+		GameObject block = Thwomp(w, sheela);
+		Play.Drag(block, 0, -3);
+		Host.Run(16);
+		Play.Drag(block, 0, -3);
+		Assert.Equal(1, Play.Played("eyes"));
+		Play.NoExceptions();
+	}
+
+	[Fact]
+	public void APuzzleThwompHurtsTheHeroOnlyJustAfterItLands ()
+	{
+		HeroWorld w = Play.Level(new Vector3(-7, -2, 0)).Wake();
+		GameObject block = Play.Asleep("Thwomp", -4, 3, "Movable");
+		block.transform.parent = Play.Thing("Rail", -4, 0).transform;
+		block.AddComponent<BoxCollider>();
+		TumperPuzzleLogic t = block.AddComponent<TumperPuzzleLogic>();
+		t.ClampedPosition = t.ClampXAxis = true;
+		t.topClamp = 3;
+		t.bottomClamp = -2;
+		t.upEffect = t.downEffect = "Landed";
+		t.thingToTargetAfterDrop = Play.Thing("Partner", 8, 0);
+		block.SetActive(true);
+		int health = HealthLevel.kuHealth;
+		Play.Drag(block, -4, -4);
+		Host.Run(1);
+		w.hero.transform.position = new Vector3(-4.6f, -2, 0);
+		Host.Step();
+		Assert.Equal(health, HealthLevel.kuHealth);
+		w.hero.transform.position = new Vector3(-7, -2, 0);
+		Play.Drag(block, -4, 4);
+		Play.Drag(block, -4, -4);
+		w.hero.transform.position = new Vector3(-4.6f, -2, 0);
+		Host.Step();
+		Assert.Equal(health - 10, HealthLevel.kuHealth);
+	}
+
 	static Texture2D Picture (string name) { return new Texture2D(1, 1) { name = name }; }
 
 	[Fact]

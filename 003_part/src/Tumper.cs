@@ -87,9 +87,10 @@ public class Tumper : MovableObject
 			}
 		}
 		
-		if(other.tag == "Enemy")
+		if(other.tag == "Enemy" && Sheel != null)
 		{
 			Destroy(Sheel.gameObject);
+			Sheel = null;
 			BloodSpill = BloodGroove.transform.GetComponent<PackedSprite>();
 			BloodSpill.PlayAnim("Blood");
 			// Started by name so it runs as a coroutine that the string overload of StopCoroutine
@@ -116,9 +117,10 @@ public class Tumper : MovableObject
 			}
 		}
 		
-		if(other.transform.tag == "Enemy")
+		if(other.transform.tag == "Enemy" && Sheel != null)
 		{
 			Destroy(Sheel.gameObject);
+			Sheel = null;
 			BloodSpill = BloodGroove.transform.GetComponent<PackedSprite>();
 			BloodSpill.PlayAnim("Blood");
 			StartCoroutine("OpenPassage");

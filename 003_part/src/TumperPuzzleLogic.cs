@@ -65,9 +65,9 @@ public class TumperPuzzleLogic : MovableObject
 	
 	void OnTriggerEnter(Collider other)
 	{
-		// Either condition deals the damage, so any collider entering in the first half second
-		// after a landing triggers it.
-		if(other.tag == "HeroWeapon" || Thwompable)
+		// Only the hero's weapon entering in the first half second after a landing deals the
+		// damage.
+		if(other.tag == "HeroWeapon" && Thwompable)
 		{
 			AccessObject.Access("Hero", "TakeDamage", 10);
 		}
