@@ -247,6 +247,26 @@ public class SteamMachineryTests : HostTest
 	}
 
 	[Fact]
+	public void ALiftStopsSwayingWhenItArrives ()
+	{
+		HeroWorld w = Play.Level(new Vector3(0, -3, 0)).Wake();
+		GameObject lift = Play.Asleep("Lift", -5, -3);
+		Play.Box(lift, 2, 2, true);
+		Play.Sound(lift, "liftHum");
+		Lift l = lift.AddComponent<Lift>();
+		l.Destination = Play.Thing("LiftTop", -5, 3).transform;
+		l.Speed = 4;
+		l.ready = true;
+		lift.SetActive(true);
+		Play.WalkTo(w, -5, -3);
+		Host.Run(3);
+		Assert.True(Hero.heroIsActive);
+		float tilt = lift.transform.eulerAngles.z;
+		Host.Run(0.2f);
+		Assert.Equal(tilt, lift.transform.eulerAngles.z);
+	}
+
+	[Fact]
 	public void ASteamVentKnocksTheHeroDownWhileItBlowsAndLetsHimPassWhileItRests ()
 	{
 		Host.LoadLevel("intro_bullplatform_Beta");

@@ -111,6 +111,7 @@ public class Lift : MonoBehaviour
 			audio.Stop();
 			audio.PlayOneShot(liftArrive);
 			Active = false;
+			shakeLift = false;
 
 			//play Wasteland music when touching the ground for first time
 			if(musicPlayer != null)
