@@ -29,10 +29,10 @@ public class ArenaMenu : MonoBehaviour {
 	private float lineHeight = 30f;
 	private int scoreListCount = 0;
 	
-	private string[] names1;
-	private string[] names2;
-	private string[] names3;
-	private string[] names4;
+	private string[] names1 = new string[0];
+	private string[] names2 = new string[0];
+	private string[] names3 = new string[0];
+	private string[] names4 = new string[0];
 
 	private string[] scores1;
 	private string[] scores2;
@@ -420,7 +420,8 @@ public class ArenaMenu : MonoBehaviour {
 					}
 				}
 		}
-		if (controllerInput == 0) {
+		// Runs after ControllerSupport, so the flag is cleared only once both axes are back at 0.
+		if (controllerInput == 0 && Input.GetAxis("Horizontal") == 0) {
 			controllerMoved = false;
 		}
 		aButtonDown = Input.GetKeyDown(KeyCode.Joystick1Button0);
