@@ -41,6 +41,7 @@ public class CombatArenaGUI : MonoBehaviour {
             {
                 showUnlock = true;
                 StartCoroutine("StopShowUnlock");
+                stopThatShit = true;
             }
 		}
         if(showUnlock)
@@ -68,7 +69,7 @@ public class CombatArenaGUI : MonoBehaviour {
             IsPaused.isPaused = true;
             Hero.heroIsActive = false;
         }
-        else if(Input.GetKeyDown(KeyCode.Escape) && menuOpen == true)
+        else if(Input.GetKeyDown(KeyCode.Escape) && menuOpen == true && !heroDead)
         {
             menuOpen = false;
             IsPaused.isPaused = false;
@@ -288,7 +289,7 @@ public class CombatArenaGUI : MonoBehaviour {
             IsPaused.isPaused = true;
             Hero.heroIsActive = false;
         }
-        else if(Input.GetKeyDown(KeyCode.Joystick1Button7) && menuOpen == true)
+        else if(Input.GetKeyDown(KeyCode.Joystick1Button7) && menuOpen == true && !heroDead)
         {
             menuOpen = false;
             IsPaused.isPaused = false;
