@@ -191,18 +191,19 @@ public class WaveManager : MonoBehaviour
 	{
 		// Store the current number of mobs to spawn (currentWave)
 		int numEnemiesToSpawn = currentWave;
-		// Rolls repeat until the budget reaches exactly 0, so each wave spends its whole value.
-		// With sparko disabled, a leftover of 1 can never be spent and the loop never ends.
+		// Rolls repeat until the budget reaches exactly 0, or until every chance has missed: the
+		// budget only shrinks, so then no enabled enemy fits what is left (a leftover of 1 with
+		// sparko disabled, for example) and the wave is spawned without it.
 		int spawnChance = 0;
+		int missedChances = 0;
 
 		while(numEnemiesToSpawn > 0)
 		{
 			// Check bools for what can spawn for specific arena and if the number for current
 			// wave takes away from the total current wave enemies
-			spawnChance = Random.Range(0, 14);
+			spawnChance = Random.Range(0, 15);
 
-			// Random.Range with ints excludes 14, so chance 14 never comes up and the Plus1
-			// Helikin branch below is never taken.
+			// Random.Range with ints excludes 15, so chances run 0 to 14, one per branch below.
 			if(spawnSparko == true && spawnChance == 0 && numEnemiesToSpawn - sparkoValue >= 0)
 			{
 				enemies.Add(SpawnTheEnemy(sparkoBot));
@@ -294,6 +295,15 @@ public class WaveManager : MonoBehaviour
 			{
 				enemies.Add(SpawnTheEnemy(helikinPlus1));
 				numEnemiesToSpawn -= helikinPlus1Value;
+			}
+
+			else
+			{
+				missedChances |= 1 << spawnChance;
+				if(missedChances == (1 << 15) - 1)
+				{
+					break;
+				}
 			}
 		}
 
