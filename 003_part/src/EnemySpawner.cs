@@ -34,7 +34,8 @@ public class EnemySpawner : MonoBehaviour {
     {
         wave = 1;
 
-        // If any of the four prefabs is missing, SpawnEnemies never runs; Spawn runs either way.
+        // If any of the four prefabs is missing, SpawnEnemies never runs and Spawn does; else only
+        // SpawnEnemies runs.
         if (theSparkoBot == null)
         {
             noSpawning = true;
@@ -59,7 +60,10 @@ public class EnemySpawner : MonoBehaviour {
         {
             SpawnEnemies();
         }
-        Spawn();
+        else
+        {
+            Spawn();
+        }
     }
 
     /// <summary>
@@ -160,7 +164,7 @@ public class EnemySpawner : MonoBehaviour {
                 // Parenting here lets the childCount check see when the batch is gone.
                 enemyToSpawn.transform.parent = this.transform;
             }
-            // wave is shared with Spawn, so either method moving it changes the other's step.
+            // Spawn does not run while this does, so wave counts only these batches.
             wave++;
         }
     }
