@@ -231,6 +231,56 @@ public class CombatArenaTests : ArenaTest
 	}
 
 	[Fact]
+	public void AHeldStickMovesTheSelectionOneStepAndScoresNotYetInShowAnEmptyTable ()
+	{
+		server.Dispose();
+		Host.SetJoysticks("pad");
+		OpenArenaMenu();
+		Host.SetAxis("Horizontal", 1);
+		Host.Step(2);
+		Assert.Equal(1, GameObject.Find("ArenaMenu").GetComponent<ArenaMenu>().controllerIndex);
+		Host.SetAxis("Horizontal", 0);
+		Host.Click("High Scores");
+		Assert.True(Drawn("High Scores Arena 1"));
+		Assert.Empty(Rows());
+		Assert.DoesNotContain(Host.Errors, e => e is Exception);
+	}
+
+	[Fact]
+	public void EscapeOrStartOnTheGameOverScreenKeepsItUp ()
+	{
+		Host.LoadLevel("Arena1");
+		Host.Step(2);
+		HeroKilled();
+		foreach (KeyCode key in new[] { KeyCode.Escape, KeyCode.Joystick1Button7 })
+		{
+			Host.Press(key);
+			Assert.True(Drawn("GAME OVER") && IsPaused.isPaused);
+		}
+	}
+
+	// Plus-one helikins come up among the sparko bots, and a wave whose budget leaves a rest that
+	// no enabled enemy fits is spawned without it.
+	[Fact]
+	public void EveryEnabledEnemyCanSpawnAndAnUnspendableRestEndsTheWave ()
+	{
+		Host.SeedRandom(1);
+		Host.NewPrefab("HelikinRPlus1");
+		Host.LoadLevel("Arena1");
+		Waves.spawnPlus1Helikin = true;
+		Waves.currentWave = 20;
+		Host.Step();
+		Assert.Contains(Waves.enemies, e => e.name.StartsWith("HelikinRPlus1"));
+
+		Host.LoadLevel("Arena1");
+		Waves.spawnSparko = false;
+		Waves.spawnPlus1Helikin = true;
+		Waves.currentWave = 4;
+		Host.Step();
+		Assert.Single(Waves.enemies);
+	}
+
+	[Fact]
 	public void TheRecordFileKeepsEachArenasBestScoreAndUnlocksTheNextAndTheDebugResetClearsIt ()
 	{
 		WriteArenaFile(ArenaFile, true, 5000, 9, true, 300, 4, false, 0, 0, false, 0, 0);

@@ -159,6 +159,7 @@ public class SpawnerTests : HostTest
 		Assert.Equal(1, spawner.transform.childCount);
 		Enemies.Strike(first.gameObject, 5);
 		Host.Step();
+		Assert.Equal(2, spawner.transform.childCount);
 		Assert.Equal(waves.wave - 1, spawner.transform.childCount);
 		Assert.True(spawner.transform.childCount > 1);
 	}
