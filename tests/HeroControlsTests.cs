@@ -193,4 +193,29 @@ public class HeroControlsTests : HostTest
 		Host.Run(0.3f);
 		Assert.True(ball.transform.position.y < w.hero.transform.position.y - 1);
 	}
+
+	[Fact]
+	public void ThePadsNextMovableWithNoOtherInViewKeepsTheRockHeldAtTheScreensEdge ()
+	{
+		HeroWorld w = new HeroWorld(Vector3.zero).Wake();
+		foreach (float y in new[] { 1, 30 })
+		{
+			GameObject rock = new GameObject("Rock") { tag = "Movable" };
+			rock.transform.position = new Vector3(2, y, 0);
+			rock.AddComponent<BoxCollider>();
+			rock.AddComponent<MeshRenderer>();
+			rock.AddComponent<MovableObject>();
+		}
+		Host.SetJoysticks("Controller");
+		Host.SetAxis("Trigger", -1);
+		Host.Step();
+		GameObject held = w.targetScript.activeMovableObject;
+		Host.SetAxis("Horizontal", 1);
+		Host.Run(2);
+		Host.SetAxis("Horizontal", 0);
+		Assert.True(held.transform.position.x > 6.6f);
+		Host.PressButton("NextMoveableObject");
+		Assert.Same(held, w.targetScript.activeMovableObject);
+		HeroLevel.NoErrors();
+	}
 }

@@ -874,7 +874,8 @@ public class Target : MonoBehaviour {
 		Vector3 objectPos = new Vector3(moveableObjects[moveableIndex].transform.position.x, moveableObjects[moveableIndex].transform.position.y, 0);
 		var viewPortPoint = Camera.mainCamera.WorldToViewportPoint(objectPos);
 		
-		if (viewPortPoint.x > 0 && viewPortPoint.x < 1 && viewPortPoint.y > 0 && viewPortPoint.y < 1)
+		// The held object ends the search too, so with no other in view the cycle comes back to it.
+		if (moveableObjects[moveableIndex] == activeMovableObject || (viewPortPoint.x > 0 && viewPortPoint.x < 1 && viewPortPoint.y > 0 && viewPortPoint.y < 1))
 		{
 			myTransform.position = new Vector3(moveableObjects[moveableIndex].transform.position.x, moveableObjects[moveableIndex].transform.position.y, 0);
 			heroScript.determineAction("moveObject", moveableObjects[moveableIndex]);
