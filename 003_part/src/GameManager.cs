@@ -224,8 +224,8 @@ public class GameManager : MonoBehaviour
         {
             knock = new Vector2(-5, -5);
         }
-        if (((targetAngle > 157.5) && (targetAngle < 180)) ||
-            ((targetAngle < -157.5) && (targetAngle > -180)))
+        if (((targetAngle > 157.5) && (targetAngle <= 180)) ||
+            ((targetAngle < -157.5) && (targetAngle >= -180)))
         {
             knock = new Vector2(0, -5);
         }

@@ -28,7 +28,7 @@ public class KnockBack : UnityEngine.Object
 		{theKnockBack = new Vector2(-5, -5);}
 		
 		//157.5 to 180 bottom 
-		if(angle > 157.5 && angle < 180 || angle < -157.5 && angle > -180)
+		if(angle > 157.5 && angle <= 180 || angle < -157.5 && angle >= -180)
 		{theKnockBack = new Vector2(0, -5);}
 		
 		// 112.5 to 157.5 right bottom
@@ -61,9 +61,8 @@ public class KnockBack : UnityEngine.Object
 		Vector3 attackerToVictim = attacker.transform.InverseTransformPoint(victim.transform.position);
 		float angle =  (Mathf.Atan2(attackerToVictim.x,attackerToVictim.y) * Mathf.Rad2Deg);
 
-		// Only the range above 90 degrees pushes down, so the band from -180 to -90 gets no push
-		// at all.
-		if(angle > 90 && angle < 180)
+		// Beyond 90 degrees either way, down to straight behind, pushes down.
+		if(angle > 90 || angle < -90)
 		{theKnockBack = new Vector2(0,  -5);}
 		
 		if(angle > -90 && angle < 90)
