@@ -127,4 +127,36 @@ public class HeroCombatTests : HostTest
 		Rect r = Host.Drawn.Single(d => d.texture != null && d.texture.name == texture).rect;
 		return new Rect(System.MathF.Round(r.x), System.MathF.Round(r.y), System.MathF.Round(r.width), System.MathF.Round(r.height));
 	}
+
+	[Fact]
+	public void AnEnemyStraightBelowTheHerosBlowIsKnockedDownAndKnockUpDownPushesAllBelowDown ()
+	{
+		Inventory.hasSword = true;
+		new HeroWorld(Vector3.zero).Wake();
+		EnemyDamage below = HeroLevel.Dummy(new Vector3(0, -4, 0), 5).GetComponent<EnemyDamage>();
+		HeroWorld.Click(below.transform.position);
+		Assert.True(Host.StepUntil(() => below.Health < 5, 100));
+		Assert.True(below.impact.y < -1, "impact " + below.impact);
+
+		GameObject bull = new GameObject("Bull"), left = new GameObject("Left"), under = new GameObject("Under");
+		left.transform.position = new Vector3(-20, -21, 0);
+		under.transform.position = new Vector3(0, -30, 0);
+		new KnockBack().KnockUpDown(bull, left);
+		new KnockBack().KnockUpDown(bull, under);
+		Host.Run(1.2f);
+		Assert.Equal(-26, left.transform.position.y, 0.01f);
+		Assert.Equal(-35, under.transform.position.y, 0.01f);
+	}
+
+	[Fact]
+	public void RotateAboutTurnsAnEnemyAroundThePointItIsGiven ()
+	{
+		GameObject body = new GameObject("Body");
+		body.transform.position = new Vector3(3, 1, 0);
+		body.AddComponent<CharacterController>();
+		Entity e = body.AddComponent<Entity>();
+		Host.Step();
+		e.RotateAbout(body.transform.position, new Vector3(1, 1, 0), 90);
+		Assert.True(Vector3.Distance(new Vector3(1, 3, 0), body.transform.position) < 0.01f, "at " + body.transform.position);
+	}
 }

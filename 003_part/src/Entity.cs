@@ -59,7 +59,7 @@ public class Entity : MonoBehaviour {
 
     /// <summary>
     /// Turns the up and right fields by angle about the forward axis, then moves the controller by
-    /// the rotated offset of position around rotatePoint.
+    /// the step that takes position to its place turned by angle about rotatePoint.
     /// </summary>
     public void RotateAbout(Vector3 position, Vector3 rotatePoint, float angle) {
         Quaternion rotation = Quaternion.AngleAxis(angle, transform.forward);
@@ -67,7 +67,7 @@ public class Entity : MonoBehaviour {
         right = rotation * right;
         up = rotation * up;
 
-        Vector3 difference = (rotation * (position - rotatePoint) + rotatePoint);
+        Vector3 difference = (rotation * (position - rotatePoint) + rotatePoint) - position;
         charController.Move(difference);
     }
     public void Turn(float angle)
