@@ -195,4 +195,21 @@ public class HeroItemsTests : HostTest
 		Assert.Equal("Untagged", dropped.tag);
 		HeroLevel.NoErrors();
 	}
+
+	[Fact]
+	public void AQuestItemIsKeptWhenAnItemWithNoQuestTextureIsPickedUpAfterIt ()
+	{
+		HeroWorld w = new HeroWorld(Vector3.zero).Wake();
+		GameObject quest = HeroLevel.Item("Key", new Vector3(3, 0, 0)), stone = HeroLevel.Item("Stone", new Vector3(-3, 0, 0));
+		Texture2D key = Ku.Texture("KeyQuest");
+		quest.GetComponent<Interactions>().QuestItem = key;
+		quest.SetActive(true);
+		stone.SetActive(true);
+		HeroWorld.Click(quest.transform.position);
+		Host.Run(0.2f);
+		HeroWorld.Click(stone.transform.position);
+		Host.Run(0.2f);
+		Assert.Equal(2, w.hero.GetComponent<HeroInventory>().inventory.Count);
+		Assert.Same(key, Inventory.questItem);
+	}
 }

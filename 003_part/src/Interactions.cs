@@ -89,7 +89,8 @@ public class Interactions : MonoBehaviour
 		
 		if (ItemToPickUp != null)
 			{
-				Inventory.questItem = QuestItem;
+				if (QuestItem != null)
+					Inventory.questItem = QuestItem;
 				
 				// ObjectToTargetAfterInteract and FunctionToCall must be set for every pickup
 				// item, since nothing checks them here.
