@@ -81,8 +81,9 @@ public class EnemyBehaviour_SparkoBot : MonoBehaviour
         {
             if (alive && !IsPaused.isPaused)
             {
-                // A stunned bot skips the distance check, so it stays stunned until StunDone.
-                if (currentBehavior != Behaviors.stunned)
+                // A stunned bot skips the distance check, so it stays stunned until StunDone; a
+                // returning one skips it too, so it keeps heading home until BackAtOrigin.
+                if (currentBehavior != Behaviors.stunned && currentBehavior != Behaviors.GoBackToOrigin)
                 {
                     CheckYoSelf();
                 }
@@ -131,6 +132,7 @@ public class EnemyBehaviour_SparkoBot : MonoBehaviour
         if (attackUnderway)
         {
             attackUnderway = false;
+            StopCoroutine("Attack");
         }
     }
 
@@ -150,7 +152,8 @@ public class EnemyBehaviour_SparkoBot : MonoBehaviour
         // The angle is taken before moveVector is scaled, so it points at the current target.
         angle = VectorToAngle(moveVector);
 
-        if (moveVector.magnitude > attackRange || GetComponent<EnemyDamage>().impact.magnitude > .2)
+        // A bot going back to its origin does not stop at attackRange, so it arrives.
+        if (moveVector.magnitude > attackRange || currentBehavior == Behaviors.GoBackToOrigin || GetComponent<EnemyDamage>().impact.magnitude > .2)
         {
             if (GetComponent<EnemyDamage>().impact.magnitude > .2)
             {
@@ -176,7 +179,7 @@ public class EnemyBehaviour_SparkoBot : MonoBehaviour
         {
             attackUnderway = true;
             beginAttacking = true;
-            StartCoroutine(Attack());
+            StartCoroutine("Attack");
             stillAttacking = true;
         }
     }
@@ -184,11 +187,12 @@ public class EnemyBehaviour_SparkoBot : MonoBehaviour
     {
         beginAttacking = false;
         BroadcastMessage("Fire", angle);
-        // Fires every 2 seconds while attackUnderway and alive hold.
+        // Fires every 2 seconds while attackUnderway and alive hold; started by name so beIdle
+        // can stop it.
         yield return new WaitForSeconds(2f);
         if (attackUnderway && alive)
         {
-            StartCoroutine(Attack());
+            StartCoroutine("Attack");
         }
     }
     void stopDoingStuff()
@@ -262,8 +266,8 @@ public class EnemyBehaviour_SparkoBot : MonoBehaviour
     }
 
     /// <summary>
-    /// CheckYoSelf replaces this state in the next frame. The bot still heads to target, because
-    /// agro chases whatever Hero holds.
+    /// The bot heads to target, because agro chases whatever Hero holds, until BackAtOrigin; the
+    /// distance check waits until then.
     /// </summary>
     public void GoBackToOrigin(GameObject target)
     {
