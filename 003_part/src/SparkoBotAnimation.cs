@@ -110,6 +110,9 @@ public class SparkoBotAnimation : MonoBehaviour {
 	}
 	void Stunned()
 	{
+		// The stun ends an attack clip without attackDone, and no attack clip may end the stun
+		// without StunnedDone, so Available is held until StunnedDone.
+		Available = false;
 		ps.DoAnim("Stun");
 		ps.SetAnimCompleteDelegate(StunnedDone);
 		Debug.Log ("STUNNED BABY!");
@@ -117,6 +120,7 @@ public class SparkoBotAnimation : MonoBehaviour {
 
 	void StunnedDone(SpriteBase sprite)
 	{
+		Available = true;
 		SendMessageUpwards("StunDone");
 		ps.SetAnimCompleteDelegate(noDelegate);
 	}
