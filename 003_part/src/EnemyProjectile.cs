@@ -51,7 +51,10 @@ public class EnemyProjectile : MonoBehaviour
             child.particleSystem.enableEmission = true;
             // Unparented so the owner's movement does not carry it in flight.
             transform.parent = null;
-            StartCoroutine(Reset());
+            // A hit ends a flight without its timer, so the old one is stopped before it can
+            // reset this shot.
+            StopCoroutine("Reset");
+            StartCoroutine("Reset");
         }
     }
 
