@@ -113,7 +113,8 @@ public class EnemyDamage : MonoBehaviour {
         {
             isDead = true;
             ShowHealth = false;
-            gameObject.audio.volume = 0;
+            // The body's sounds are stopped, not muted, so the die sound below is heard.
+            gameObject.audio.Stop();
             if (destroyColider) {
                 gameObject.collider.enabled = false;
             }
@@ -121,7 +122,7 @@ public class EnemyDamage : MonoBehaviour {
             BroadcastMessage("stopDoingStuff");
             if (audio != null)
             {
-                audio.volume = 0;
+                audio.Stop();
             }
             if (dieSound.Length > 0)
             {
