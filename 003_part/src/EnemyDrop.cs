@@ -19,21 +19,21 @@ public class EnemyDrop : MonoBehaviour {
             int ItemToDrop = Random.Range(0, chanceToDrop);
             if (ItemToDrop == 0)
             {
+                GameObject droppedItem;
                 if (objectToCreate == null)
                 {
                     // With no prefab set, the scene object named HealthBottle is copied.
-                    objectToCreate = Instantiate(GameObject.Find("HealthBottle")) as GameObject;
+                    droppedItem = Instantiate(GameObject.Find("HealthBottle")) as GameObject;
                 }
                 else
                 {
-                    // The field now holds the new copy, so the next drop clones that copy rather
-                    // than the prefab.
-                    objectToCreate = Instantiate(objectToCreate) as GameObject;
+                    // The copy is kept apart, so the next drop clones the prefab again.
+                    droppedItem = Instantiate(objectToCreate) as GameObject;
                 }
                 // z is forced to 0 to keep the item on the 2D play plane.
                 Vector3 positionToPlace = new Vector3(transform.position.x, transform.position.y, 0);
-                objectToCreate.transform.position = positionToPlace;
-                objectToCreate.BroadcastMessage("ItemSpawned");
+                droppedItem.transform.position = positionToPlace;
+                droppedItem.BroadcastMessage("ItemSpawned");
             }
         }
         else
