@@ -102,9 +102,12 @@ public class Flocking : MonoBehaviour {
 			}			
 		}
 		
-		// Divides by the full child count even though the enemy itself is left out, so the centre
-		// is pulled toward the origin; with only one child it comes out as zero.
-		centreOfMass /= childs;
+		// The enemy itself is left out, so the others are averaged over childs - 1; a lone enemy
+		// is its own centre.
+		if (childs > 1)
+			centreOfMass /= childs - 1;
+		else
+			centreOfMass = enemy.transform.position;
 						
 		return (centreOfMass - enemy.transform.position) / centreOfMassMovement;
 	}
@@ -121,8 +124,11 @@ public class Flocking : MonoBehaviour {
 			}
 		}
 		
-		// Divides by all children, the enemy included, as centreOfMass does.
-		averageVelocity /= childs;	
+		// The enemy itself is left out, as in centreOfMass; a lone enemy matches its own velocity.
+		if (childs > 1)
+			averageVelocity /= childs - 1;
+		else
+			averageVelocity = enemy.GetComponent<EnemyBehaviour_SparkoBot>().moveVector;
 		
 		return (averageVelocity - enemy.GetComponent<EnemyBehaviour_SparkoBot>().moveVector) / amountOfVelocity;
 		
