@@ -381,6 +381,112 @@ public class EnemyTests : HostTest
 		Assert.InRange(Vector3.Distance(a.transform.position, b.transform.position), 2, 2.5f);
 		Assert.True(a.transform.position.x < 6.5f && b.transform.position.x < 6.5f);
 	}
+
+	// ---- the SparkoBot's attack, stun and way home, the Hellikin's shot, and a kill ----
+
+	[Fact]
+	public void ASparkoBotWhoseHeroLeavesAndComesBackStillZapsOnlyEveryTwoSeconds ()
+	{
+		Enemies.Level(Vector3.zero);
+		GameObject go = Enemies.SparkoBot(new Vector3(2, 0, 0));
+		go.GetComponent<EnemyBehaviour_SparkoBot>().range = 3;
+		go.SetActive(true);
+		Host.Run(0.5f);
+		Enemies.ClickAt(new Vector3(-3, 0, 0));
+		Host.Run(0.7f);
+		Enemies.ClickAt(new Vector3(0.5f, 0, 0));
+		Host.Run(1.5f);
+		Assert.Equal(8, HealthLevel.kuHealth);
+	}
+
+	[Fact]
+	public void ASparkoBotStunnedInOrJustBeforeAnAttackAttacksAgainOnceTheStunEnds ()
+	{
+		Enemies.Level(Vector3.zero);
+		GameObject go = Enemies.SparkoBot(new Vector3(2, 0, 0));
+		go.SetActive(true);
+		PackedSprite sprite = go.GetComponentInChildren<PackedSprite>();
+		Host.Step(2);
+		Assert.Equal("attackLeft", sprite.CurrentAnimationName);
+		go.BroadcastMessage("Stun");
+		Host.Run(2.2f);
+		Assert.Equal("attackLeft", sprite.CurrentAnimationName);
+		Host.Run(1.6f);
+		go.BroadcastMessage("Stun");
+		Host.Run(0.6f);
+		Assert.Equal(EnemyBehaviour_SparkoBot.Behaviors.agro, go.GetComponent<EnemyBehaviour_SparkoBot>().currentBehavior);
+	}
+
+	[Fact]
+	public void ASparkoBotLeashedToItsEnemyOriginRollsBackInsideItThenTurnsOnTheHeroAgain ()
+	{
+		HeroWorld w = Enemies.Level(Vector3.zero);
+		GameObject origin = new GameObject("EnemyOrigin");
+		origin.transform.position = new Vector3(8, 0, 0);
+		SphereCollider leash = origin.AddComponent<SphereCollider>();
+		leash.radius = 3;
+		leash.isTrigger = true;
+		GameObject go = Enemies.SparkoBot(new Vector3(9, 0, 0));
+		go.AddComponent<EnemyOrigin>();
+		go.SetActive(true);
+		EnemyBehaviour_SparkoBot bot = go.GetComponent<EnemyBehaviour_SparkoBot>();
+
+		Enemies.Follow(() => bot.currentBehavior, () => bot.Hero != w.hero);
+		Assert.True(go.transform.position.x < 5);
+		Enemies.Follow(() => bot.currentBehavior, () => bot.Hero == w.hero);
+		Assert.True(go.transform.position.x > 5.5f);
+	}
+
+	[Fact]
+	public void AHellikinsOnlyProjectileFiredAgainSoonAfterAHitFliesOnToTheHero ()
+	{
+		Enemies.Level(Vector3.zero);
+		GameObject go = Enemies.Helikin(new Vector3(8, 0, 0));
+		EnemyAttack spit = go.GetComponent<EnemyAttack>();
+		spit.Projectile = new[] { spit.Projectile[0] };
+		go.SetActive(true);
+		Enemies.Follow(() => 0, () => HealthLevel.kuHealth < 10);
+		Host.Run(3.5f);
+		Assert.Equal(8, HealthLevel.kuHealth);
+	}
+
+	[Fact]
+	public void AKilledEnemysDieSoundPlaysOnASourceLeftAtItsVolume ()
+	{
+		Enemies.Level(Vector3.zero);
+		GameObject go = Enemies.SparkoBot(new Vector3(20, 0, 0));
+		go.SetActive(true);
+		Host.Step();
+		Enemies.Strike(go, 5);
+		Assert.Equal("die", Host.SoundsPlayed[Host.SoundsPlayed.Count - 1].name);
+		Assert.Equal(1, go.audio.volume);
+	}
+
+	[Fact]
+	public void ASavageRaisedByTheDruidDropsAFreshBottleWhenKilledAgain ()
+	{
+		Enemies.Level(new Vector3(5.5f, 5, 0));
+		HealthLevel.kuHealth = 6;
+		GameObject camp = new GameObject("SavageOrigin");
+		camp.tag = "SavageOrigin";
+		camp.transform.position = new Vector3(8, 0, 0);
+		SphereCollider area = camp.AddComponent<SphereCollider>();
+		area.radius = 10;
+		area.isTrigger = true;
+		GameObject savage = Enemies.Savage(new Vector3(6, 3, 0)), druid = Enemies.Druid(new Vector3(12, 0, 0));
+		EnemyDrop drop = savage.AddComponent<EnemyDrop>();
+		drop.objectToCreate = Enemies.HealthBottle(Host.NewPrefab("HealthBottle"));
+		savage.SetActive(true);
+		druid.SetActive(true);
+		Host.Step(2);
+		Enemies.Strike(savage, 5);
+		Enemies.Follow(() => 0, () => savage.GetComponent<Savage>().alive);
+		Assert.Equal(8, HealthLevel.kuHealth);
+		Enemies.Strike(savage, 5);
+		Host.Run(1.5f);
+		Assert.Equal(10, HealthLevel.kuHealth);
+		Assert.Empty(Enemies.ScriptErrors());
+	}
 }
 
 // The hero's level and the enemies of J19 and J20 as their levels and prefabs hold them (scenes and
