@@ -148,11 +148,11 @@ public class PauseMenuTests : HostTest
 		Assert.Equal(0.25f, music.volume, 2);
 		Assert.Equal(51 / 75f * 0.25f, radio.volume, 2);
 		Assert.True(radio.isPlaying);
-		Assert.Equal(24 / 25f * 0.5f, tune.volume, 2);
+		Assert.Equal(24 / 75f * 0.5f, tune.volume, 2);
 
 		mixer.hero.transform.position = new Vector3(7, 3, 0);
 		Host.Step();
-		Assert.Equal(1, radio.volume);
+		Assert.Equal(0.25f, radio.volume, 2);
 		Assert.Equal(0, tune.volume);
 	}
 

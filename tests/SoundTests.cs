@@ -117,6 +117,17 @@ public class SoundTests : HostTest
 	}
 
 	[Fact]
+	public void StartListRightAfterStopListLeavesOneChainPlaying ()
+	{
+		GameObject music = MusicPlayer(Clip("song 0"), Clip("song 1"));
+		Host.Run(2);
+		music.BroadcastMessage("StopList");
+		music.BroadcastMessage("StartList");
+		Host.Run(7.5f);
+		Assert.Equal(4, Played("song").Count);
+	}
+
+	[Fact]
 	public void ASoundNearTheHeroCrossfadesWithTheMusic ()
 	{
 		Level();
@@ -145,16 +156,19 @@ public class SoundTests : HostTest
 		Host.Step();
 		Assert.True(falls.audio.isPlaying);
 		Assert.Equal((100 - 6) / 96f * 0.5f, falls.audio.volume, 3);
-		Assert.Equal((6 - 4) / 4f * 0.5f, music.audio.volume, 3);
+		Assert.Equal((6 - 4) / 96f * 0.8f * 0.5f, music.audio.volume, 4);
 
 		world.hero.transform.position = new Vector3(11, 0, 0);
 		Host.Step();
-		Assert.Equal(1, falls.audio.volume);
+		Assert.Equal(0.5f, falls.audio.volume);
 		Assert.Equal(0, music.audio.volume);
 		world.hero.transform.position = new Vector3(0, 0, 0);
 		Host.Step();
 		Assert.False(falls.audio.isPlaying);
 		Assert.Equal(0.4f, music.audio.volume, 4);
+		world.hero.transform.position = new Vector3(5, 0, 0);
+		Host.Step();
+		Assert.True(falls.audio.isPlaying);
 	}
 
 	[Fact]

@@ -53,6 +53,7 @@ public class audioPlayList : MonoBehaviour {
 	}
 	public void StartList() {
 		playTheList = true;
+		StopCoroutine("PlayList");
 		StartCoroutine("PlayList", 1.3f);
 	}
 }

@@ -45,12 +45,13 @@ public class stereoMixer : MonoBehaviour {
 	if(dist > mixRange){
 		gameObject.audio.volume = 0;
 		gameObject.audio.Stop();
+		isPlaying = false;
 		if(musicPlayer != null)
 		musicPlayer.audio.volume = origMusicPlayerVol * TaggerVolThat;
 		}
 	if(dist < fullVolRange){
 		
-			gameObject.audio.volume = thisFullVol;
+			gameObject.audio.volume = thisFullVol * TaggerVolThis;
 			if(musicPlayer!=null)
 			musicPlayer.audio.volume = 0;
 		}
@@ -68,7 +69,7 @@ public class stereoMixer : MonoBehaviour {
 		// the volume setting.
 		gameObject.audio.volume = ((mixRange - dist) / (mixRange - fullVolRange)) * thisFullVol * TaggerVolThis;
 		if(musicPlayer != null)
-		musicPlayer.audio.volume = ((dist - fullVolRange) / (fullVolRange )) * TaggerVolThat;
+		musicPlayer.audio.volume = ((dist - fullVolRange) / (mixRange - fullVolRange)) * origMusicPlayerVol * TaggerVolThat;
 	}
 
 	
