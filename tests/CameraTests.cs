@@ -109,6 +109,19 @@ public class CameraTests : HostTest
 	}
 
 	[Fact]
+	public void APanPastTheLimitsStopsAtTheEdgeAndComesBack ()
+	{
+		Level();
+		GameObject gate = new GameObject("Gate");
+		gate.transform.position = new Vector3(30, 0, 0);
+		world.Wake();
+		cam.StartPan(gate, true);
+		Host.Run(8);
+		Assert.Equal(CameraCode.States.follow, cam.state);
+		Assert.True(Hero.heroIsActive);
+	}
+
+	[Fact]
 	public void ShakeMessagesShakeTheCameraAndADragTiltsItOnlyOnceItMayRotate ()
 	{
 		Level();

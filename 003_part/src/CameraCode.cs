@@ -181,7 +181,7 @@ public class CameraCode : MonoBehaviour {
 	{
 		// Distance is measured in x/y only so the camera depth never keeps the pan from finishing.
 		if(Vector3.Distance(new Vector3(myTransform.position.x, myTransform.position.y, 0),
-           new Vector3(panTarget.transform.position.x,panTarget.transform.position.y,0)) > .1f)
+           new Vector3(Mathf.Clamp(panTarget.transform.position.x, leftLimit, rightLimit),Mathf.Clamp(panTarget.transform.position.y, botomLimit, topLimit),0)) > .1f)
 		{	
 			myTransform.position = Vector3.SmoothDamp(myTransform.position, new Vector3(Mathf.Clamp(panTarget.transform.position.x, leftLimit, rightLimit),
 		                                                                                     Mathf.Clamp(panTarget.transform.position.y, botomLimit, topLimit),
