@@ -204,6 +204,19 @@ public class SaveAndLevelExitTests : HostTest
 	}
 
 	[Fact]
+	public void ATransitionFadesBackToBlackAfterNineSeconds ()
+	{
+		Transition_Scene ride = new GameObject("Balloon").AddComponent<Transition_Scene>();
+		ride.Destination = ride.transform;
+		ride.fadeInTime = 2;
+		ride.fadeOutTime = 2;
+		Host.Run(8.9f);
+		Assert.Equal(0, ride.alphaFadeValue);
+		Host.Run(2.2f);
+		Assert.Equal(1, ride.alphaFadeValue);
+	}
+
+	[Fact]
 	public void ContinuingLoadsTheSaveIntoTheGameAndTheNextLevelsEntrySavesItBack ()
 	{
 		SaveGame.SaveGameData save = PlayableLevel.Save(Village);

@@ -10,6 +10,7 @@ public class Transition_Scene : MonoBehaviour {
 	public float fadeInTime;
 	public float fadeOutTime;
 	public float alphaFadeValue = 1.0f; //fade value for the screen
+	bool fadingOut;
 	
 	public Texture blackTexture; 
 
@@ -35,6 +36,7 @@ public class Transition_Scene : MonoBehaviour {
 	void fadeIn()
 	{
 	//Fade-In the screen as soon as scene is loaded	
+		if(!fadingOut)
 		alphaFadeValue = Mathf.Clamp01(alphaFadeValue - Time.deltaTime / fadeInTime); 
 	}
 	void fadeOut()
@@ -45,6 +47,7 @@ public class Transition_Scene : MonoBehaviour {
 	{
 		
 		yield return new WaitForSeconds(9);
+		fadingOut = true;
 		alphaFadeValue = Mathf.Clamp01(alphaFadeValue + Time.deltaTime / fadeOutTime);
 		
 	}
