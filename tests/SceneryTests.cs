@@ -173,6 +173,42 @@ public class SceneryTests : HostTest
 	}
 
 	[Fact]
+	public void TheTouchHintsPulseDoesNotDimTheSwipeHintDrawnAfterIt ()
+	{
+		Load("village_trainingGrounds_Beta", TrainingGrounds);
+		for (int frame = 0; frame < 20; frame++)
+		{
+			Host.Step();
+			Assert.Equal(1, Drawn("swipeCircle").color.a);
+		}
+	}
+
+	[Fact]
+	public void ASwipeHintTurnedOffAndOnMidCycleRunsOneLoopFromItsObject ()
+	{
+		Load("village_trainingGrounds_Beta", TrainingGrounds);
+		GameObject crate = GameObject.Find("Crate");
+		Host.Run(0.5f);
+		crate.BroadcastMessage("TurnOffTooltip");
+		crate.BroadcastMessage("TurnOnTooltip");
+		Host.Run(1);
+		float low = 0, high = 768;
+		for (int frame = 0; frame < 100; frame++)
+		{
+			Host.Step();
+			low = System.Math.Max(low, Drawn("swipeFinger").rect.center.y);
+			high = System.Math.Min(high, Drawn("swipeFinger").rect.center.y);
+		}
+		Assert.Equal(300, low - high, 0);
+
+		crate.BroadcastMessage("TurnOffTooltip");
+		Host.Run(1);
+		crate.BroadcastMessage("TurnOnTooltip");
+		Host.Step(2);
+		Assert.Equal(low, Drawn("swipeFinger").rect.center.y, 1);
+	}
+
+	[Fact]
 	public void TheBunnyHopsUntilItsTenthHitThenDiesAndIsGoneSevenSecondsLater ()
 	{
 		Load("wasteland_glade_Beta", () => {

@@ -116,6 +116,8 @@ public class FadeInOut : MonoBehaviour {
         pivotPoint1 = new Vector2((Screen.width-logoSize)*logoXPosMul + pp1XMul + 26, (Screen.height-logoSize)*logoYPosMul + pp1YMul + 26);
         pivotPoint2 = new Vector2((Screen.width-logoSize)*logoXPosMul + pp2XMul + 26, (Screen.height-logoSize)*logoYPosMul + pp2YMul + 26);
         pivotPoint3 = new Vector2((Screen.width-logoSize)*logoXPosMul + pp3XMul + 26, (Screen.height-logoSize)*logoYPosMul + pp3YMul + 26);
+        // Gears turn at 50 degrees per second; OnGUI runs for several events a frame, Update once.
+        rotAngle += 50f * Time.deltaTime;
         
         // The fade out is held back while a level is loading.
         if (fadeIn && !Application.isLoadingLevel)
@@ -180,9 +182,6 @@ public class FadeInOut : MonoBehaviour {
             GUI.DrawTexture(new Rect(((Screen.width - logoSize) * logoXPosMul) + pp3XMul, ((Screen.height - logoSize) * logoYPosMul) + pp3YMul, 52, 52), gm.gear2);
             GUI.matrix = Matrix4x4.identity;
             GUI.DrawTexture(new Rect((Screen.width - logoSize) * logoXPosMul, (Screen.height - logoSize) * logoYPosMul, logoSize, logoSize), gm.logo);
-
-            // Gears turn at 50 degrees per second.
-            rotAngle += 50f * Time.deltaTime;
         }
     }
 

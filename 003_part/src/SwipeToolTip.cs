@@ -45,6 +45,8 @@ public class SwipeToolTip : MonoBehaviour {
 		if(animateTip)
         {
 			Debug.Log("Im in the animate tip bit");
+			StopCoroutine("AnimateToolTip");
+			tipmove.transform.position = new Vector3(point.x, point.y ,0);
 			StartCoroutine("AnimateToolTip");
 			animateTip = false;
 		}

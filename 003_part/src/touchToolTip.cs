@@ -38,6 +38,7 @@ public class touchToolTip : MonoBehaviour {
 			// Alpha runs from 0 to 2 with a period of 2π/5, about 1.26 s.
 			GUI.color = new Color(1, 1, 1, Mathf.Sin(Time.time * 5) + 1);
 			GUI.DrawTexture(new Rect(point.x + xOffset + 60, Screen.height - point.y - 158 - yOffset + 20, 92, 128), fingerPrint);
+			GUI.color = Color.white;
 
 		}
 	}
