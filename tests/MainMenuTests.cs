@@ -100,9 +100,36 @@ public class MainMenuTests : HostTest
 		Host.Reset();
 		Host.SetDebugBuild(true);
 		OpenMenu();
-		for (int i = 0; i < 4; i++) { Host.SetAxis("Vertical", -1); Host.Step(); Host.SetAxis("Vertical", 0); Host.Step(); }
-		Host.Press(KeyCode.Joystick1Button0);
+		Pad(4);
 		Assert.True(Host.QuitCalled);
+	}
+
+	// The pad: the stick down that many items, then A.
+	static void Pad (int down)
+	{
+		for (int i = 0; i < down; i++) { Host.SetAxis("Vertical", -1); Host.Step(); Host.SetAxis("Vertical", 0); Host.Step(); }
+		Host.Press(KeyCode.Joystick1Button0);
+	}
+
+	[Fact]
+	public void ThePadsAOnTheGreyContinueDoesNothingAndOnLanguageOpensTheListAndComesBackToIt ()
+	{
+		// In a debug build before the game is complete, Language is the third item.
+		Host.SetDebugBuild(true);
+		OpenMenu();
+		Pad(1);
+		Pad(2);
+		Assert.Equal(new[] { "StartMenu" }, Host.LoadedLevels);
+		Assert.NotNull(Host.Find("Irish"));
+
+		// A language picked by pad leaves Language highlighted: A opens the list again.
+		Host.Reset();
+		OpenMenu();
+		Pad(3);
+		Pad(0);
+		Pad(0);
+		Assert.False(Host.QuitCalled);
+		Assert.NotNull(Host.Find("Irish"));
 	}
 
 	[Fact]

@@ -399,7 +399,7 @@ public class TestMenu : MonoBehaviour
     {
         if(aButtonDown)
         {
-            if(controllerIndex == 0 && !newGameCheck && !languageButton)
+            if(controllerIndex == 0 && !newGameCheck && !languageButton && saveGameData.gameStarted)
             {
                     MusicPlayer.BroadcastMessage("FadeOut");
                     LevelSelector.levelString = saveGameData.levelToLoad;
@@ -422,7 +422,7 @@ public class TestMenu : MonoBehaviour
             {
                 newGameCheck = false;
             }
-            else if(controllerIndex == 2 && !newGameCheck && !languageButton && (isGameComplete || Debug.isDebugBuild))
+            else if(controllerIndex == 2 && !newGameCheck && !languageButton && isGameComplete)
             {
                     Application.LoadLevel("ArenaMenu");
             }
@@ -438,8 +438,8 @@ public class TestMenu : MonoBehaviour
             }
             else if(controllerIndex == 0 && !newGameCheck && languageButton)
             {
-                // After a language is picked, the highlight goes back to index 3.
-                controllerIndex = 3;
+                // After a language is picked, the highlight goes back to the Language button.
+                controllerIndex = isGameComplete ? 3 : 2;
                 newGameCheck = false;
                 languageButton = false;
                 languageController = false;
@@ -449,7 +449,7 @@ public class TestMenu : MonoBehaviour
             }
             else if(controllerIndex == 1 && !newGameCheck && languageButton)
             {
-              	controllerIndex = 3;
+              	controllerIndex = isGameComplete ? 3 : 2;
                 newGameCheck = false;
                 languageButton = false;
                 languageController = false;
