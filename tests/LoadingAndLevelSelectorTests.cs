@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -60,5 +61,18 @@ public class LoadingAndLevelSelectorTests : HostTest
 		Assert.Equal("village_trainingGrounds_Beta", Application.loadedLevelName);
 		Assert.True(Inventory.hasSword && Inventory.hasHurley && Inventory.hasArgat);
 		Assert.Empty(PlayableLevel.Faults());
+	}
+
+	[Fact]
+	public void SavingTheSceneNamesReplacesTheOldList ()
+	{
+		string file = Path.Combine(Application.dataPath, "Resources/scenenames.txt");
+		Directory.CreateDirectory(Path.GetDirectoryName(file));
+		File.WriteAllText(file, "old_level_Beta\n");
+		new GameObject("Selector").AddComponent<LevelSelector>().SaveNames();
+		Assert.Equal("", File.ReadAllText(file));
+		File.WriteAllText(file, "old_level_Beta\n");
+		new GameObject("Menu").AddComponent<TestMenu>().SaveNames();
+		Assert.Equal("", File.ReadAllText(file));
 	}
 }

@@ -203,7 +203,7 @@ public class LevelSelector : MonoBehaviour
         }
         Debug.Log("File is not in use");
 
-        using (FileStream stream = new FileStream(FilePath, FileMode.OpenOrCreate))
+        using (FileStream stream = new FileStream(FilePath, FileMode.Create))
         {
 
             using (StreamWriter bw = new StreamWriter(stream))

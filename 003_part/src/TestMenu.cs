@@ -640,7 +640,7 @@ public class TestMenu : MonoBehaviour
         while (FileInUse(path))
         {                Debug.Log ("File is in use");}
         Debug.Log ("File is not in use");
-        using(FileStream fs =  new FileStream(path,FileMode.OpenOrCreate))
+        using(FileStream fs =  new FileStream(path,FileMode.Create))
         {
             using(StreamWriter sw = new StreamWriter(fs))
             {
