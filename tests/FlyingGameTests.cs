@@ -335,4 +335,42 @@ public class FlyingGameTests : HostTest
 		Assert.Equal(new[] { "Avery", "Blake", "Quinn", "Casey", "Drew" }, data.PlayerName);
 		Assert.Equal(4, data.Level[2]);
 	}
+
+	[Fact]
+	public void APressAsTheHandsTimerEndsTheCountdownKeepsTheScoreAtOneHundredASecond ()
+	{
+		StartAt("FlyingBirdGameTutorial");
+		Host.Run(13.1f);
+		Assert.Null(GameObject.Find("Hand"));
+		Fly(Cruise, () => Time.time > 16.05f);
+		Assert.Equal(400, Manager.SCORE);
+	}
+
+	[Fact]
+	public void AHighScoreSavesIntoAShortFile ()
+	{
+		System.IO.File.WriteAllBytes(System.IO.Path.Combine(Application.dataPath, "highscores.dat"), new byte[0]);
+		new BalloonGameHighScore().SaveHighScore(30, 1, "Sam", "@sam");
+		BalloonGameHighScore.HighScoreData data = BalloonGameHighScore.LoadHighScores("highscores.dat");
+		Assert.Equal(new[] { 30, 0, 0, 0, 0 }, data.Score);
+		Assert.Equal("Sam", data.PlayerName[0]);
+	}
+
+	[Fact]
+	public void ACloudThatComesRoundAgainKeepsOneSparkLoop ()
+	{
+		GameObject cloud = new GameObject("Cloud");
+		cloud.SetActive(false);
+		cloud.AddComponent<MeshRenderer>();
+		cloud.AddComponent<BoxCollider>();
+		PackedSprite sprite = Sprite(cloud, "Clouds");
+		cloud.AddComponent<Obstical>().inGame = true;
+		cloud.GetComponent<Obstical>().Speed = 5.4f;
+		cloud.SetActive(true);
+		Host.SeedRandom(3);
+		Host.Run(60);
+		int busy = 0;
+		for (int frame = 0; frame < 500; frame++) { Host.Step(); if (sprite.IsAnimating) busy++; }
+		Assert.InRange(busy, 1, 150);
+	}
 }

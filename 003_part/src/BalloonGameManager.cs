@@ -15,6 +15,7 @@ public class BalloonGameManager : MonoBehaviour {
 	public GameObject hand;
 	public GameObject screen;
 	public GameObject touchGlow;
+	private bool handRemoved;
 	void Awake ()
 	{
 		if (obsticals == null)
@@ -49,8 +50,14 @@ public class BalloonGameManager : MonoBehaviour {
 	public void RemoveHand()
 	{
 		Debug.Log("Removing hand");
-		// Cancelling the pending call lets an early RemoveHand run only once from the timer.
+		// Cancelling the pending call lets an early RemoveHand run only once from the timer, and a
+		// call after the hand is gone starts no second set of timers.
 		CancelInvoke("RemoveHand");
+		if (handRemoved)
+		{
+			return;
+		}
+		handRemoved = true;
 		DestroyImmediate(hand);
 		DestroyImmediate(touchGlow);
 		DestroyImmediate(screen);
