@@ -62,10 +62,10 @@ public class BalloonGameHighScore {
 					//Save the data
 					for (int i = 0; i < 5; i++)
 					{	
-						// BinaryWriter length-prefixes each string; a null name or handle here
-						// throws rather than writing an empty entry.
-						writer.Write(data.PlayerName[i]);
-						writer.Write(data.TwitterHandle[i]);
+						// BinaryWriter length-prefixes each string; a null name or handle, as a
+						// short file leaves, is written as an empty entry.
+						writer.Write(data.PlayerName[i] ?? "");
+						writer.Write(data.TwitterHandle[i] ?? "");
 						writer.Write(data.Score[i]);
 						writer.Write(data.Level[i]);
 						
