@@ -51,7 +51,8 @@ public class Obstical : MonoBehaviour
 		renderer.enabled = true;
 		collider.enabled = true;
 
-		// Each reset starts another spark loop without stopping the earlier ones.
+		// Each reset restarts the one spark loop.
+		StopCoroutine("CloudSpark");
 		StartCoroutine("CloudSpark");
 	}
 	
