@@ -163,8 +163,8 @@ public class Balloon : MonoBehaviour {
 			{
 				audio.Stop();
 			}
-			// Random.Range with int is exclusive of the top, so Length-1 leaves the last clip out.
-			audio.PlayOneShot(flaps[Random.Range(0, flaps.Length-1)]);
+			// Random.Range with int is exclusive of the top, so Length takes in the last clip.
+			audio.PlayOneShot(flaps[Random.Range(0, flaps.Length)]);
 			flapping = true;
 			StartCoroutine("flapWait", 1.0f);
 		}
@@ -205,7 +205,7 @@ public class Balloon : MonoBehaviour {
 		{
 			BirdLightning.PlayAnim("Lightning");
 			BirdyKu.renderer.material.color = Color.red;
-			audio.PlayOneShot(Damage[Random.Range(0, Damage.Length-1)]);
+			audio.PlayOneShot(Damage[Random.Range(0, Damage.Length)]);
 			// Each hit makes the bird 20 percent heavier; after three hits mass is about 1.73
 			// times the start.
 			Mass = Mass * 1.2f;
