@@ -119,6 +119,53 @@ public class FrontEndTests : HostTest
 		Assert.Equal(new Rect(150, 150, 64, 64), Host.Drawn.Single(r => r.texture == icon.buttonTexture).rect);
 	}
 
+	// The sword's icon in the pause panel, with its popup's title.
+	static itemButton SwordIcon ()
+	{
+		itemButton icon = new GameObject("sword").AddComponent<itemButton>();
+		icon.buttonTexture = new Texture2D(64, 64) { name = "sword" };
+		icon.buttonX = icon.buttonY = 150;
+		icon.buttonWidth = icon.buttonHeight = 64;
+		icon.headerText = "Sword";
+		icon.headerStyle = icon.bodyStyle = new GUIStyle();
+		return icon;
+	}
+
+	static bool PopUp () { return Host.Drawn.Any(r => r.text == "Sword"); }
+
+	[Fact]
+	public void EachShortTapOnAnItemIconTogglesItsPopUp ()
+	{
+		SwordIcon();
+		Host.Step();
+		for (int tap = 1; tap <= 3; tap++)
+		{
+			Host.SetMousePosition(new Vector2(182, 586));
+			Host.SetMouseButton(0, true);
+			Host.Step(3);
+			Host.SetMouseButton(0, false);
+			Host.Step(2);
+			Assert.Equal(tap % 2 == 1, PopUp());
+		}
+	}
+
+	[Fact]
+	public void AnItemIconTakesTheClickWhereThePanelSlidingOpenDrawsIt ()
+	{
+		GameObject panel = new GameObject("PauseContainer");
+		panel.SetActive(false);
+		panel.AddComponent<PauseContainer>().buttonWidth = 80;
+		panel.SetActive(true);
+		itemButton icon = SwordIcon();
+		Host.Step();
+		Drag(new Vector2(10, 384), new Vector2(800, 384));
+		Host.Step(5);
+		Rect drawn = Host.Drawn.Single(r => r.texture == icon.buttonTexture).rect;
+		Assert.True(drawn.x < 100);
+		Host.Click(new Vector2(drawn.center.x, Screen.height - drawn.center.y));
+		Assert.True(PopUp());
+	}
+
 	[Fact]
 	public void AndroidStartScreenDownloadsOrOpensTheExpansionFileThenLoadsTheMenu ()
 	{

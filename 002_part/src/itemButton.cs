@@ -64,11 +64,11 @@ public class itemButton : MonoBehaviour{
 	/// </summary>
 	void Update (){
 		if(Input.GetMouseButtonDown(0))
-			if(new Rect(buttonX - PauseContainer.menuPos.x, (Screen.height - buttonHeight) - buttonY, buttonWidth, buttonHeight).Contains(Input.mousePosition) && !equipped)
+			if(new Rect(buttonX + PauseContainer.menuPos.x, (Screen.height - buttonHeight) - buttonY, buttonWidth, buttonHeight).Contains(Input.mousePosition) && !equipped)
 				clickedInside = true;
 		
 		if(Input.GetMouseButtonDown(0))
-			if(!new Rect(buttonX - PauseContainer.menuPos.x, (Screen.height - buttonHeight) - buttonY, buttonWidth, buttonHeight).Contains(Input.mousePosition) && !equipped){
+			if(!new Rect(buttonX + PauseContainer.menuPos.x, (Screen.height - buttonHeight) - buttonY, buttonWidth, buttonHeight).Contains(Input.mousePosition) && !equipped){
 				clickedInside = false;
 				showInfo = false;
 		
@@ -90,7 +90,7 @@ public class itemButton : MonoBehaviour{
 		}
 		
 		if(Input.GetMouseButtonUp(0))
-			if(new Rect(buttonX - PauseContainer.menuPos.x, (Screen.height - buttonHeight) - buttonY, buttonWidth, buttonHeight).Contains(Input.mousePosition) && !equipped)
+			if(new Rect(buttonX + PauseContainer.menuPos.x, (Screen.height - buttonHeight) - buttonY, buttonWidth, buttonHeight).Contains(Input.mousePosition) && !equipped)
 			{			
 				followMouse = false;
 			
@@ -126,8 +126,10 @@ public class itemButton : MonoBehaviour{
 					// through equipped.
 					buttonX = initialButtonX;
 					buttonY = initialButtonY;
-				} else
+				} else {
 					showInfo = false;
+					clickLength = 0;
+				}
 			}
 	
 		if(followMouse){
