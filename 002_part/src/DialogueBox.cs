@@ -462,7 +462,7 @@ public class DialogueBox : MonoBehaviour {
 	                    }
 	                }
 	                if(new Rect(screenWidth - ((screen.x - dialoguePos.width) / 2)  , 0 , 380, screenHeight).Contains(Input.mousePosition)){
-	                    if(showLeft == true && exiting != true && dialogueCounter - 1 > 0){
+	                    if(showLeft == true && exiting != true && dialogueCounter - 1 >= 0){
 	                        dialogueCounter--;
 	                        SendMessageUpwards("PlayNext");
 	                    }
