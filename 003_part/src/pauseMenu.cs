@@ -362,19 +362,12 @@ public class pauseMenu : MonoBehaviour
 		{
 			if(controllerIndex == 1 || controllerIndex == 2 || controllerIndex == 3)
 			{
-				if(!Inventory.hasArgat)
-				{
+				if(controllerIndex == 1 && !Inventory.hasArgat)
 					controllerIndex += 1;
-					if(!Inventory.hasSword)
-					{
-						controllerIndex += 1;
-						if(!Inventory.hasHurley)
-						{
-							controllerIndex += 1;
-							
-						}
-					}
-				}
+				if(controllerIndex == 2 && !Inventory.hasSword)
+					controllerIndex += 1;
+				if(controllerIndex == 3 && !Inventory.hasHurley)
+					controllerIndex += 1;
 
 			}
 		}
@@ -383,18 +376,12 @@ public class pauseMenu : MonoBehaviour
 			if(controllerIndex == 1 || controllerIndex == 2 || controllerIndex == 3)
 			{
 				
-				if(!Inventory.hasHurley)
-				{
+				if(controllerIndex == 3 && !Inventory.hasHurley)
 					controllerIndex -= 1;
-					if(!Inventory.hasSword)
-					{
-						controllerIndex -= 1;
-						if(!Inventory.hasArgat)
-						{
-							controllerIndex -= 1;							
-						}
-					}
-				}
+				if(controllerIndex == 2 && !Inventory.hasSword)
+					controllerIndex -= 1;
+				if(controllerIndex == 1 && !Inventory.hasArgat)
+					controllerIndex -= 1;
 			}
 		}
 	}
