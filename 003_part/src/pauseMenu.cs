@@ -362,12 +362,19 @@ public class pauseMenu : MonoBehaviour
 		{
 			if(controllerIndex == 1 || controllerIndex == 2 || controllerIndex == 3)
 			{
-				if(controllerIndex == 1 && !Inventory.hasArgat)
+				if(!Inventory.hasArgat)
+				{
 					controllerIndex += 1;
-				if(controllerIndex == 2 && !Inventory.hasSword)
-					controllerIndex += 1;
-				if(controllerIndex == 3 && !Inventory.hasHurley)
-					controllerIndex += 1;
+					if(!Inventory.hasSword)
+					{
+						controllerIndex += 1;
+						if(!Inventory.hasHurley)
+						{
+							controllerIndex += 1;
+							
+						}
+					}
+				}
 
 			}
 		}
@@ -376,12 +383,18 @@ public class pauseMenu : MonoBehaviour
 			if(controllerIndex == 1 || controllerIndex == 2 || controllerIndex == 3)
 			{
 				
-				if(controllerIndex == 3 && !Inventory.hasHurley)
+				if(!Inventory.hasHurley)
+				{
 					controllerIndex -= 1;
-				if(controllerIndex == 2 && !Inventory.hasSword)
-					controllerIndex -= 1;
-				if(controllerIndex == 1 && !Inventory.hasArgat)
-					controllerIndex -= 1;
+					if(!Inventory.hasSword)
+					{
+						controllerIndex -= 1;
+						if(!Inventory.hasArgat)
+						{
+							controllerIndex -= 1;							
+						}
+					}
+				}
 			}
 		}
 	}
