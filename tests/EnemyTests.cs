@@ -353,11 +353,7 @@ public class EnemyTests : HostTest
 	public void AWolfLeashedToItsEnemyOriginTurnsBackPastItsRadiusAndIdlesOnceHome ()
 	{
 		HeroWorld w = Enemies.Level(Vector3.zero);
-		GameObject origin = new GameObject("EnemyOrigin");
-		origin.transform.position = new Vector3(8, 0, 0);
-		SphereCollider leash = origin.AddComponent<SphereCollider>();
-		leash.radius = 3;
-		leash.isTrigger = true;
+		GameObject origin = Enemies.Origin(new Vector3(8, 0, 0), 3);
 		GameObject go = Enemies.Wolf(new Vector3(9, 0, 0));
 		go.AddComponent<EnemyOrigin>();
 		go.SetActive(true);
@@ -431,11 +427,7 @@ public class EnemyTests : HostTest
 	public void ASparkoBotLeashedToItsEnemyOriginRollsBackInsideItThenTurnsOnTheHeroAgain ()
 	{
 		HeroWorld w = Enemies.Level(Vector3.zero);
-		GameObject origin = new GameObject("EnemyOrigin");
-		origin.transform.position = new Vector3(8, 0, 0);
-		SphereCollider leash = origin.AddComponent<SphereCollider>();
-		leash.radius = 3;
-		leash.isTrigger = true;
+		GameObject origin = Enemies.Origin(new Vector3(8, 0, 0), 3);
 		GameObject go = Enemies.SparkoBot(new Vector3(9, 0, 0));
 		go.AddComponent<EnemyOrigin>();
 		go.SetActive(true);
@@ -503,6 +495,17 @@ public class EnemyTests : HostTest
 // prefabs are not written): made inactive with their inspector fields set; SetActive(true) wakes them.
 static class Enemies
 {
+	// An EnemyOrigin leash: a trigger sphere of the given radius.
+	public static GameObject Origin (Vector3 at, float radius)
+	{
+		GameObject origin = new GameObject("EnemyOrigin");
+		origin.transform.position = at;
+		SphereCollider leash = origin.AddComponent<SphereCollider>();
+		leash.radius = radius;
+		leash.isTrigger = true;
+		return origin;
+	}
+
 	// The hero's level from a save that holds the sword and full health.
 	public static HeroWorld Level (Vector3 heroAt)
 	{
