@@ -48,6 +48,18 @@ public class SteamMachineryTests : HostTest
 		return l;
 	}
 
+	// An asleep lift at (-5, -3) that rises to (-5, 3) at speed 4.
+	static Lift NewLift ()
+	{
+		GameObject lift = Play.Asleep("Lift", -5, -3);
+		Play.Box(lift, 2, 2, true);
+		Play.Sound(lift, "liftHum");
+		Lift l = lift.AddComponent<Lift>();
+		l.Destination = Play.Thing("LiftTop", -5, 3).transform;
+		l.Speed = 4;
+		return l;
+	}
+
 	static void Pull (Levers l, int lever)
 	{
 		Play.Click(l.levers[lever - 1]);
@@ -202,12 +214,9 @@ public class SteamMachineryTests : HostTest
 		gear.AddComponent<BoxCollider>();
 		gear.AddComponent<MovableObject>().TheKeyHole = keyhole;
 		gear.AddComponent<BullGear>();
-		GameObject lift = Play.Asleep("Lift", -5, -3), pipeSteam = Play.Thing("PipeSteam", 6, 2);
-		Play.Box(lift, 2, 2, true);
-		Play.Sound(lift, "liftHum");
-		Lift liftScript = lift.AddComponent<Lift>();
-		liftScript.Destination = Play.Thing("LiftTop", -5, 3).transform;
-		liftScript.Speed = 4;
+		GameObject pipeSteam = Play.Thing("PipeSteam", 6, 2);
+		Lift liftScript = NewLift();
+		GameObject lift = liftScript.gameObject;
 		liftScript.LoadOnArive = true;
 		liftScript.LevelToLoad = "intro_utilityRoom_Beta";
 		lift.SetActive(true);
@@ -250,12 +259,8 @@ public class SteamMachineryTests : HostTest
 	public void ALiftStopsSwayingWhenItArrives ()
 	{
 		HeroWorld w = Play.Level(new Vector3(0, -3, 0)).Wake();
-		GameObject lift = Play.Asleep("Lift", -5, -3);
-		Play.Box(lift, 2, 2, true);
-		Play.Sound(lift, "liftHum");
-		Lift l = lift.AddComponent<Lift>();
-		l.Destination = Play.Thing("LiftTop", -5, 3).transform;
-		l.Speed = 4;
+		Lift l = NewLift();
+		GameObject lift = l.gameObject;
 		l.ready = true;
 		lift.SetActive(true);
 		Play.WalkTo(w, -5, -3);
