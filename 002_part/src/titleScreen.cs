@@ -13,7 +13,7 @@ public class titleScreen : MonoBehaviour {
 
 	private Color textureAlpha;
 	private float fade = 1;
-	private float fade1 = 1;
+	private float logoFade = 1;
 
 	private bool showLogo;
 
@@ -60,7 +60,7 @@ public class titleScreen : MonoBehaviour {
 		if(Input.GetMouseButtonUp(0))
 		{
 			fade = 1;
-			fade1 = 1;
+			logoFade = 1;
 			showButtons = true;
 		}
 	}
@@ -77,10 +77,10 @@ public class titleScreen : MonoBehaviour {
 			GUI.color = Color.white;
 		}
 		
-		if (fade1 > 0) {
+		if (logoFade > 0) {
 			GUI.color = Color.white;
 			textureAlpha = GUI.color;
-			textureAlpha.a = fade1;
+			textureAlpha.a = logoFade;
 			GUI.color =  textureAlpha;
 			GUI.DrawTexture (logoRect, logo, ScaleMode.ScaleAndCrop);
 			GUI.color = Color.white;
@@ -107,7 +107,7 @@ public class titleScreen : MonoBehaviour {
 	IEnumerator FadeCoroutine () {
 		while (true) {
 			fade = 0;
-			fade1 = 0;
+			logoFade = 0;
 			float time = 0.0f;
 			
 			audio.Play();
@@ -124,7 +124,7 @@ public class titleScreen : MonoBehaviour {
 			yield return new WaitForSeconds(4.0f);
 			while (time < 5.0f) {
 				yield return null;
-				fade1 += Time.deltaTime / 5;
+				logoFade += Time.deltaTime / 5;
 				time += Time.deltaTime;
 			}
 			
