@@ -579,7 +579,7 @@ public class DialogueBox : MonoBehaviour {
                     GUI.DrawTexture(leftArrowPos, leftArrowWhite, ScaleMode.ScaleToFit);
                     
                     // Reset the tint so the next textures are drawn fully opaque.
-                    GUI.color = new Color(1,1,1,1);
+                    GUI.color = Color.white;
                 }
         
                 if(showRight && !exiting){
@@ -587,7 +587,7 @@ public class DialogueBox : MonoBehaviour {
                     GUI.color = new Color(1,1,1, lerpDerp);
                     GUI.DrawTexture(rightArrowPos, rightArrowWhite, ScaleMode.ScaleToFit);
                     
-                    GUI.color = new Color(1,1,1,1);
+                    GUI.color = Color.white;
                 }
             }
             
@@ -722,11 +722,11 @@ public class DialogueBox : MonoBehaviour {
     /// </summary>
     public Rect ResizeGUI(Rect _rect, bool pos)
     {
-        float FilWidth = (_rect.width / 1024);
-        float rectWidth = FilWidth*screen.x;
+        float widthFraction = (_rect.width / 1024);
+        float rectWidth = widthFraction*screen.x;
         
-        float rectHeight = (_rect.height / 768);
-        float newHeight = rectHeight*screen.y;
+        float heightFraction = (_rect.height / 768);
+        float newHeight = heightFraction*screen.y;
         
         Rect realRect;
         
