@@ -42,11 +42,11 @@ public class Steam : Entity
         {
             if (steamOn)
             {
-                Vector3 vector3 = new Vector3(hero.transform.position.x - transform.position.x, hero.transform.position.y - transform.position.y, 0f);
+                Vector3 toHero = new Vector3(hero.transform.position.x - transform.position.x, hero.transform.position.y - transform.position.y, 0f);
 
                 // Squared distance, so the knock radius is sqrt(10), about 3.16 units, in the XY
                 // plane only.
-                if (vector3.sqrMagnitude < 10f)
+                if (toHero.sqrMagnitude < 10f)
                 {
                     // Set to Idle before knocking down, and repeated every frame the hero stays in
                     // range.
