@@ -80,11 +80,11 @@ public class SteamLockMechanic : MonoBehaviour
         leverDown4 = false;
         counter = 0f;
 
-        GameObject gameObject1 = GameObject.Find("Lever1");
-        GameObject gameObject2 = GameObject.Find("Lever2");
+        GameObject lever1Object = GameObject.Find("Lever1");
+        GameObject lever2Object = GameObject.Find("Lever2");
 
-        GameObject gameObject3 = GameObject.Find("Lever3");
-        GameObject gameObject4 = GameObject.Find("Lever4");
+        GameObject lever3Object = GameObject.Find("Lever3");
+        GameObject lever4Object = GameObject.Find("Lever4");
     }
 
     /// <summary>
