@@ -840,13 +840,13 @@ public class Target : MonoBehaviour {
 
 			// Viewport (0,0) and (1,1) are the screen corners, so these four values bound the
 			// visible world area in x and y.
-			float xTopClamp = UnityEngine.Camera.mainCamera.ViewportToWorldPoint(new Vector3(0,0,0)).x;
-			float xBottomClamp = UnityEngine.Camera.mainCamera.ViewportToWorldPoint(new Vector3(1,0,0)).x;
+			float xLeftClamp = UnityEngine.Camera.mainCamera.ViewportToWorldPoint(new Vector3(0,0,0)).x;
+			float xRightClamp = UnityEngine.Camera.mainCamera.ViewportToWorldPoint(new Vector3(1,0,0)).x;
 
 			float yTopClamp = UnityEngine.Camera.mainCamera.ViewportToWorldPoint(new Vector3(0,1,0)).y;
 			float yBottomClamp = UnityEngine.Camera.mainCamera.ViewportToWorldPoint(new Vector3(0,0,0)).y;
 			//now I need to clamp the target to the screen.
-			myTransform.position = new Vector3(Mathf.Clamp(myTransform.position.x, xTopClamp, xBottomClamp), Mathf.Clamp(myTransform.position.y, yBottomClamp, yTopClamp), 0.0f);
+			myTransform.position = new Vector3(Mathf.Clamp(myTransform.position.x, xLeftClamp, xRightClamp), Mathf.Clamp(myTransform.position.y, yBottomClamp, yTopClamp), 0.0f);
 			
 			//movables controlled
 				//forcing the movables position to be at the target's hit point
