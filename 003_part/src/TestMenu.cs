@@ -72,10 +72,10 @@ public class TestMenu : MonoBehaviour
 
         // Any GameManager left over from a played level is destroyed, so returning to the menu
         // starts without it.
-        GameObject objects = GameObject.FindGameObjectWithTag("GameManager") ;
-        if (objects != null)
+        GameObject gameManager = GameObject.FindGameObjectWithTag("GameManager") ;
+        if (gameManager != null)
         {
-            Destroy(objects) ;
+            Destroy(gameManager) ;
         }
 
         scenes = LoadNames();
@@ -92,8 +92,8 @@ public class TestMenu : MonoBehaviour
         // replaced by translated labels later in SetWords.
         for (int i = 0; i < Language.languageCount; i++)
         {
-            Language.Languages names = (Language.Languages)i;
-            languages[i] = names.ToString();
+            Language.Languages language = (Language.Languages)i;
+            languages[i] = language.ToString();
             if (languages[i] == Language.theLanguage.ToString()) {
                 whichLanguage[i] = true;
             } else {
@@ -115,7 +115,7 @@ public class TestMenu : MonoBehaviour
         myColour = GUI.color;
         SetWords();
 
-        ButtonsRect = new Rect(0, Screen.height * 0.703125f, (float)Screen.width, Screen.height * 0.0911458f) ;
+        ButtonsRect = new Rect(0, Screen.height * 0.703125f, Screen.width, Screen.height * 0.0911458f) ;
         newGameRect = new Rect(Screen.width/2 - buttonsWidth - 10, ButtonsRect.y + 48, buttonsWidth, buttonsHeight) ;
         continueGameRect = new Rect(Screen.width/2 + 10, ButtonsRect.y + 48, buttonsWidth, buttonsHeight) ;
         // Start with nothing highlighted until the stick moves.
@@ -547,14 +547,14 @@ public class TestMenu : MonoBehaviour
         if(Application.loadedLevelName.StartsWith("testMenu"))
         {
         // Draws the level list from the array created at startup 
-       int height = 40 ;
-       int width = 100 ;
+       int buttonY = 40 ;
+       int buttonX = 100 ;
         
         // Lays the level buttons out in columns of 18, each 25 pixels apart. Every 18th entry
         // starts a new column 150 pixels to the right.
         for(int i = 0; i < Application.levelCount; i++)
         {
-            if (GUI.Button(new Rect(width,height,150,20),scenes[i]))
+            if (GUI.Button(new Rect(buttonX,buttonY,150,20),scenes[i]))
             {
                     // levelInt is static so the chosen index outlives the scene load.
                     levelInt = i ;
@@ -564,12 +564,12 @@ public class TestMenu : MonoBehaviour
                 
             if(i%18 == 17)
             {
-                width += 150 ; 
-                height = 40 ;
+                buttonX += 150 ; 
+                buttonY = 40 ;
             }
             else
             {
-                height += 25 ;   
+                buttonY += 25 ;   
             }
         
         }
