@@ -28,9 +28,9 @@ public class TextOutput : MonoBehaviour
 
 	}
 
-	public void createDialogue (TextAsset xmlFileName)
+	public void createDialogue (TextAsset xmlAsset)
 	{
-		readInXML (xmlFileName); 
+		readInXML (xmlAsset); 
 		writeDictionary ();
 		currentLineId = 1;
 		// Throws if the section has no lines, since key 1 would be missing.
@@ -38,11 +38,11 @@ public class TextOutput : MonoBehaviour
 		Display = false;
 	}
 
-	void readInXML (TextAsset path)
+	void readInXML (TextAsset xmlAsset)
 	{
 		// No resolver is set, so external entities and DTDs are not fetched.
 		theXML.XmlResolver = null;
-		theXML.LoadXml (path.text);
+		theXML.LoadXml (xmlAsset.text);
 	}
 
 	public void newXML (TextAsset xml)
@@ -72,8 +72,7 @@ public class TextOutput : MonoBehaviour
 		XmlNodeList nodedList = sectionNode.ChildNodes;
 		
 		for (int i = 0; i < nodedList.Count; i++) {
-			string temp = nodedList [i].InnerText;
-			theDictionary.Add (i + 1, temp);
+			theDictionary.Add (i + 1, nodedList [i].InnerText);
 		}
 
 		for (int i = 1; i <= theDictionary.Count; i++) {
