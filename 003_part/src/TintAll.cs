@@ -9,12 +9,12 @@ public class TintAll : MonoBehaviour {
 	void Start () {
 		// Records which children were active, so that state can be restored after they are all
 		// switched on below.
-		List<int> indexOfInactiveActiveObjects = new List<int>();
+		List<int> indexOfActiveObjects = new List<int>();
 		for(int i = 0; i < transform.GetChildCount(); i++)
 		{
 			Transform child = transform.GetChild(i);
 			if(child.gameObject.activeSelf)
-				indexOfInactiveActiveObjects.Add(i);
+				indexOfActiveObjects.Add(i);
 			child.gameObject.SetActive(true);
 		}
 		
@@ -32,9 +32,9 @@ public class TintAll : MonoBehaviour {
 			child.gameObject.SetActive(false);
 		}
 		
-		for(int i = 0; i < indexOfInactiveActiveObjects.Count; i++)
+		for(int i = 0; i < indexOfActiveObjects.Count; i++)
 		{
-			transform.GetChild(indexOfInactiveActiveObjects[i]).gameObject.SetActive(true);
+			transform.GetChild(indexOfActiveObjects[i]).gameObject.SetActive(true);
 		}
 		
 		Renderer[] renderers;
