@@ -253,8 +253,8 @@ public class TrollBehaviour : MonoBehaviour {
 	/// <summary>
 	/// Returns degrees in [-180, 180], where 0 points along +x and 90 along +y.
 	/// </summary>
-	private float getAngle(Vector3 vector){//angle calculations for every animations, used to rotate the enemy correctly//
-		float angle = Mathf.Atan2(vector.y, vector.x);
+	private float getAngle(Vector3 direction){//angle calculations for every animations, used to rotate the enemy correctly//
+		float angle = Mathf.Atan2(direction.y, direction.x);
 		while (angle < -Mathf.PI) {
 			angle += 2 * Mathf.PI;
 		}
