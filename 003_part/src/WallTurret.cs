@@ -169,11 +169,11 @@ public class WallTurret : MonoBehaviour {
 
 		laserStart.GetComponent<MeshRenderer>().enabled = true;
 		// Layer mask selecting only layer 8; the ray ignores every other layer.
-		int layerToIgnore = 1 << 8;
+		int layerMask = 1 << 8;
 		
 		RaycastHit hit;
 		// Ray length reaches the target's next position (position plus moveVector).
-		if(Physics.Raycast(myTransform.position, myTarget.transform.position - myTransform.position, out hit, Vector3.Distance(myTransform.position, myTarget.transform.position + myTarget.GetComponent<MorriganTarget>().moveVector), layerToIgnore)) {
+		if(Physics.Raycast(myTransform.position, myTarget.transform.position - myTransform.position, out hit, Vector3.Distance(myTransform.position, myTarget.transform.position + myTarget.GetComponent<MorriganTarget>().moveVector), layerMask)) {
 			if (hit.collider.tag == "Hero") {
 				hit.collider.BroadcastMessage("TakeDamage", LaserDamage);
 				// A hit ends this firing at once and rearms the cooldown, so damage lands at most
