@@ -372,8 +372,8 @@ public class Wolf : Entity {
 	/// </summary>
 	Vector3 TestTurn(float angle, Vector3 theUp) {
 		Vector3 proposedHeading;
-		Quaternion quaternion = Quaternion.AngleAxis(angle, transform.forward); 
-		proposedHeading = quaternion * theUp;
+		Quaternion rotation = Quaternion.AngleAxis(angle, transform.forward); 
+		proposedHeading = rotation * theUp;
 		return proposedHeading;
 	}
 	/// <summary>
