@@ -22,8 +22,8 @@ public class VaultComputer : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		float scale = 1f;
-		this.width = (int)((float)Screen.width * scale);
-		this.height = (int)((float)Screen.height * scale);
+		this.width = (int)(Screen.width * scale);
+		this.height = (int)(Screen.height * scale);
 		GameObject.FindGameObjectWithTag("Hero").GetComponent<Hero>().attackRange = 10f;
 		curretImage = imagesToShow[0];
 		canShow = true;
@@ -33,8 +33,8 @@ public class VaultComputer : MonoBehaviour {
 	}
 	void Update () {
 		float scale = 1f;
-		this.width = (int)((float)Screen.width * scale);
-		this.height = (int)((float)Screen.height * scale);
+		this.width = (int)(Screen.width * scale);
+		this.height = (int)(Screen.height * scale);
 		// Key-down is read in Update because OnGUI can run several times per frame.
 		controllerPressed = Input.GetKeyDown(KeyCode.Joystick1Button0);
 		controllerPressed = controllerPressed || Input.GetKeyDown(KeyCode.Joystick1Button1);
@@ -43,7 +43,7 @@ public class VaultComputer : MonoBehaviour {
 		if (showImage && canShow) {
 			IsPaused.isPaused = true;
 			curretImage = imagesToShow[whichImage];
-			if (GUI.Button (new Rect (0f, 0f, (float)this.width, (float)this.height), curretImage) || controllerPressed) {
+			if (GUI.Button (new Rect (0f, 0f, this.width, this.height), curretImage) || controllerPressed) {
 				controllerPressed = false;
 				whichImage++;
 				// Only three images are shown, whatever the array length; then the button appears
