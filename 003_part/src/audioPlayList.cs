@@ -3,7 +3,7 @@ using System.Collections;
 
 public class audioPlayList : MonoBehaviour {
 	public AudioClip[] audioArray;
-	int[] theInt;
+	int[] playOrder;
 	int arrayCounter;
 	public bool playTheList = true;
 	public float audioInterlude;
@@ -12,10 +12,10 @@ public class audioPlayList : MonoBehaviour {
 	public bool shuffle;
 	// Use this for initialization
 	void Start () {
-		// theInt holds the play order. When shuffled, each clip plays once per pass.
-		theInt = new int[audioArray.Length];
+		// playOrder holds the play order. When shuffled, each clip plays once per pass.
+		playOrder = new int[audioArray.Length];
 		for(int i = 0; i < audioArray.Length; i++) {
-			theInt[i] = i;
+			playOrder[i] = i;
 		}
 		if(randomWait) {
 			// The upper bound is the previous interlude, so with randomWait the interlude can only
@@ -23,7 +23,7 @@ public class audioPlayList : MonoBehaviour {
 			audioInterlude = Random.Range(minAudioInterlude, audioInterlude);
 		}
 		if(shuffle) {
-			RandFuncs.Shuffle(theInt);
+			RandFuncs.Shuffle(playOrder);
 		}
 		StartCoroutine("PlayList", audioInterlude);
 	}
@@ -32,18 +32,18 @@ public class audioPlayList : MonoBehaviour {
 		// When the list is stopped the chain of coroutines ends. StartList begins a new chain
 		// after 1.3 seconds.
 		if(playTheList) {
-			audio.PlayOneShot(audioArray[theInt[arrayCounter]]);
+			audio.PlayOneShot(audioArray[playOrder[arrayCounter]]);
 			if(randomWait) {
 				audioInterlude = Random.Range(minAudioInterlude, audioInterlude);
 			}
 			// The next call is scheduled after the clip length plus the interlude, and it is
 			// started before arrayCounter advances.
-			StartCoroutine("PlayList", audioArray[theInt[arrayCounter]].length + audioInterlude);
+			StartCoroutine("PlayList", audioArray[playOrder[arrayCounter]].length + audioInterlude);
 			arrayCounter++;
-			if(arrayCounter == theInt.Length) {
+			if(arrayCounter == playOrder.Length) {
 				arrayCounter = 0;
 				if(shuffle) {
-					RandFuncs.Shuffle(theInt);
+					RandFuncs.Shuffle(playOrder);
 				}
 			}
 		}

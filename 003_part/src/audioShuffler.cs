@@ -3,26 +3,26 @@ using UnityEngine;
 public class audioShuffler : MonoBehaviour {
 
 	public AudioClip[] audioArray;
-	int[] theInt;
+	int[] playOrder;
 	int arrayCounter;
 	
 	// Use this for initialization
 	void Start () {
-		// theInt holds a shuffled play order over audioArray.
-		theInt = new int[audioArray.Length];
+		// playOrder holds a shuffled play order over audioArray.
+		playOrder = new int[audioArray.Length];
 		for(int i = 0; i < audioArray.Length; i++) {
-			theInt[i] = i;
+			playOrder[i] = i;
 		}
-		RandFuncs.Shuffle(theInt);
+		RandFuncs.Shuffle(playOrder);
 	}
 	//always call only on clips with one song
 	public void PlayNext() {
 		// The order is reshuffled after each full pass, so no clip repeats within a pass.
-		audio.PlayOneShot(audioArray[theInt[arrayCounter]]);
+		audio.PlayOneShot(audioArray[playOrder[arrayCounter]]);
 		arrayCounter++;
-		if(arrayCounter == theInt.Length) {
+		if(arrayCounter == playOrder.Length) {
 			arrayCounter = 0;
-			RandFuncs.Shuffle(theInt);
+			RandFuncs.Shuffle(playOrder);
 		}
 	}
 }
