@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class AttackTree : MonoBehaviour {
 	
-	private PackedSprite Attacky;
+	private PackedSprite treeSprite;
 	
 	public GameObject Tree;
 	private GameObject hero;
@@ -12,14 +12,14 @@ public class AttackTree : MonoBehaviour {
 	void Awake(){
 		hero = GameObject.FindGameObjectWithTag("Hero");
 		if(Tree.GetComponent<PackedSprite>() != null){
-			Attacky = Tree.GetComponent<PackedSprite>();
+			treeSprite = Tree.GetComponent<PackedSprite>();
 		}
 		// First attack after 2 seconds, then every 5 seconds.
 		InvokeRepeating("Attack", 2.0f, 5.0f);
 	}
 	
 	void Attack(){
-		Attacky.DoAnim("Attack");
+		treeSprite.DoAnim("Attack");
 		audio.PlayOneShot(attackSound);
 		// Squared distance under 6 means the hero is within about 2.45 units.
 		if((hero.transform.position - transform.position).sqrMagnitude < 6.0f)
