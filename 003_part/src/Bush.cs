@@ -4,8 +4,8 @@ using System.Collections;
 public class Bush : MonoBehaviour {
 	GameObject orangeButterFly;
 	GameObject blueButterFly;
-	GameObject temp1;
-	GameObject temp2;
+	GameObject orangeSpawn;
+	GameObject blueSpawn;
 	public bool doesHaveButterFlies;
 	
 	// Use this for initialization
@@ -20,15 +20,15 @@ public class Bush : MonoBehaviour {
 	
 	void OnTriggerEnter(Collider other)
 	{
-		// Every entry spawns a new pair; temp fields keep only the latest pair for StartDecay to
+		// Every entry spawns a new pair; the spawn fields keep only the latest pair for StartDecay to
 		// remove.
 		if (doesHaveButterFlies)
 		{ 	
 			// Fixed z of -78 places spawned butterflies at a set depth in front of the scene.
-			temp1 = Instantiate(orangeButterFly, new Vector3(transform.position.x, transform.position.y, -78), Quaternion.identity) as GameObject;
-			temp1.BroadcastMessage("GetStartPos");
-			temp2 = Instantiate(blueButterFly, new Vector3(transform.position.x, transform.position.y, -78), Quaternion.identity) as GameObject;
-			temp2.BroadcastMessage("GetStartPos");
+			orangeSpawn = Instantiate(orangeButterFly, new Vector3(transform.position.x, transform.position.y, -78), Quaternion.identity) as GameObject;
+			orangeSpawn.BroadcastMessage("GetStartPos");
+			blueSpawn = Instantiate(blueButterFly, new Vector3(transform.position.x, transform.position.y, -78), Quaternion.identity) as GameObject;
+			blueSpawn.BroadcastMessage("GetStartPos");
 			StartCoroutine("StartDecay");
 		}
 	}
@@ -36,7 +36,7 @@ public class Bush : MonoBehaviour {
 	private IEnumerator StartDecay()
 	{
 		yield return new WaitForSeconds(3);
-		DestroyImmediate(temp1);
-		DestroyImmediate(temp2);
+		DestroyImmediate(orangeSpawn);
+		DestroyImmediate(blueSpawn);
 	}
 }
