@@ -33,9 +33,9 @@ public class Bull : MonoBehaviour {
 		shakeAmount = newShake;
 	}
 	
-	private void BullFixed(bool b)
+	private void BullFixed(bool isFixed)
 	{
-		if (b)
+		if (isFixed)
 		{
 			ObjectiveReader.SetObjective(2);
 			mechanic.BroadcastMessage("SetXMLSection", 2);
@@ -58,16 +58,16 @@ public class Bull : MonoBehaviour {
 	void Update () {
 		Vector3 pos = transform.position;
 		// Range(0,3) yields 0, 1 or 2; 1 leaves that axis still.
-		int rand = Random.Range(0,3);
-		int rand2 = Random.Range(0,3);
-		if (rand == 0)
+		int randX = Random.Range(0,3);
+		int randY = Random.Range(0,3);
+		if (randX == 0)
 			pos.x -= shakeAmount;
-		else if (rand == 2)
+		else if (randX == 2)
 			pos.x += shakeAmount;
 		
-		if (rand2 == 0)
+		if (randY == 0)
 			pos.y -= shakeAmount;
-		else if (rand2 == 2)
+		else if (randY == 2)
 			pos.y += shakeAmount;
 		
 		transform.position = pos;
