@@ -2,9 +2,9 @@ using UnityEngine;
 using System.Collections;
 
 public class BullSteam : MonoBehaviour {
-	private void SteamOn(bool b)
+	private void SteamOn(bool on)
 	{
-		if (b)
+		if (on)
 		{
 			particleSystem.emissionRate = 15;
 		}

@@ -41,8 +41,8 @@ public class DamageFlash : MonoBehaviour
 		}
 	}
 
-	public void Flash(bool b)
+	public void Flash(bool on)
 	{
-		flashing = b;
+		flashing = on;
 	}
 }
