@@ -27,10 +27,10 @@ public class CameraFollow : MonoBehaviour
 	
 	public void Activate()
 	{
-		Vector3 players = GameObject.FindGameObjectWithTag("Hero").transform.position;
+		Vector3 heroPos = GameObject.FindGameObjectWithTag("Hero").transform.position;
 		
 		// Jumps to the hero's x and z, keeping its own height.
-		transform.position = new Vector3(players.x, transform.position.y, players.z);
+		transform.position = new Vector3(heroPos.x, transform.position.y, heroPos.z);
 		activated = true;
 	}
 	
