@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class Checkpoint : MonoBehaviour {
 	private GameObject hero;
-	private bool blah;
+	private bool reached;
 	
 
 	void Start () {
@@ -11,14 +11,14 @@ public class Checkpoint : MonoBehaviour {
 	
 	void OnTriggerEnter(Collider other) {
 		if(other.tag == "Hero") {
-			blah = true;
+			reached = true;
 			// Asks the race owner higher in the hierarchy to move on to the next checkpoint.
 			SendMessageUpwards("EnableNextCheckpoint");
 		}
 	}
 	
 	private void OnEnable() {
-		blah = false;
+		reached = false;
 	}
 	
 	void OnTriggerEnter() {
@@ -26,6 +26,6 @@ public class Checkpoint : MonoBehaviour {
 	}
 	
 	public void Reset() {
-		blah = false;
+		reached = false;
 	}
 }
