@@ -9,7 +9,7 @@ public class CombatArenaGUI : MonoBehaviour {
     public Texture2D closeMenu;
     public Texture2D combatArenaUnlocked;
     private bool showUnlock;
-    private bool stopThatShit;
+    private bool unlockShown;
     private bool showWave;
     private bool menuOpen;
     private Vector2 screen;
@@ -17,7 +17,7 @@ public class CombatArenaGUI : MonoBehaviour {
     public GUISkin mySkin;
     public GUISkin tempSkin;
     private int lineHeight = 24;
-    private float lerpyValueSpickidydoo;
+    private float unlockScale;
 
     private bool controllerMoved;
 
@@ -37,18 +37,18 @@ public class CombatArenaGUI : MonoBehaviour {
 	void Update () {
         if (this.GetComponent<WaveManager>().currentWave >= 11)
         {
-            if(!stopThatShit)
+            if(!unlockShown)
             {
                 showUnlock = true;
                 StartCoroutine("StopShowUnlock");
-                stopThatShit = true;
+                unlockShown = true;
             }
 		}
         if(showUnlock)
         {
-            if(lerpyValueSpickidydoo < 0.5f)
+            if(unlockScale < 0.5f)
             {
-                lerpyValueSpickidydoo += Time.deltaTime;
+                unlockScale += Time.deltaTime;
                 IsPaused.isPaused = true;
                 Hero.heroIsActive = false;
             }
@@ -110,8 +110,8 @@ public class CombatArenaGUI : MonoBehaviour {
 
         if(!submitted)
         {
-            float cx = txtFieldRect.width / 3;
-            if (GUI.Button(new Rect(txtFieldRect.x + txtFieldRect.width + 10, rowHeight * 4, cx, rowHeight), btnText, "smallTextButton"))
+            float buttonWidth = txtFieldRect.width / 3;
+            if (GUI.Button(new Rect(txtFieldRect.x + txtFieldRect.width + 10, rowHeight * 4, buttonWidth, rowHeight), btnText, "smallTextButton"))
             {
                 if (PlayerName != "Enter your name" && submitted == false && PlayerName.Length > 0)
                 {
@@ -199,8 +199,8 @@ public class CombatArenaGUI : MonoBehaviour {
 
             if(showUnlock)
             {
-                float lerpyScreenWidthDelay = Screen.height * lerpyValueSpickidydoo;
-                GUI.Label(new Rect((( Screen.width - lerpyScreenWidthDelay) * 0.5f), (( Screen.height - lerpyScreenWidthDelay ) * 0.5f), lerpyScreenWidthDelay, lerpyScreenWidthDelay), combatArenaUnlocked);
+                float unlockSize = Screen.height * unlockScale;
+                GUI.Label(new Rect((( Screen.width - unlockSize) * 0.5f), (( Screen.height - unlockSize ) * 0.5f), unlockSize, unlockSize), combatArenaUnlocked);
             }
 
             if (showWave)
@@ -272,8 +272,8 @@ public class CombatArenaGUI : MonoBehaviour {
     private IEnumerator StopShowUnlock()
     {
         yield return new WaitForSeconds(2.0f);
-        lerpyValueSpickidydoo = 0;
-        stopThatShit = true;
+        unlockScale = 0;
+        unlockShown = true;
         showUnlock = false;
         IsPaused.isPaused = false;
         Hero.heroIsActive = true;
