@@ -81,11 +81,11 @@ public static class CombatArenaHighScore
         }
     }
 
-    public static bool CheckScore(int score, int currentWave)
+    public static bool CheckScore(int score, int arena)
     {
-        if (score > arenas[currentWave].highScore)
+        if (score > arenas[arena].highScore)
         {
-            arenas[currentWave].highScore = score;
+            arenas[arena].highScore = score;
             return true;
         }
         return false;
