@@ -56,7 +56,6 @@ public class DialogueSystem : MonoBehaviour
 		// WorldToScreenPoint counts y from the bottom but GUI Rects count from the top, so tweek
 		// adds to a value measured from the other edge.
 		screenPosition.y += tweek;
-		Rect r = new Rect (screenPosition.x, screenPosition.y, 100, 50);
-		return r;
+		return new Rect (screenPosition.x, screenPosition.y, 100, 50);
 	}
 }
