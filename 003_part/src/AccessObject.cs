@@ -12,22 +12,22 @@ public static class AccessObject {
 		
 		temp.BroadcastMessage(FunctionToAccess);
 	}
-	public static void Access(string ObjectToAccess, string FunctionToAccess, string s)
+	public static void Access(string ObjectToAccess, string FunctionToAccess, string value)
 	{
 		GameObject temp = GameObject.Find(ObjectToAccess);
 		
-		temp.BroadcastMessage(FunctionToAccess,s);
+		temp.BroadcastMessage(FunctionToAccess,value);
 	}
-	public static void Access(string ObjectToAccess, string FunctionToAccess, int s)
+	public static void Access(string ObjectToAccess, string FunctionToAccess, int value)
 	{
 		GameObject temp = GameObject.Find(ObjectToAccess);
 		
-		temp.BroadcastMessage(FunctionToAccess,s);
+		temp.BroadcastMessage(FunctionToAccess,value);
 	}
-	public static void Access(string ObjectToAccess, string FunctionToAccess, float s)
+	public static void Access(string ObjectToAccess, string FunctionToAccess, float value)
 	{
 		GameObject temp = GameObject.Find(ObjectToAccess);
 		
-		temp.BroadcastMessage(FunctionToAccess,s);
+		temp.BroadcastMessage(FunctionToAccess,value);
 	}
 }
