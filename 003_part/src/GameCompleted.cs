@@ -86,9 +86,7 @@ public class GameCompleted : MonoBehaviour {
 	/// The file path
 	/// </returns>
 	private static string GetFilePath() {
-		string filePath = string.Empty;
-		filePath = Path.Combine(Application.persistentDataPath, GameCompletedFilename);
-		return filePath;
+		return Path.Combine(Application.persistentDataPath, GameCompletedFilename);
 	}
 	
 	/// <summary>
