@@ -83,10 +83,8 @@ public class GameManager : MonoBehaviour
 
     void CheckMem()
     {
-        int iHeap = (int)ProfileUtils.GetMonoHeapSize();
-        monoHeapSize = iHeap;
-        int imhSize= (int)UnityEngine.Profiler.usedHeapSize;
-        heapSize = imhSize;
+        monoHeapSize = (int)ProfileUtils.GetMonoHeapSize();
+        heapSize = (int)UnityEngine.Profiler.usedHeapSize;
     }
 	
 	// Update is called once per frame
