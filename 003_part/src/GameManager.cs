@@ -410,7 +410,7 @@ public class GameManager : MonoBehaviour
         Inventory.oghamsFound = saveGameData.oghamsFound;
         Inventory.objectiveNo = saveGameData.objective;
         // The objective text is looked up from the saved objective number.
-        Inventory.objective = ObjectiveReader.ReadXML((int)Inventory.objectiveNo);
+        Inventory.objective = ObjectiveReader.ReadXML(Inventory.objectiveNo);
         // This new list is replaced on the next line by the saved list.
         FairyCircle.circlesFound = new List<int>();
         FairyCircle.circlesFound = saveGameData.fairyCirlcesFound;
