@@ -13,7 +13,7 @@ public class Hand : MonoBehaviour {
 		Stop,
 	}
 	public Doing doing;
-	private Doing lastDoing;
+	private Doing nextDoing;
 
 	// Use this for initialization
 	void Start () {
@@ -43,14 +43,14 @@ public class Hand : MonoBehaviour {
 		case Doing.Left:
 			transform.Translate(Vector3.left * Time.deltaTime * speed);
 			if(transform.position.x < place.x){
-				lastDoing = Doing.Right;
+				nextDoing = Doing.Right;
 				doing = Doing.Stop;
 			}
 			break;
 		case Doing.Right:
 			transform.Translate(Vector3.right * Time.deltaTime * speed);
 			if(transform.position.x > origPos.x){
-				lastDoing = Doing.Left;
+				nextDoing = Doing.Left;
 				doing = Doing.Stop;
 				// The glow comes on only at the end of the rightward return and lasts through the
 				// stop.
@@ -62,7 +62,7 @@ public class Hand : MonoBehaviour {
 			if(stopTime < 2) stopTime += Time.deltaTime;
 			else {
 				touchGlow.renderer.enabled = false;
-				doing = lastDoing;
+				doing = nextDoing;
 				stopTime = 0;
 			}
 			break;
