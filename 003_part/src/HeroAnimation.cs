@@ -487,9 +487,9 @@ public class HeroAnimation : MonoBehaviour
     private void noDelegate(SuperSprite sprite) {        
     }
 
-    private void Roll(Direction attackDirection)
+    private void Roll(Direction rollDirection)
     {
-        switch (attackDirection)
+        switch (rollDirection)
         {
             case Direction.North:
                 superSprite.DoAnim("RollUp");                
