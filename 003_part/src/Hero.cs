@@ -152,7 +152,7 @@ public class Hero : MonoBehaviour {
 	private TrailRenderer trail;
 
 	public GameObject navTargetGameObject;
-	public float navAngle = 35;
+	public float navAngle = START_NAV_ANGLE;
 	public Vector3 tempDir1;
 	public Vector3 tempTarget1;
 	public Vector3 tempDir2;
