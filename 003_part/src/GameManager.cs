@@ -83,10 +83,8 @@ public class GameManager : MonoBehaviour
 
     void CheckMem()
     {
-        int iHeap = (int)ProfileUtils.GetMonoHeapSize();
-        monoHeapSize = iHeap;
-        int imhSize= (int)UnityEngine.Profiler.usedHeapSize;
-        heapSize = imhSize;
+        monoHeapSize = (int)ProfileUtils.GetMonoHeapSize();
+        heapSize = (int)UnityEngine.Profiler.usedHeapSize;
     }
 	
 	// Update is called once per frame
@@ -412,7 +410,7 @@ public class GameManager : MonoBehaviour
         Inventory.oghamsFound = saveGameData.oghamsFound;
         Inventory.objectiveNo = saveGameData.objective;
         // The objective text is looked up from the saved objective number.
-        Inventory.objective = ObjectiveReader.ReadXML((int)Inventory.objectiveNo);
+        Inventory.objective = ObjectiveReader.ReadXML(Inventory.objectiveNo);
         // This new list is replaced on the next line by the saved list.
         FairyCircle.circlesFound = new List<int>();
         FairyCircle.circlesFound = saveGameData.fairyCirlcesFound;
