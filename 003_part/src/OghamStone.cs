@@ -123,9 +123,9 @@ public class OghamStone : MonoBehaviour {
 		
 		XMLDoc.LoadXml(XMLFile.text);
 		XmlNode items = XMLDoc.FirstChild;
-		XmlNode english = items.ChildNodes[Language.theLanguage.GetHashCode()];
+		XmlNode languageNode = items.ChildNodes[Language.theLanguage.GetHashCode()];
 		// Same layout as the other readers: the language index first, then the stone number.
-		XmlNode foundOne = english.ChildNodes[oghamStoneNumber];
+		XmlNode foundOne = languageNode.ChildNodes[oghamStoneNumber];
 		note = foundOne.InnerText;
 	}
 	

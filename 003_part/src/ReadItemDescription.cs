@@ -11,8 +11,8 @@ public static string ReadXML(string item){
 	
 	XMLDoc.LoadXml(objectives.text);
 	XmlNode items = XMLDoc.FirstChild;
-	XmlNode english = items.ChildNodes[Language.theLanguage.GetHashCode()];
-	XmlNode itemsSection = english.FirstChild;
+	XmlNode languageNode = items.ChildNodes[Language.theLanguage.GetHashCode()];
+	XmlNode itemsSection = languageNode.FirstChild;
 	
 	// Searches only the first section under the language node. Returns empty when no name matches.
 	foreach (XmlNode node in itemsSection.ChildNodes){
