@@ -4,12 +4,12 @@ using System.Xml.Serialization;
 
 public static class ReadMenuWords
 {
-  private static TextAsset objectives = Resources.Load("menuWords", typeof(TextAsset)) as TextAsset;
+  private static TextAsset menuWords = Resources.Load("menuWords", typeof(TextAsset)) as TextAsset;
   private static XmlDocument XMLDoc = new XmlDocument();
 
 public static string ReadXML(string item){
 	
-	XMLDoc.LoadXml(objectives.text);
+	XMLDoc.LoadXml(menuWords.text);
 	XmlNode items = XMLDoc.FirstChild;
 	XmlNode languageNode = items.ChildNodes[Language.theLanguage.GetHashCode()];
 	XmlNode itemsSection = languageNode.FirstChild;
