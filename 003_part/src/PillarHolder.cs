@@ -39,9 +39,9 @@ public class PillarHolder : MonoBehaviour {
 		}
 	}
 	
-	public void PillarHit(int num)
+	public void PillarHit(int pillarNumber)
 	{
-		pillarsHit += num;
+		pillarsHit += pillarNumber;
 		// 10 is reached only when the active numbers add up to it, e.g. 1+2+3+4.
 		if (pillarsHit == 10)
 		{
@@ -51,9 +51,9 @@ public class PillarHolder : MonoBehaviour {
 		}
 	}
 	
-	public void PillarDeactivated(int num)
+	public void PillarDeactivated(int pillarNumber)
 	{
-		pillarsHit -= num;
+		pillarsHit -= pillarNumber;
 	}
 	
 	IEnumerator PanToGate()
