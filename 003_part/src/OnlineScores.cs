@@ -80,14 +80,14 @@ public class OnlineScores : MonoBehaviour
         return builder.ToString();
     }
 
-    private void ConvertToTwoArrays(string array)
+    private void ConvertToTwoArrays(string scoreLines)
     {
         StringBuilder namesBuilder = new StringBuilder();
         StringBuilder scoresBuilder = new StringBuilder();
 
         char[] split = { ' ', '\n' };
 
-        string[] text = array.Split(split);
+        string[] text = scoreLines.Split(split);
 
         foreach (string txt in text)
         {
