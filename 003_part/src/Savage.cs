@@ -237,7 +237,7 @@ public class Savage : Entity {
 				if(theHit.collider.tag != "Hero" && theHit.collider.tag != "HeroWeapon" && theHit.collider.tag != "theTarget")
 				{
 					myTarget = hero.transform.position;
-					float distance = Vector3.Distance(((Component)myTransform).transform.position, myTarget);
+					float distance = Vector3.Distance(myTransform.transform.position, myTarget);
 					// Turns the facing by angleToAdjust and probes a point at the hero's distance
 					// along the new facing to find a detour.
 					TurnNew(angleToAdjust);
@@ -547,7 +547,7 @@ public class Savage : Entity {
 			RaycastHit theHit;
 			Vector3 rayEnd;
 			Vector3 newTarget = up;
-		    float distance = Vector3.Distance(((Component)myTransform).transform.position, myTarget);
+		    float distance = Vector3.Distance(myTransform.transform.position, myTarget);
 		    // Feelers probe 12 degrees either side of the facing at target distance; a blocked
 		    // side turns the enemy 12 degrees the other way and retargets straight ahead.
 		    newTarget = TestTurn(12,up);
