@@ -406,10 +406,10 @@ public class Savage : Entity {
 					if(enemies[i].transform.name != "Helikin")
 					{	
 					      angle = Vector3.Angle(myTransform.position - enemies[i].transform.position, up);
-					      float angletwo = Vector3.Angle(up, enemies[i].GetComponent<Entity>().up);
+					      float facingAngle = Vector3.Angle(up, enemies[i].GetComponent<Entity>().up);
 					      // Another enemy at an angle wider than angleToStop but facing within
 					      // angleToStop of this one is treated as a possible collision course.
-					      if(angle > angleToStop && angletwo < angleToStop)
+					      if(angle > angleToStop && facingAngle < angleToStop)
 							{
 							if((enemies[i].transform.position - transform.position).magnitude < 7)
 							{
