@@ -66,7 +66,7 @@ public class Savage : Entity {
 	/// <summary>
 	/// Shuffled play order of savageAttacks indices, so every clip plays once before any repeats.
 	/// </summary>
-	private int[] intArray;
+	private int[] attackSoundOrder;
 	private int arrayCounter;
 	#endregion
 	
@@ -108,12 +108,12 @@ public class Savage : Entity {
 		#region SAVAGE SOUNDS
 		// With an empty savageAttacks this array is empty and DoDamage would index past it on the
 		// first attack.
-		intArray = new int[savageAttacks.Length];
+		attackSoundOrder = new int[savageAttacks.Length];
 		for(int i =0; i < savageAttacks.Length; i++)
 		{
-				intArray[i] = i;
+				attackSoundOrder[i] = i;
 		}
-				RandFuncs.Shuffle(intArray);
+				RandFuncs.Shuffle(attackSoundOrder);
 				// Captured before any damage so DoneReviving can restore full health.
 				startHealth = this.GetComponent<EnemyDamage>().Health;
 		#endregion
@@ -318,14 +318,14 @@ public class Savage : Entity {
 		// The weapon child is assumed to be child 0; the same index is used for its collider in
 		// DoDead and Revive.
 		transform.GetChild(0).BroadcastMessage("MoveWeapon", up);
-		audio.PlayOneShot(savageAttacks[intArray[arrayCounter]]);
+		audio.PlayOneShot(savageAttacks[attackSoundOrder[arrayCounter]]);
 		arrayCounter += 1;
 		// After the last clip the order is reshuffled, so repeats can only happen across a
 		// reshuffle boundary.
-		if(arrayCounter == intArray.Length)
+		if(arrayCounter == attackSoundOrder.Length)
 		{
 			arrayCounter = 0;
-			RandFuncs.Shuffle(intArray);
+			RandFuncs.Shuffle(attackSoundOrder);
 		}
 	}
 	
