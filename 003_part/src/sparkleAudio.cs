@@ -4,19 +4,19 @@ using System.Collections;
 public class sparkleAudio : MonoBehaviour {
 
 	public AudioClip[] sparkles;
-	int[] intArray;
+	int[] sparkleOrder;
 	int arrayCounter;
 	// Use this for initialization
 	void Start () {
 		// A shuffled index order plays each clip once per round. An empty sparkles array throws at
 		// the first lookup.
-		intArray = new int[sparkles.Length];
+		sparkleOrder = new int[sparkles.Length];
 		for(int i = 0; i < sparkles.Length; i++){
-			intArray[i] = i;
+			sparkleOrder[i] = i;
 		}
-		RandFuncs.Shuffle(intArray);
+		RandFuncs.Shuffle(sparkleOrder);
 		// Each wait equals the next clip's own length before it plays.
-		StartCoroutine("Sparkles", sparkles[intArray[arrayCounter]].length);
+		StartCoroutine("Sparkles", sparkles[sparkleOrder[arrayCounter]].length);
 	}
 	
 	// Update is called once per frame
@@ -27,14 +27,14 @@ public class sparkleAudio : MonoBehaviour {
 	public IEnumerator Sparkles(float seconds){
 		
 		yield return new WaitForSeconds(seconds);
-		audio.PlayOneShot(sparkles[intArray[arrayCounter]]);
+		audio.PlayOneShot(sparkles[sparkleOrder[arrayCounter]]);
 		arrayCounter++;
-		if(arrayCounter == intArray.Length){
+		if(arrayCounter == sparkleOrder.Length){
 			arrayCounter = 0;
 			// A reshuffle can put the clip that just played first, so it may repeat back to back.
-			RandFuncs.Shuffle(intArray);
+			RandFuncs.Shuffle(sparkleOrder);
 		}
-		StartCoroutine("Sparkles", sparkles[intArray[arrayCounter]].length);
+		StartCoroutine("Sparkles", sparkles[sparkleOrder[arrayCounter]].length);
 		
 	}
 }
