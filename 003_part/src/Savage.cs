@@ -66,7 +66,7 @@ public class Savage : Entity {
 	/// <summary>
 	/// Shuffled play order of savageAttacks indices, so every clip plays once before any repeats.
 	/// </summary>
-	private int[] intArray;
+	private int[] attackSoundOrder;
 	private int arrayCounter;
 	#endregion
 	
@@ -108,12 +108,12 @@ public class Savage : Entity {
 		#region SAVAGE SOUNDS
 		// With an empty savageAttacks this array is empty and DoDamage would index past it on the
 		// first attack.
-		intArray = new int[savageAttacks.Length];
+		attackSoundOrder = new int[savageAttacks.Length];
 		for(int i =0; i < savageAttacks.Length; i++)
 		{
-				intArray[i] = i;
+				attackSoundOrder[i] = i;
 		}
-				RandFuncs.Shuffle(intArray);
+				RandFuncs.Shuffle(attackSoundOrder);
 				// Captured before any damage so DoneReviving can restore full health.
 				startHealth = this.GetComponent<EnemyDamage>().Health;
 		#endregion
@@ -237,7 +237,7 @@ public class Savage : Entity {
 				if(theHit.collider.tag != "Hero" && theHit.collider.tag != "HeroWeapon" && theHit.collider.tag != "theTarget")
 				{
 					myTarget = hero.transform.position;
-					float distance = Vector3.Distance(((Component)myTransform).transform.position, myTarget);
+					float distance = Vector3.Distance(myTransform.transform.position, myTarget);
 					// Turns the facing by angleToAdjust and probes a point at the hero's distance
 					// along the new facing to find a detour.
 					TurnNew(angleToAdjust);
@@ -318,14 +318,14 @@ public class Savage : Entity {
 		// The weapon child is assumed to be child 0; the same index is used for its collider in
 		// DoDead and Revive.
 		transform.GetChild(0).BroadcastMessage("MoveWeapon", up);
-		audio.PlayOneShot(savageAttacks[intArray[arrayCounter]]);
+		audio.PlayOneShot(savageAttacks[attackSoundOrder[arrayCounter]]);
 		arrayCounter += 1;
 		// After the last clip the order is reshuffled, so repeats can only happen across a
 		// reshuffle boundary.
-		if(arrayCounter == intArray.Length)
+		if(arrayCounter == attackSoundOrder.Length)
 		{
 			arrayCounter = 0;
-			RandFuncs.Shuffle(intArray);
+			RandFuncs.Shuffle(attackSoundOrder);
 		}
 	}
 	
@@ -406,10 +406,10 @@ public class Savage : Entity {
 					if(enemies[i].transform.name != "Helikin")
 					{	
 					      angle = Vector3.Angle(myTransform.position - enemies[i].transform.position, up);
-					      float angletwo = Vector3.Angle(up, enemies[i].GetComponent<Entity>().up);
+					      float facingAngle = Vector3.Angle(up, enemies[i].GetComponent<Entity>().up);
 					      // Another enemy at an angle wider than angleToStop but facing within
 					      // angleToStop of this one is treated as a possible collision course.
-					      if(angle > angleToStop && angletwo < angleToStop)
+					      if(angle > angleToStop && facingAngle < angleToStop)
 							{
 							if((enemies[i].transform.position - transform.position).magnitude < 7)
 							{
@@ -547,7 +547,7 @@ public class Savage : Entity {
 			RaycastHit theHit;
 			Vector3 rayEnd;
 			Vector3 newTarget = up;
-		    float distance = Vector3.Distance(((Component)myTransform).transform.position, myTarget);
+		    float distance = Vector3.Distance(myTransform.transform.position, myTarget);
 		    // Feelers probe 12 degrees either side of the facing at target distance; a blocked
 		    // side turns the enemy 12 degrees the other way and retargets straight ahead.
 		    newTarget = TestTurn(12,up);
