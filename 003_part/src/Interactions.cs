@@ -112,7 +112,7 @@ public class Interactions : MonoBehaviour
 			// touch cannot heal twice.
 			if (this.transform.tag != "Untagged")
 			{
-				((BoxCollider)GetComponent<BoxCollider>()).enabled = false;
+				GetComponent<BoxCollider>().enabled = false;
 				transform.GetChild(0).GetComponent<MeshRenderer>().enabled = false;
 				GameObject.FindGameObjectWithTag("Hero").BroadcastMessage("GetHealth",2);
 				
