@@ -157,7 +157,7 @@ public class MistFairy : MonoBehaviour {
 			Debug.Log("Attack Finished");
 			Hero.BroadcastMessage("TakeDamage", damage);
 			// The knockback vector is scaled by 5 before it becomes the hero's impact.
-			Hero.GetComponent<HeroHealth>().impact = (Vector3)(knockback.Knock(gameObject, Hero)*5);
+			Hero.GetComponent<HeroHealth>().impact = knockback.Knock(gameObject, Hero)*5;
 		}
 		yield return new WaitForSeconds(7);
 		Destroy(gameObject);
