@@ -29,8 +29,8 @@ public class Item_ControlEnemy : MonoBehaviour
 			
 			if (Physics.Raycast(ray,out hit,10000))
 			{
-				string hitFloor = hit.collider.gameObject.tag;			
-				 if(hitFloor == "Enemy")
+				string hitTag = hit.collider.gameObject.tag;			
+				 if(hitTag == "Enemy")
 				{
 					//first touch control enemy	
 					if(waitForSecondTouch == true)

@@ -75,14 +75,14 @@ public class Item_Decoy : MonoBehaviour
 			
 			if (Physics.Raycast(ray,out hit,10000))
 			{
-				string hitFloor = hit.collider.gameObject.tag;	
+				string hitTag = hit.collider.gameObject.tag;	
 				print (hit.collider.gameObject.tag);
 			
-				if(hitFloor == "Enemy")
+				if(hitTag == "Enemy")
 				{
 					//no use on enemy
 				}
-				else if(hitFloor == "Targetable")
+				else if(hitTag == "Targetable")
 				{
 					print ("Create Decoy at " + hit.point.x + " " + hit.point.y);
 					decoyUsedSprite.active = true;
