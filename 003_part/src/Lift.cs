@@ -31,7 +31,7 @@ public class Lift : MonoBehaviour
 
 	public GameObject musicPlayer;
 
-	bool hasplayed = true;
+	bool playMachineSound = true;
 
 
 	void Start()
@@ -74,10 +74,10 @@ public class Lift : MonoBehaviour
 		{
 			Move();
 			//play the machine sound
-			if(hasplayed)
+			if(playMachineSound)
 			{
 				audio.Play();
-				hasplayed = false;
+				playMachineSound = false;
 			}
 		}
 
