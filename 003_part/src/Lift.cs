@@ -92,9 +92,9 @@ public class Lift : MonoBehaviour
 	/// Called by message, for example from a lever; the lift reacts to the hero only after this has
 	/// set ready to true.
 	/// </summary>
-	void ActivateLift(bool b)
+	void ActivateLift(bool isReady)
 	{
-		ready = b;
+		ready = isReady;
 	}
 	
 	void Move()

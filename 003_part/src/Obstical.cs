@@ -12,9 +12,9 @@ public class Obstical : MonoBehaviour
 	public bool inGame;
 	
 	
-	public void InGame( bool b )
+	public void InGame( bool isInGame )
 	{
-		inGame = b;
+		inGame = isInGame;
 	}
 	
 	void Start()

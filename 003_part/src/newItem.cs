@@ -109,8 +109,8 @@ public class newItem : MonoBehaviour {
 		setStartEnd ();
 		playAnim = true;
 	}
-	public void IsItem (bool b){
-		item = b;
+	public void IsItem (bool isItem){
+		item = isItem;
 	}
 	/// <summary>
 	/// Resets position, clip height, alpha and the sound flag so StartAnim can replay the pop-up.
