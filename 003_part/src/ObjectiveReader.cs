@@ -17,8 +17,8 @@ public static string ReadXML(int objNum){
 	XmlNode items = XMLDoc.FirstChild;
 	// The language's hash code picks the language node by position. objNum indexes that node's
 	// children.
-	XmlNode english = items.ChildNodes[Language.theLanguage.GetHashCode()];
-	XmlNode foundOne = english.ChildNodes[objNum];
+	XmlNode languageNode = items.ChildNodes[Language.theLanguage.GetHashCode()];
+	XmlNode foundOne = languageNode.ChildNodes[objNum];
 	return foundOne.InnerText;
 
 }
@@ -31,8 +31,8 @@ public static void NextObjective(){
 	int objNum = Inventory.objectiveNo;
 	XMLDoc.LoadXml(objectives.text);
 	XmlNode items = XMLDoc.FirstChild;
-	XmlNode english = items.ChildNodes[Language.theLanguage.GetHashCode()];
-	XmlNode foundOne = english.ChildNodes[objNum];
+	XmlNode languageNode = items.ChildNodes[Language.theLanguage.GetHashCode()];
+	XmlNode foundOne = languageNode.ChildNodes[objNum];
 	
 	Debug.Log(foundOne.InnerText);
 	Inventory.objective = foundOne.InnerText;
@@ -42,8 +42,8 @@ public static void SetObjective(int objectiveToSet){
 	Inventory.objectiveNo = objectiveToSet;
 	XMLDoc.LoadXml(objectives.text);
 	XmlNode items = XMLDoc.FirstChild;
-	XmlNode english = items.ChildNodes[Language.theLanguage.GetHashCode()];
-	XmlNode foundOne = english.ChildNodes[objectiveToSet];
+	XmlNode languageNode = items.ChildNodes[Language.theLanguage.GetHashCode()];
+	XmlNode foundOne = languageNode.ChildNodes[objectiveToSet];
 	Inventory.objective = foundOne.InnerText;
 }
 
