@@ -97,8 +97,8 @@ public class LevelSelector : MonoBehaviour
             int i = 0;
             for (int f = 0; f < scenes.Length; f++)
             {
-                char[] testArr = scenes[f].ToString().ToCharArray();
-                if (scenes[f].StartsWith("start") == false && scenes[f].StartsWith("bridge") == false && scenes[f].StartsWith("testMenu") == false && scenes[f].StartsWith("StartMenu") == false && scenes[f].StartsWith("Bridge") == false && scenes[f].StartsWith("intro intro") == false && scenes[f].StartsWith("LevelSelector") == false && char.IsDigit(testArr[0]) == false && scenes[f].StartsWith("FlyingBirdGameTutorial") == false && scenes[f].StartsWith("FlyingBirdGameEND") == false && scenes[f].StartsWith("Arena") == false)
+                char[] sceneNameChars = scenes[f].ToString().ToCharArray();
+                if (scenes[f].StartsWith("start") == false && scenes[f].StartsWith("bridge") == false && scenes[f].StartsWith("testMenu") == false && scenes[f].StartsWith("StartMenu") == false && scenes[f].StartsWith("Bridge") == false && scenes[f].StartsWith("intro intro") == false && scenes[f].StartsWith("LevelSelector") == false && char.IsDigit(sceneNameChars[0]) == false && scenes[f].StartsWith("FlyingBirdGameTutorial") == false && scenes[f].StartsWith("FlyingBirdGameEND") == false && scenes[f].StartsWith("Arena") == false)
                 {
                     if (GUI.Button(new Rect(middle, top, Screen.width * 0.2f, Screen.height * 0.09f), scenes[f], "smallTextButton"))
                     {
@@ -247,9 +247,9 @@ public class LevelSelector : MonoBehaviour
         
 
         List<string> lines = new List<string>();
-        TextAsset testAsset;
-        testAsset = (TextAsset) Resources.Load("scenenames", typeof(TextAsset));
-        TheReader = new System.IO.StringReader(testAsset.text);
+        TextAsset sceneNamesAsset;
+        sceneNamesAsset = (TextAsset) Resources.Load("scenenames", typeof(TextAsset));
+        TheReader = new System.IO.StringReader(sceneNamesAsset.text);
 
 
 
