@@ -31,7 +31,7 @@ public class Lift : MonoBehaviour
 
 	public GameObject musicPlayer;
 
-	bool hasplayed = true;
+	bool playMachineSound = true;
 
 
 	void Start()
@@ -74,10 +74,10 @@ public class Lift : MonoBehaviour
 		{
 			Move();
 			//play the machine sound
-			if(hasplayed)
+			if(playMachineSound)
 			{
 				audio.Play();
-				hasplayed = false;
+				playMachineSound = false;
 			}
 		}
 
@@ -92,9 +92,9 @@ public class Lift : MonoBehaviour
 	/// Called by message, for example from a lever; the lift reacts to the hero only after this has
 	/// set ready to true.
 	/// </summary>
-	void ActivateLift(bool b)
+	void ActivateLift(bool isReady)
 	{
-		ready = b;
+		ready = isReady;
 	}
 	
 	void Move()
