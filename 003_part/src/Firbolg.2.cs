@@ -298,17 +298,17 @@ public class Firbolg : Entity
 				// smash1 and smash2 take turns being false, so only one half of a pair runs at a
 				// time. A pair counts only once the right slam ends.
 				if (!smash1) {
-					bool a = ReadyRightFist ();
-					bool c = SlamLeftFist ();
-					if (a && c) {
+					bool rightReady = ReadyRightFist ();
+					bool leftSlammed = SlamLeftFist ();
+					if (rightReady && leftSlammed) {
 						smash1 = true;
 						smash2 = false;
 					}
 				}
 				if (!smash2) {
-					bool a = ReadyLeftFist ();
-					bool c = SlamRightFist ();
-					if (a && c) {
+					bool leftReady = ReadyLeftFist ();
+					bool rightSlammed = SlamRightFist ();
+					if (leftReady && rightSlammed) {
 						smash2 = true;
 						smash1 = false;
 						smashesDone++;
@@ -543,10 +543,10 @@ public class Firbolg : Entity
 
 	bool DoubleSlam ()
 	{
-		bool a;
-		bool b = SlamRightFist ();
-		a = SlamLeftFist ();
-		if (b && a) 
+		bool leftSlammed;
+		bool rightSlammed = SlamRightFist ();
+		leftSlammed = SlamLeftFist ();
+		if (rightSlammed && leftSlammed) 
 		{
 			return true;
 		}
@@ -585,13 +585,13 @@ public class Firbolg : Entity
 	
 	/// <summary>
 	/// Both hands are stepped every frame before combining, so neither stalls while the other
-	/// moves; the local names are swapped relative to the hands.
+	/// moves.
 	/// </summary>
 	bool ReadyBothFists ()
 	{
-		bool leftFist = ReadyRightFist ();
-		bool rightFist = ReadyLeftFist ();
-		if (leftFist && rightFist) {
+		bool rightReady = ReadyRightFist ();
+		bool leftReady = ReadyLeftFist ();
+		if (rightReady && leftReady) {
 			return true;
 		}
 		return false;
