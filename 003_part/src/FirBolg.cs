@@ -110,7 +110,7 @@ public class FirBolg : Entity {
 			case Action.ReadyingAttack:
 				// Strafing continues while the fist rises, so the boss keeps lining the rising fist
 				// up with the hero until it reaches readyYPos.
-				moveToRightFist(activeFist, activeFist == leftWrist ? "right" : "left");
+				lineUpFist(activeFist, activeFist == leftWrist ? "right" : "left");
 				ReadyingAttack();
 				break;
 			#endregion
@@ -140,7 +140,7 @@ public class FirBolg : Entity {
 		}
 	}
 
-	void moveToRightFist(GameObject fist, string side)
+	void lineUpFist(GameObject fist, string side)
 	{
 							// Hero position in the wrist's local space; within 0.075 of its x the
 							// fist is lined up and the attack begins.
@@ -225,7 +225,7 @@ public class FirBolg : Entity {
 					if(leftFistScript.health > 0)
 					{
 						
-						moveToRightFist(leftWrist, relation);
+						lineUpFist(leftWrist, relation);
 					
 						if(rightFistScript.health > 0)
 						{
@@ -243,7 +243,7 @@ public class FirBolg : Entity {
 					{
 						if(rightFistScript.health > 0)
 						{
-							moveToRightFist(rightWrist, "left");
+							lineUpFist(rightWrist, "left");
 							
 							if(leftFistScript.health > 0)
 							{
@@ -264,7 +264,7 @@ public class FirBolg : Entity {
 				{
 					if(rightFistScript.health > 0)
 					{
-						moveToRightFist(rightWrist, relation);
+						lineUpFist(rightWrist, relation);
 						
 						if(leftFistScript.health > 0)
 						{
@@ -281,7 +281,7 @@ public class FirBolg : Entity {
 					{
 						if(leftFistScript.health > 0)
 						{
-							moveToRightFist(leftWrist, "right");
+							lineUpFist(leftWrist, "right");
 							
 							if(rightFistScript.health > 0)
 							{
@@ -308,7 +308,7 @@ public class FirBolg : Entity {
 					{
 						if(leftFistScript.health > 0)
 						{
-							moveToRightFist(leftWrist, "right");
+							lineUpFist(leftWrist, "right");
 							
 							if(rightFistScript.health > 0)
 							{
@@ -325,7 +325,7 @@ public class FirBolg : Entity {
 						{
 							if(rightFistScript.health > 0)
 							{
-								moveToRightFist(rightWrist, "left");
+								lineUpFist(rightWrist, "left");
 								
 								if(leftFistScript.health > 0)
 								{
@@ -345,7 +345,7 @@ public class FirBolg : Entity {
 					{
 						if(rightFistScript.health > 0)
 						{
-							moveToRightFist(rightWrist, "left");
+							lineUpFist(rightWrist, "left");
 							
 							if(leftFistScript.health > 0)
 							{
@@ -362,7 +362,7 @@ public class FirBolg : Entity {
 						{
 							if(leftFistScript.health > 0)
 							{
-								moveToRightFist(leftWrist, "right");
+								lineUpFist(leftWrist, "right");
 								
 								if(rightFistScript.health > 0)
 								{
@@ -382,12 +382,12 @@ public class FirBolg : Entity {
 
 	}
 	
-	IEnumerator AvoidPlayer(int i)
+	IEnumerator AvoidPlayer(int strafeDirection)
 	{
 		yield return new WaitForSeconds(1);
 		
 		// Strafes for one frame's worth only, one second after being started.
-		Strafe(i * Time.deltaTime);
+		Strafe(strafeDirection * Time.deltaTime);
 	}
 	
 	// Fist rises up, then attacks
