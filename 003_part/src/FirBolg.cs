@@ -167,7 +167,7 @@ public class FirBolg : Entity {
 						{
 							// Bobbing is paused during the attack and turned back on in
 							// BringFistBackUp.
-							BobUpAndDown bob = this.gameObject.GetComponent<BobUpAndDown>() as BobUpAndDown;
+							BobUpAndDown bob = this.gameObject.GetComponent<BobUpAndDown>();
 							bob.enabled = false;
 							
 							currentAction = Action.ReadyingAttack;
@@ -198,8 +198,8 @@ public class FirBolg : Entity {
 	public void Moving()
 	{
 		
-		FirBolgWrist leftFistScript = leftFist.GetComponent<FirBolgWrist>() as FirBolgWrist;
-		FirBolgWrist rightFistScript = rightFist.GetComponent<FirBolgWrist>() as FirBolgWrist;
+		FirBolgWrist leftFistScript = leftFist.GetComponent<FirBolgWrist>();
+		FirBolgWrist rightFistScript = rightFist.GetComponent<FirBolgWrist>();
 		
 		string relation = FindObjectRelative(hero.transform);
 						
@@ -451,7 +451,7 @@ public class FirBolg : Entity {
 			
 			UnBlock();
 			
-			BobUpAndDown bob = this.gameObject.GetComponent<BobUpAndDown>() as BobUpAndDown;
+			BobUpAndDown bob = this.gameObject.GetComponent<BobUpAndDown>();
 			bob.enabled = true;
 			
 			
