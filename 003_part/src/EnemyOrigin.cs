@@ -11,12 +11,12 @@ public class EnemyOrigin : MonoBehaviour {
     private float maxDistanceFromOrigin;
     private bool retreat;
 
-    GameObject go;
+    GameObject returnTarget;
 
     void Start()
     {
         // One helper object per enemy serves as the return target passed with GoBackToOrigin.
-        go = new GameObject();
+        returnTarget = new GameObject();
 
         if (enemyOrigin == null)
         {
@@ -47,11 +47,11 @@ public class EnemyOrigin : MonoBehaviour {
             {
                 // Target lies within half a radius of the origin on each axis, e.g. radius 10
                 // gives ±5.
-                go.transform.position = new Vector3(
+                returnTarget.transform.position = new Vector3(
                     Random.Range(enemyOrigin.transform.position.x - maxDistanceFromOrigin / 2, enemyOrigin.transform.position.x + maxDistanceFromOrigin / 2),
                     Random.Range(enemyOrigin.transform.position.y - maxDistanceFromOrigin / 2, enemyOrigin.transform.position.y + maxDistanceFromOrigin / 2),
                     0);
-                BroadcastMessage("GoBackToOrigin", go);
+                BroadcastMessage("GoBackToOrigin", returnTarget);
                 // The distance check is paused while returning and started again in BackToOrigin,
                 // so only one of the two runs at a time.
                 CancelInvoke("CheckDistanceToOrigin");
@@ -62,9 +62,9 @@ public class EnemyOrigin : MonoBehaviour {
 
     void BackToOrigin()
     {
-        float go1Dist = (go.transform.position - transform.position).sqrMagnitude;
+        float targetDistance = (returnTarget.transform.position - transform.position).sqrMagnitude;
         // Arrived means within sqrt(2), about 1.4 units, of the target.
-        if (go1Dist > 2)
+        if (targetDistance > 2)
         {
             return;
         }
