@@ -205,11 +205,11 @@ public class EnemyBehaviour_SparkoBot : MonoBehaviour
     /// </summary>
     float VectorToAngle(Vector3 vector)
     {
-        float temp = Mathf.Atan2(vector.y, vector.x);
+        float radians = Mathf.Atan2(vector.y, vector.x);
 
-        for (; temp < -Mathf.PI; temp += (2 * Mathf.PI)) { }
-        for (; temp > Mathf.PI; temp -= (2 * Mathf.PI)) { }
-        return temp * (180 / Mathf.PI);
+        for (; radians < -Mathf.PI; radians += (2 * Mathf.PI)) { }
+        for (; radians > Mathf.PI; radians -= (2 * Mathf.PI)) { }
+        return radians * (180 / Mathf.PI);
     }
 
     /// <summary>
