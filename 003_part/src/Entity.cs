@@ -48,8 +48,7 @@ public class Entity : MonoBehaviour {
 
     public float GetAngleBetweenTarget(Vector3 direction, Transform target)
     {
-        float angle = Vector3.Angle(direction, GetDisplacement(target.transform));
-        return angle;
+        return Vector3.Angle(direction, GetDisplacement(target.transform));
     }
 
     public Vector3 GetDisplacement(Transform target)
