@@ -25,7 +25,7 @@ public class EventTrigger : MonoBehaviour
     {
         hitTrigger = false;
         elderPS = elderSprite.GetComponent<PackedSprite>();
-        GM = GameObject.Find("GameManager") as GameObject;
+        GM = GameObject.Find("GameManager");
 
         // Once ElderHall is in progress the scene has already played, so the elder and this
         // trigger are removed on load.
