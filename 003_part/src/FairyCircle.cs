@@ -80,13 +80,13 @@ public class FairyCircle : MonoBehaviour {
 			//set used to true so that the circle can only be used once
 			used = true;
 	
-			GameObject healthFire = GameObject.FindGameObjectWithTag("Hero");
+			GameObject heroObject = GameObject.FindGameObjectWithTag("Hero");
 			
 			
 			// Parents the particles to the hero and places them 60 units nearer on z so they
 			// follow and draw in front of the hero.
-			this.healthFire.transform.parent = healthFire.transform;
-			this.healthFire.transform.position = new Vector3(healthFire.transform.position.x, healthFire.transform.position.y, healthFire.transform.position.z - 60f);
+			this.healthFire.transform.parent = heroObject.transform;
+			this.healthFire.transform.position = new Vector3(heroObject.transform.position.x, heroObject.transform.position.y, heroObject.transform.position.z - 60f);
 			this.healthFire.GetComponent<ParticleSystem>().emissionRate += 50;
 			
 			// Destroyed on the first use; the used flag keeps this line from running again.
