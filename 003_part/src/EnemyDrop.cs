@@ -16,8 +16,8 @@ public class EnemyDrop : MonoBehaviour {
         {
             // Random.Range with ints excludes the top, so chanceToDrop 4 drops on 0 of 0..3, a 25%
             // chance; 0 or 1 always drops.
-            int ItemToDrop = Random.Range(0, chanceToDrop);
-            if (ItemToDrop == 0)
+            int dropRoll = Random.Range(0, chanceToDrop);
+            if (dropRoll == 0)
             {
                 GameObject droppedItem;
                 if (objectToCreate == null)
