@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static BossLevel;
 
-// J23: the Firbolg of the mountain (class Firbolg of Firbolg.2.cs): the boss with his wrists and
+// J23: the Firbolg of the mountain (class Firbolg of Firbolg/Firbolg.cs): the boss with his wrists and
 // fists, the one trigger (TriggerUp) that the hero meets again and again along the cliff, the
 // markers it jumps to, the cracks, the falling cliff pieces, the scrolling camera and the exit
 // below the cliff.
