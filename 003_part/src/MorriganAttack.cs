@@ -47,7 +47,7 @@ public class MorriganAttack : MonoBehaviour
 	public AudioClip crowSection;
 	
 	public AudioClip[] curses;
-	private int[] intArray;
+	private int[] curseOrder;
 	private int arrayCounter;
 	
 	private Transform myTransform;
@@ -69,9 +69,9 @@ public class MorriganAttack : MonoBehaviour
 		
 		theHero = GameObject.FindGameObjectWithTag("Hero");
 		
-		// intArray holds indices into curses so the clips play in shuffled order without repeating
+		// curseOrder holds indices into curses so the clips play in shuffled order without repeating
 		// until every one has played.
-		intArray = new int[curses.Length];
+		curseOrder = new int[curses.Length];
 		
 		if( myTarget == null )
 		{
@@ -94,10 +94,10 @@ public class MorriganAttack : MonoBehaviour
 
 		for(int i=0; i<curses.Length; i++)
 		{
-			intArray[i] = i;
+			curseOrder[i] = i;
 		}
 
-		RandFuncs.Shuffle(intArray);
+		RandFuncs.Shuffle(curseOrder);
 		
 		
 		
@@ -342,14 +342,14 @@ public class MorriganAttack : MonoBehaviour
 	{
 		yield return new WaitForSeconds( seconds );
 		
-		audio.PlayOneShot( curses[intArray[arrayCounter]] );
+		audio.PlayOneShot( curses[curseOrder[arrayCounter]] );
 		
 		arrayCounter ++;
 		
-		if (arrayCounter >= intArray.Length)
+		if (arrayCounter >= curseOrder.Length)
 		{
 			arrayCounter = 0;	
-			RandFuncs.Shuffle(intArray);
+			RandFuncs.Shuffle(curseOrder);
 		}
 		
 	}

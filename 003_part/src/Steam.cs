@@ -117,10 +117,10 @@ public class Steam : Entity
     /// <summary>
     /// Reached only by name, e.g. SendMessage; toggles emission and the whole Update loop together.
     /// </summary>
-    private void SteamOn(bool b)
+    private void SteamOn(bool on)
     {
         Debug.Log("trying to steam it up");
-        particleSystem.enableEmission = b;
-        steamOff = b;
+        particleSystem.enableEmission = on;
+        steamOff = on;
     }
 }
